@@ -627,7 +627,7 @@ namespace com.velvotec.api
                 // not empty must contain :
 
                 String[] keyValue = line.Split("\"", true);
-                IList<String> keyValueList = keyValue;
+                IList<String> keyValueList = new List<String>(keyValue);
                 // A line such as "Key" : "" splits into three parts ending in ":"; an empty value
                 // is appended to keep four parts.
                 if ((keyValueList.Count == 3) && keyValueList[keyValueList.Count - 1].Equals(":"))
