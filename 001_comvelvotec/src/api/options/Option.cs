@@ -39,8 +39,8 @@ namespace com.velvotec.api.options
         public static readonly Option ALI_RIGHTKEYWORD = new Option("ALI_RIGHTKEYWORD", B, "false");
         public static readonly Option CASE_KEYWORDLIST = new Option("CASE_KEYWORDLIST", S, "");
         public static readonly Option CASE_KEYWORDS = new Option("CASE_KEYWORDS", typeof(CaseKeyword), CaseKeyword.UPPER.getText());
-        public static readonly Option CASE_NONKEYWORDS = new Option("CASE_NONKEYWORDS", typeof(CaseNonKeyword), CaseNonKeyword.XX.getText());
-        public static readonly Option CASE_STATEMENT = new Option("CASE_STATEMENT", typeof(CaseStatement), CaseStatement.XX.getText());
+        public static readonly Option CASE_NONKEYWORDS = new Option("CASE_NONKEYWORDS", typeof(CaseNonKeyword), CaseNonKeyword.LOWER.getText());
+        public static readonly Option CASE_STATEMENT = new Option("CASE_STATEMENT", typeof(CaseStatement), CaseStatement.NONE.getText());
         public static readonly Option COLOR_BLOCKCOMMENT_RGB = new Option("COLOR_BLOCKCOMMENT_RGB", S, "#008080");
         public static readonly Option COLOR_CASE_RGB = new Option("COLOR_CASE_RGB", S, "#800080");
         public static readonly Option COLOR_LINECOMMENT_RGB = new Option("COLOR_LINECOMMENT_RGB", S, "#008000");
@@ -67,7 +67,7 @@ namespace com.velvotec.api.options
         public static readonly Option EDIT_USE_TABS_INDENT = new Option("EDIT_USE_TABS_INDENT", B, "false");
         public static readonly Option GEN_DECIMALPOINT_IS_COMMA = new Option("GEN_DECIMALPOINT_IS_COMMA", B, "false");
         public static readonly Option GEN_NBR_SPACES_INDENT = new Option("GEN_NBR_SPACES_INDENT", I, "3");
-        public static readonly Option GEN_SQL_AUTO_IND = new Option("GEN_SQL_AUTO_IND", typeof(SQLAutoIndent), SQLAutoIndent.XX.getText());
+        public static readonly Option GEN_SQL_AUTO_IND = new Option("GEN_SQL_AUTO_IND", typeof(SQLAutoIndent), SQLAutoIndent.NONE.getText());
         public static readonly Option IND_AFT_CONDITIONBR = new Option("IND_AFT_CONDITIONBR", B, "false");
         public static readonly Option IND_AFT_SELECTBR = new Option("IND_AFT_SELECTBR", B, "true");
         public static readonly Option IND_ANALYTICBRACKETINSIDE = new Option("IND_ANALYTICBRACKETINSIDE", B, "false");
