@@ -667,7 +667,7 @@ namespace TellaLin
             int tempValue;
             int.TryParse(alignmentAsPositionTextBox.Text, out tempValue);
             int defaultvalue;
-            int.TryParse(com.velvotec.api.options.Option.ALI_ASPOSITION.getDefault(), out defaultvalue);
+            int.TryParse(com.velvotec.api.options.Option.ALI_ASPOSITIONVALUE.getDefault(), out defaultvalue);
             if (tempValue > 200)
             {
                 alignmentAsPositionTextBox.Text = defaultvalue.ToString();
