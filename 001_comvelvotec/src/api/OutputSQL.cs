@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 using com.velvotec.api.enums;
 using com.velvotec.utilities.java;
@@ -148,7 +149,7 @@ namespace com.velvotec.api
         /// get the indentation of the line
         /// </summary>
         /// <param name="line"></param>
-        private void insertIndention(Line line)
+        protected virtual void insertIndention(Line line)
         {
             // insert additional indentation for the first line of the SQL statement only
             // check if IND_AUTO_1STLINE is disabled
@@ -195,7 +196,7 @@ namespace com.velvotec.api
         /// <summary>
         /// place blanks to before each token
         ///</summary>
-        private void insertPrecedingBlanks(Token token)
+        protected virtual void insertPrecedingBlanks(Token token)
         {
             // Total blanks to put before the token; with COLOR_WHITESPACES the blanks from the
             // input and the added ones are written separately.

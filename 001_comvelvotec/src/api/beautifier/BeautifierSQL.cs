@@ -2,11 +2,9 @@ using System;
 using System.ComponentModel.Design;
 using System.Runtime.CompilerServices;
 using com.velvotec.api.enums;
-using com.velvotec.api.exceptions;
 using com.velvotec.api.options;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
-using com.velvotec.api.util;
 
 namespace com.velvotec.api.beautifier
 {

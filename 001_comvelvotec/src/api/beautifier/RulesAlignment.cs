@@ -1,7 +1,6 @@
 using System;
 
 using com.velvotec.utilities.java;
-using com.velvotec.api.tokens.interfaces;
 using com.velvotec.api.tokens.token;
 using com.velvotec.api.options;
 using com.velvotec.api.tokens;

@@ -2,7 +2,6 @@ using System;
 
 using com.velvotec.api.enums;
 using com.velvotec.api.enums.gui;
-using com.velvotec.api.tokens.interfaces;
 using com.velvotec.api.tokens.token;
 using com.velvotec.api.options;
 using com.velvotec.utilities.java;

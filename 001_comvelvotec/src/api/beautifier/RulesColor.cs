@@ -1,4 +1,3 @@
-using com.velvotec.api.tokens.interfaces;
 using com.velvotec.api.enums;
 using com.velvotec.api.tokens.token;
 using com.velvotec.api.tokens;

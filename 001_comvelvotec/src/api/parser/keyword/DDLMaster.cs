@@ -1,5 +1,4 @@
 using com.velvotec.api.enums;
-using com.velvotec.api.formatter;
 using com.velvotec.api.parser.keyword;
 using com.velvotec.api.parser.regex;
 using com.velvotec.api.tokens.token;

@@ -62,6 +62,19 @@ namespace com.velvotec.api.parser.regex
         }
 
         /// <summary>
+        /// Short forms that give only the line breaks before and after the keyword.
+        /// </summary>
+        public virtual Regex add(string regexString, int? lbB, int? lbA = null)
+        {
+            return add(regexString, lbB, lbA, null, null);
+        }
+
+        public virtual Regex add(string regexString, KN kn, int? lbB, int? lbA)
+        {
+            return add(regexString, kn, lbB, lbA, null, null);
+        }
+
+        /// <summary>
         /// Structure regexes get KG.STRUCTURE_TEMP and no match actions, so the match action stays
         /// null.
         /// </summary>

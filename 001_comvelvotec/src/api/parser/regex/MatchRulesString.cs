@@ -12,7 +12,7 @@ namespace com.velvotec.api.parser.regex
     public class MatchRulesString
     {
         private readonly KG kwg;
-        private readonly IList<string> stringList = new List<string>();
+        private readonly List<string> stringList = new List<string>();
         private ISet asSet;
 
         public MatchRulesString(KG kg)
@@ -20,7 +20,7 @@ namespace com.velvotec.api.parser.regex
             kwg = kg;
         }
 
-        public virtual IList<string> getStringList()
+        public virtual List<string> getStringList()
         {
             return stringList;
         }

@@ -147,6 +147,14 @@ namespace com.velvotec.api.tokens.token
 		}
 
 		/// <summary>
+		/// Add an MatchedKeyword object with only the number of linebreaks before the Keyword.
+		/// </summary>
+		public virtual void addMatchedKeyword(KG kwg, KN kwn, int lbBefore)
+		{
+			addMatchedKeyword(kwg, kwn, lbBefore, null, null, null);
+		}
+
+		/// <summary>
 		/// Add an MatchedKeyword object.
 		/// </summary>
 		/// <param name="kwg">         is the Keyword group. </param>

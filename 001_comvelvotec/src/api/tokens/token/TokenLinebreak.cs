@@ -95,5 +95,13 @@ namespace com.velvotec.api.tokens.token
 			this.setNbrOfLinebreaksBeforeT(before);
 			setNbrOfLinebreaksAfterT(after);
 		}
+
+		/// <summary>
+		/// Sets only the breaks before the token; the count after it is kept.
+		/// </summary>
+		public virtual void setNbrOfLinebreaks(int before)
+		{
+			setNbrOfLinebreaks(before, null);
+		}
 	}
 }

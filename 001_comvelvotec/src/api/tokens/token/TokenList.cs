@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using com.velvotec.api.enums;
 using com.velvotec.api.parser.regex;
-using com.velvotec.api.tokens.atom;
 
 using StringUtil = com.velvotec.utilities.java.StringUtil;
 using TokenDebug = com.velvotec.utilities.java.TokenDebug;

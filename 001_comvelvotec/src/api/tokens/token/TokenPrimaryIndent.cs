@@ -1,7 +1,6 @@
 namespace com.velvotec.api.tokens.token
 {
-    using Gui = com.velvotec.api.gui.Gui;
-    using com.velvotec.api.gui;
+    using Gui = com.velvotec.api.OptionsApi;
     using com.velvotec.utilities.java;
     /// <summary>
     /// Indent of one token in spaces: a primary indent plus extra spaces, together with the indent
@@ -98,6 +97,14 @@ namespace com.velvotec.api.tokens.token
         }
 
         /// <summary>
+        /// Adds indent levels after the token only, like setIndent(null, additional).
+        /// </summary>
+        public virtual void setIndent(int additional)
+        {
+            setIndent(null, additional);
+        }
+
+        /// <summary>
         /// Ignored once locked; negative values are clamped to 0.
         /// </summary>
         public virtual void setPrimaryIndent(int i)
@@ -180,6 +187,14 @@ namespace com.velvotec.api.tokens.token
                 token.dbg.addStack("primaryInd: " + primaryIndent);
             }
             alignedAndLockedIndent = true;
+        }
+
+        /// <summary>
+        /// Aligns to the anchor's primary indent with no shift.
+        /// </summary>
+        public virtual void alignAndLock(Token tAnchor)
+        {
+            alignAndLock(tAnchor, 0, 0);
         }
 
         /// <summary>
