@@ -43,6 +43,11 @@ namespace Mitatix.NppPluginNET.PluginInfrastructure
             return SendMessage(hWnd, Msg, (IntPtr)wParam, (IntPtr)lParam);
         }
 
+        public static IntPtr SendMessage(IntPtr hWnd, uint Msg, int wParam, com.velvotec.api.enums.gui.eLangs_npp lParam)
+        {
+            return SendMessage(hWnd, Msg, (IntPtr)wParam, (IntPtr)(int)lParam);
+        }
+
         /// <summary>
         /// Like a Unicode P/Invoke: a zeroed buffer of capacity+1 UTF-16 chars, read back up to its NUL.
         /// </summary>
