@@ -646,6 +646,8 @@ namespace TellaLin
 			this.registrateProMenuItem.Name = "registrateProMenuItem";
 			this.registrateProMenuItem.Text = "Register Pro";
 			this.registrateProMenuItem.Click += this.registrateProMenuItem_Click;
+			this.profileMenuFlowLayoutPanel.AutoSize = true;
+			this.profileMenuFlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.profileMenuFlowLayoutPanel.Dock = DockStyle.Top;
 			this.profileMenuFlowLayoutPanel.Name = "profileMenuFlowLayoutPanel";
 			this.profileMenuFlowLayoutPanel.Controls.Add(this.profile1Button);
@@ -690,7 +692,8 @@ namespace TellaLin
 			this.hideOptionPanel.Click += this.hideOptionPanel_Click;
 			this.fullSplitContainer2.Dock = DockStyle.Fill;
 			this.fullSplitContainer2.Name = "fullSplitContainer2";
-			this.fullSplitContainer2.SplitterDistance = 800;
+			this.fullSplitContainer2.Size = new Size(1280, 740);
+			this.fullSplitContainer2.SplitterDistance = 760;
 			this.fullSplitContainer2.Panel1.Controls.Add(this.optionTabControl);
 			this.fullSplitContainer2.Panel1.Controls.Add(this.previewExampleflowLayoutPanel);
 			this.fullSplitContainer2.Panel1.Controls.Add(this.previewSQLrichTextBox);
@@ -699,6 +702,8 @@ namespace TellaLin
 			this.fullSplitContainer2.Panel2.Controls.Add(this.outputRichTextBox);
 			this.fullSplitContainer2.Panel2.Controls.Add(this.inputRichTextBox);
 			this.fullSplitContainer2.Panel2.Controls.Add(this.clipboardFlowLayoutPanel);
+			this.formatButtonsFlowLayoutPanel.AutoSize = true;
+			this.formatButtonsFlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.formatButtonsFlowLayoutPanel.Dock = DockStyle.Top;
 			this.formatButtonsFlowLayoutPanel.Name = "formatButtonsFlowLayoutPanel";
 			this.formatButtonsFlowLayoutPanel.Controls.Add(this.formatSQLButton);
@@ -788,6 +793,7 @@ namespace TellaLin
 			this.flowGeneral.Controls.Add(this.button2);
 			this.flowGeneral.SetFlowBreak(this.button2, true);
 			this.inputSQLflowLayoutPanel.AutoSize = true;
+			this.inputSQLflowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.inputSQLflowLayoutPanel.Name = "inputSQLflowLayoutPanel";
 			this.inputSQLflowLayoutPanel.Controls.Add(this.inputSQLLabel);
 			this.inputSQLflowLayoutPanel.Controls.Add(this.inputSQLDecrease);
@@ -808,6 +814,7 @@ namespace TellaLin
 			this.inputSQLAdd.Text = "+";
 			this.inputSQLAdd.Click += this.inputSQLAdd_Click;
 			this.DBNumSpacesflowLayoutPanel.AutoSize = true;
+			this.DBNumSpacesflowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.DBNumSpacesflowLayoutPanel.Name = "DBNumSpacesflowLayoutPanel";
 			this.DBNumSpacesflowLayoutPanel.Controls.Add(this.numSpacesLabel);
 			this.DBNumSpacesflowLayoutPanel.Controls.Add(this.reducenbrspaceslevelButton);
@@ -1040,6 +1047,7 @@ namespace TellaLin
 			this.flowOutputFormat.Controls.Add(this.button10);
 			this.flowOutputFormat.SetFlowBreak(this.button10, true);
 			this.outputSQLflowLayoutPanel.AutoSize = true;
+			this.outputSQLflowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.outputSQLflowLayoutPanel.Name = "outputSQLflowLayoutPanel";
 			this.outputSQLflowLayoutPanel.Controls.Add(this.outputSQLComboBoxlabel);
 			this.outputSQLflowLayoutPanel.Controls.Add(this.outputSQLComboBox);
@@ -1565,6 +1573,7 @@ namespace TellaLin
 			this.sqlIndentionIncreaseButton.Text = "+";
 			this.sqlIndentionIncreaseButton.Click += this.sqlIndentionIncreaseButton_Click;
 			this.bindNumSpaces2FlowLayoutPanel.AutoSize = true;
+			this.bindNumSpaces2FlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.bindNumSpaces2FlowLayoutPanel.Name = "bindNumSpaces2FlowLayoutPanel";
 			this.bindNumSpaces2FlowLayoutPanel.Controls.Add(this.bindNumberOfSpaces2Label);
 			this.bindNumSpaces2FlowLayoutPanel.Controls.Add(this.bindNumberOfSpaces2ComboBox);
@@ -2242,6 +2251,8 @@ namespace TellaLin
 			this.thankYouLabel.Visible = false;
 			this.thankYouLabel.Name = "thankYouLabel";
 			this.thankYouLabel.Text = "Thank you for registering!";
+			this.previewExampleflowLayoutPanel.AutoSize = true;
+			this.previewExampleflowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.previewExampleflowLayoutPanel.Dock = DockStyle.Bottom;
 			this.previewExampleflowLayoutPanel.Name = "previewExampleflowLayoutPanel";
 			this.previewExampleflowLayoutPanel.Controls.Add(this.previewSQLLabel);
@@ -2277,6 +2288,8 @@ namespace TellaLin
 			this.previewSQLrichTextBox.WordWrap = false;
 			this.previewSQLrichTextBox.Height = 220;
 			this.previewSQLrichTextBox.Name = "previewSQLrichTextBox";
+			this.clipboardFlowLayoutPanel.AutoSize = true;
+			this.clipboardFlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.clipboardFlowLayoutPanel.Dock = DockStyle.Top;
 			this.clipboardFlowLayoutPanel.Name = "clipboardFlowLayoutPanel";
 			this.clipboardFlowLayoutPanel.Controls.Add(this.formatSQLButton2);
