@@ -281,6 +281,35 @@ namespace TellaLin
             }
         }
 
+        /// <summary>
+        /// For CUSTOM ("My Output Format") the panel's My Output Format fields are put around the
+        /// lines; "{my-var}" in the prefixes becomes the variable name, as in the other languages.
+        /// </summary>
+        public override string getSqlStart()
+        {
+            return !isCustom() ? base.getSqlStart() : (frm.firstLinePrefixTextBox.Text + base.getSqlStart()).Replace("{my-var}", get(Option.MY_VARIABLENAME));
+        }
+
+        public override string getSqlLineStart()
+        {
+            return !isCustom() ? base.getSqlLineStart() : (frm.bodyLinePrefixTextBox.Text + base.getSqlLineStart()).Replace("{my-var}", get(Option.MY_VARIABLENAME));
+        }
+
+        public override string getSqlLineEnd()
+        {
+            return !isCustom() ? base.getSqlLineEnd() : frm.bodyLineSuffixTextBox.Text + base.getSqlLineEnd();
+        }
+
+        public override string getSqlEnd()
+        {
+            return !isCustom() ? base.getSqlEnd() : base.getSqlEnd() + frm.lastLineSuffixTextBox.Text;
+        }
+
+        private bool isCustom()
+        {
+            return FormatLanguage.getFromText(get(Option.OUTPUT_LANGUAGE)) == FormatLanguage.CUSTOM;
+        }
+
         private string guiValue(Control control)
         {
             switch (control)

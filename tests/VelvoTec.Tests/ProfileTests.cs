@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using TellaLin;
+using Xunit;
+
+namespace VelvoTec.Tests
+{
+    /// <summary>
+    /// Starts the options panel in standalone mode as a returning user's would be: velvotecgui.cfg
+    /// beside the program (BaseDirectory/VelvoTec, where IniFile looks) names this version and the
+    /// given profile folder, so no message box appears.
+    /// </summary>
+    internal static class Panel
+    {
+        internal static frmMyDlg start(string profileDir)
+        {
+            string iniDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelvoTec");
+            Directory.CreateDirectory(iniDir);
+            File.WriteAllText(Path.Combine(iniDir, "velvotecgui.cfg"),
+                "[VelvoTec]\r\ncurrentVersion=" + Application.ProductVersion + "\r\nprofilePathChars=" + profileDir + "\r\n");
+            frmMyDlg form = new frmMyDlg(new[] { "VelvoTec" });
+            form.Show();
+            return form;
+        }
+
+        internal static IEnumerable<Control> all(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
+        }
+
+        /// <summary>Types the file name into the next (Mono) file dialog and presses its button.</summary>
+        internal static void answerFileDialog(string file, string button)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is frmMyDlg));
+                if (dialog == null) return;
+                timer.Stop();
+                all(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                all(dialog).OfType<Button>().Single(b => b.Text == button).PerformClick();
+            };
+            timer.Start();
+        }
+    }
+
+    [Collection("frmMyDlg")]
+    public class ProfileTests : IDisposable
+    {
+        private readonly string profileDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        private frmMyDlg form;
+
+        public ProfileTests()
+        {
+            form = Panel.start(profileDir);
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Directory.Delete(profileDir, true);
+        }
+
+        private bool starred(string node)
+        {
+            return form.treeView1.Nodes.Find(node, true)[0].Text.EndsWith(" *");
+        }
+
+        [Fact]
+        public void SaveResetAndRestartKeepTheProfile()
+        {
+            bool lbbDefault = form.lbb_CommaCheckBox.Checked, lbaDefault = form.lba_CommaCheckBox.Checked;
+            form.lbb_CommaCheckBox.Checked = !lbbDefault;
+            form.saveToolStripMenuItem.PerformClick();
+            Assert.False(starred("NodeSQLLists"));
+
+            form.lba_CommaCheckBox.Checked = !lbaDefault;
+            form.resetProfileToolStripMenuItem.PerformClick();
+            Assert.Equal(lbaDefault, form.lba_CommaCheckBox.Checked);
+            Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
+            Assert.False(starred("NodeSQLLists"));
+
+            form.Dispose();
+            form = Panel.start(profileDir);
+            Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
+            Assert.Equal(lbaDefault, form.lba_CommaCheckBox.Checked);
+
+            form.numCommaschoiceComboBox.SelectedItem = "5";
+            form.Dispose();
+            form = Panel.start(profileDir);
+            Assert.Equal("5", form.numCommaschoiceComboBox.Text);
+            Assert.True(starred("NodeSQLLists"));
+        }
+
+        [Fact]
+        public void ExportedProfileImportsIntoAnotherProfile()
+        {
+            string file = Path.Combine(profileDir, "exported.json");
+            form.inputSQLComboBox.SelectedItem = "Oracle";
+            form.treeView1.SelectedNode = form.treeView1.Nodes.Find("Nodecolors", true)[0];
+            form.colorDialog1.Color = Color.FromArgb(0x12, 0x34, 0x56);
+            Timer cancel = new Timer { Interval = 50 };
+            cancel.Tick += (sender, e) => { cancel.Stop(); Application.OpenForms.Cast<Form>().First(f => !(f is frmMyDlg)).Close(); };
+            cancel.Start();
+            form.colorLiterals.PerformClick();
+
+            Panel.answerFileDialog(file, "Save");
+            form.exportProfiletoolStripButton4.PerformClick();
+            Assert.Contains("\"COLOR_LITERAL_RGB\" : \"#123456\"", File.ReadAllText(file));
+
+            form.profile2Button.PerformClick();
+            Assert.NotEqual("Oracle", form.inputSQLComboBox.Text);
+            Panel.answerFileDialog(file, "Open");
+            form.importProfileButton.PerformClick();
+
+            form.Dispose();
+            form = Panel.start(profileDir);
+            form.profile2Button.PerformClick();
+            Assert.Equal("Oracle", form.inputSQLComboBox.Text);
+            Assert.Equal(Color.FromArgb(0x12, 0x34, 0x56).ToArgb(), form.colorLiterals.ForeColor.ToArgb());
+            Assert.True(starred("Nodegeneral"));
+        }
+
+        [Fact]
+        public void ChangedOptionTakesTheProfileColourAndStarsItsTabUntilChangedBack()
+        {
+            form.lba_CommaCheckBox.Checked = !form.lba_CommaCheckBox.Checked;
+            Assert.Equal(form.profile1Button.ForeColor, form.lba_CommaCheckBox.ForeColor);
+            Assert.True(starred("NodeSQLLists"));
+            Assert.False(starred("Nodegeneral"));
+
+            form.lba_CommaCheckBox.Checked = !form.lba_CommaCheckBox.Checked;
+            Assert.NotEqual(form.profile1Button.ForeColor, form.lba_CommaCheckBox.ForeColor);
+            Assert.False(starred("NodeSQLLists"));
+        }
+
+        [Fact]
+        public void CopyToGivesAnotherProfileTheseOptionsAndEachProfileKeepsItsOwn()
+        {
+            bool lbbDefault = form.lbb_CommaCheckBox.Checked, lbaDefault = form.lba_CommaCheckBox.Checked;
+            form.lbb_CommaCheckBox.Checked = !lbbDefault;
+            form.copytoProfile2ToolStripMenuItem.PerformClick();
+            form.lba_CommaCheckBox.Checked = !lbaDefault;
+
+            form.profile2Button.PerformClick();
+            Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
+            Assert.Equal(lbaDefault, form.lba_CommaCheckBox.Checked);
+            form.profile3Button.PerformClick();
+            Assert.Equal(lbbDefault, form.lbb_CommaCheckBox.Checked);
+            form.profile1Button.PerformClick();
+            Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
+            Assert.Equal(!lbaDefault, form.lba_CommaCheckBox.Checked);
+        }
+
+        [Fact]
+        public void MyOutputFormatFieldsWrapTheGeneratedLines()
+        {
+            form.outputSQLComboBox.SelectedItem = "My Output Format";
+            form.alwaysGenerateCheckBox.Checked = true;
+            form.variableNameTextBox.Text = "q";
+            form.firstLinePrefixTextBox.Text = "var {my-var} = \"\"";
+            form.bodyLinePrefixTextBox.Text = "  + \"";
+            form.bodyLineSuffixTextBox.Text = " \"";
+            form.lastLineSuffixTextBox.Text = ";";
+            form.inputRichTextBox.Text = "select a";
+            form.formatSQLButton2.PerformClick();
+
+            Assert.Equal("var q = \"\"\n  + \"SELECT a \"\n;", form.outputRichTextBox.Text.Replace("\r\n", "\n"));
+        }
+    }
+}
