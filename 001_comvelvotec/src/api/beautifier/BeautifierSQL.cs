@@ -591,7 +591,7 @@ namespace com.velvotec.api.beautifier
 				beautifyCloseBracketSQL(token);
 				return true;
 			}
-			else if (token.isAlso(KG.MASTER))
+			else if (token.isAlso(KG.SQL_MASTER))
 			{
 				beautifySQLMasterKeyword(token);
 				return true;

@@ -55,7 +55,7 @@ namespace com.velvotec.api.parser.anchor
 					continue;
 				}
 
-				if (token.isAlso(KG.SQLHEADER) || token.isAlso(KN.WITH_CTE))
+				if (token.isAlso(KG.SQL_MASTER) || token.isAlso(KN.WITH_CTE))
 				{
 					// Only a header or CTE keyword directly after "(" marks that bracket as
 					// holding a subquery; parseOpenBracketInSQL later returns early for such

@@ -469,7 +469,7 @@ namespace com.velvotec.api.parser.anchor
             while( tokenlist.hasMoreTokens() )
             {
                 Token token = tokenlist.getNextAfterHasMore(skipValues);
-                if( token.isAlso(KG.SP_STMT_STARTER) )
+                if( token.isAlso(KG.SQL_MASTER) )
                 {
                     token.roleStmt.setStartSQL();
                 }

@@ -125,8 +125,8 @@ namespace com.velvotec.api.parser.keyword
 		}
 
 		/// <summary>
-		/// True when this pass matched kn on the token; the token then opens a structure. A CASE
-		/// that directly follows "(" makes that bracket a CASE bracket.
+		/// True when this pass matched kn on the token; the token then opens a structure and is its
+		/// own align token. A CASE that directly follows "(" makes that bracket a CASE bracket.
 		/// </summary>
 		public static bool checkStart(KG kg, KN kn, MatchAction ma)
 		{
@@ -135,7 +135,11 @@ namespace com.velvotec.api.parser.keyword
 				return false;
 			}
 			token.key.addMatchedKeyword(kg, kn, ma);
-			token.key.setAlignToken(token);
+			// A start that is also inside an outer structure keeps its alignment to that one.
+			if (!token.key.hasAlignToken())
+			{
+				token.key.setAlignToken(token);
+			}
 			token.roleStruct.setStartStructure(kn);
 			if (kn == KN.CASE)
 			{

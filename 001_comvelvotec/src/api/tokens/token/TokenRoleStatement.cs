@@ -139,7 +139,7 @@ namespace com.velvotec.api.tokens.token
 
 
         /// <summary>
-        /// Closes the root SQL on this token, then empties the given stack. Each MASTER_KEYWORD_SQL
+        /// Closes the root SQL on this token, then empties the given stack. Each SQL master keyword
         /// token popped marks this token as an SQL end, so nested SQL statements close together
         /// with the root. The caller's list is cleared.
         /// </summary>
@@ -161,7 +161,7 @@ namespace com.velvotec.api.tokens.token
             {
                 Token tSQLStack = sqlStack[sqlStack.Count - 1];
                 sqlStack.RemoveAt(sqlStack.Count - 1);
-                if (tSQLStack.isAlso(KG.MASTER_KEYWORD_SQL))
+                if (tSQLStack.isAlso(KG.SQL_MASTER))
                 {
                     // Repeated calls are idempotent once the status is END or START_AND_END,
                     // because neither equals START.
