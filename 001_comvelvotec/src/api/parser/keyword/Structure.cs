@@ -63,7 +63,7 @@ namespace com.velvotec.api.parser.keyword
 
 		/// <summary>
 		/// The header parser runs before the flow control parser on each token, each on its own
-		/// stack. The bracket right after a header is its parameter list.
+		/// stack, so the flow control keywords get the last word on a token both parsers match.
 		/// </summary>
 		public static void parse_SPH_SPS_Structure(params Skip[] values)
 		{
@@ -77,11 +77,6 @@ namespace com.velvotec.api.parser.keyword
 					continue;
 				}
 				SPHeaderStructure.parser.parse(sphStack, token);
-				Token top = sphStack[sphStack.Count - 1];
-				if (token.eq("(") && top.isAlso(KG.SP_HEADER) && token.getLastLogical() == top)
-				{
-					token.getBracket().setSurroundsSPParms(true);
-				}
 				structStack = spsStack;
 				SPSFlowControl.parser.parse(spsStack, token);
 				markConditionAndCase(spsStack);
