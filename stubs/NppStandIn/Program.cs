@@ -76,7 +76,7 @@ namespace NppStandIn
         {
             string exeDir = AppDomain.CurrentDomain.BaseDirectory;
             var host = new Program { ConfigDir = Path.Combine(exeDir, "plugins", "config") };
-            string plugin = Path.Combine(exeDir, "../../../../002_TellaLin/bin/Debug/net48/VelvoTec.dll");
+            string plugin = Path.Combine(exeDir, "../../../../../002_TellaLin/bin/Debug/net48/VelvoTec.dll");
             bool styles = false;
             var actions = new List<(string option, string value)>();
             for (int i = 0; i < args.Length; i++)
@@ -119,7 +119,14 @@ namespace NppStandIn
         public void Load(string path)
         {
             Directory.CreateDirectory(ConfigDir);
-            Assembly plugin = Assembly.LoadFrom(path);
+            Assembly plugin = Assembly.LoadFrom(Path.GetFullPath(path));
+            // The plug-in's own dependencies come from its folder in whatever version lies there: the binding
+            // redirects in its .dll.config do not reach the host (e.g. the resources ask for System.Resources.Extensions 4.0.0.0).
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string file = Path.Combine(Path.GetDirectoryName(plugin.Location), new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             exports = plugin.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 .Where(m => m.CustomAttributes.Any(a => a.AttributeType.FullName == "NppPlugin.DllExport.DllExportAttribute"))
                 .ToDictionary(m => m.Name);
@@ -225,8 +232,8 @@ namespace NppStandIn
                     else if ((DateTime.Now - seen[f]).TotalMilliseconds >= ms)
                     {
                         seen.Remove(f);
-                        Print("closed: " + f.Text);
-                        f.Close();
+                        Print("closed: " + f.Text + " " + f.GetType().Name);
+                        if (f == Panel) f.Hide(); else f.Close();
                     }
                 }
             };
