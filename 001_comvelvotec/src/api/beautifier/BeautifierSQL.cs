@@ -2,11 +2,9 @@ using System;
 using System.ComponentModel.Design;
 using System.Runtime.CompilerServices;
 using com.velvotec.api.enums;
-using com.velvotec.api.exceptions;
 using com.velvotec.api.options;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
-using com.velvotec.api.util;
 
 namespace com.velvotec.api.beautifier
 {
@@ -593,7 +591,7 @@ namespace com.velvotec.api.beautifier
 				beautifyCloseBracketSQL(token);
 				return true;
 			}
-			else if (token.isAlso(KG.MASTER))
+			else if (token.isAlso(KG.SQL_MASTER))
 			{
 				beautifySQLMasterKeyword(token);
 				return true;
