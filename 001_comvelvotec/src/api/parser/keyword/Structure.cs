@@ -63,7 +63,7 @@ namespace com.velvotec.api.parser.keyword
 
 		/// <summary>
 		/// The header parser runs before the flow control parser on each token, each on its own
-		/// stack. The bracket right after a header is its parameter list.
+		/// stack, so the flow control keywords get the last word on a token both parsers match.
 		/// </summary>
 		public static void parse_SPH_SPS_Structure(params Skip[] values)
 		{
@@ -77,11 +77,6 @@ namespace com.velvotec.api.parser.keyword
 					continue;
 				}
 				SPHeaderStructure.parser.parse(sphStack, token);
-				Token top = sphStack[sphStack.Count - 1];
-				if (token.eq("(") && top.isAlso(KG.SP_HEADER) && token.getLastLogical() == top)
-				{
-					token.getBracket().setSurroundsSPParms(true);
-				}
 				structStack = spsStack;
 				SPSFlowControl.parser.parse(spsStack, token);
 				markConditionAndCase(spsStack);
@@ -125,8 +120,8 @@ namespace com.velvotec.api.parser.keyword
 		}
 
 		/// <summary>
-		/// True when this pass matched kn on the token; the token then opens a structure. A CASE
-		/// that directly follows "(" makes that bracket a CASE bracket.
+		/// True when this pass matched kn on the token; the token then opens a structure and is its
+		/// own align token. A CASE that directly follows "(" makes that bracket a CASE bracket.
 		/// </summary>
 		public static bool checkStart(KG kg, KN kn, MatchAction ma)
 		{
@@ -135,7 +130,11 @@ namespace com.velvotec.api.parser.keyword
 				return false;
 			}
 			token.key.addMatchedKeyword(kg, kn, ma);
-			token.key.setAlignToken(token);
+			// A start that is also inside an outer structure keeps its alignment to that one.
+			if (!token.key.hasAlignToken())
+			{
+				token.key.setAlignToken(token);
+			}
 			token.roleStruct.setStartStructure(kn);
 			if (kn == KN.CASE)
 			{
