@@ -4,10 +4,8 @@ using System.IO;
 using System.Windows.Forms;
 using TellaLin.Dialoge;
 using DBeaver;
-using com.velvotec.common;
 using com.velvotec.api.options;
 using com.velvotec.api.enums.gui;
-using com.velvotec.api.enums.profile;
 
 namespace TellaLin
 {

@@ -1,7 +1,5 @@
-using com.velvotec.api.actions;
 using com.velvotec.api.enums;
 using com.velvotec.api.enums.gui;
-using com.velvotec.api.interfaces;
 using com.velvotec.api.options;
 using com.velvotec.utilities.debug;
 using Mitatix.NppPluginNET;
