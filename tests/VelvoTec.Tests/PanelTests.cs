@@ -4,13 +4,16 @@ using System.Windows.Forms;
 using TellaLin;
 using Xunit;
 
+// The panel, IniFileTests and DialogTests share IniFile's static settings, so test classes must
+// not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VelvoTec.Tests
 {
     /// <summary>
     /// The options panel in its standalone mode, started as a returning user's would be: the cfg
     /// names this version (no release message) and an empty profile folder of its own.
     /// </summary>
-    [Collection("frmMyDlg")]
     public class PanelTests : IDisposable
     {
         private readonly string profileDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -737,9 +737,26 @@ namespace TellaLin
 				new TreeNode("Alignment") { Name = "NodeAlignment" },
 				new TreeNode("Comments") { Name = "NodeComments" },
 				new TreeNode("White spaces") { Name = "NodeWhiteSpaces" },
-				new TreeNode("SQL", new TreeNode[] { new TreeNode("SELECT") { Name = "NodeSQLSelect" }, new TreeNode("Alignment") { Name = "NodeSQLAlignment" }, new TreeNode("INSERT/UPDATE/DELETE") { Name = "NodeSQLInsUpdDel" }, new TreeNode("MERGE") { Name = "NodeSQLMerge" }, new TreeNode("Lists") { Name = "NodeSQLLists" }, new TreeNode("My keyword lists") { Name = "NodeMyKeywordLists" }, new TreeNode("Conditions") { Name = "NodeSQLCond" }, new TreeNode("CASE") { Name = "NodeSQLCase" }, new TreeNode("Analytic functions") { Name = "NodeSQLAnalytic" } }) { Name = "NodeSQL" },
-				new TreeNode("Stored procedures", new TreeNode[] { new TreeNode("Parameters") { Name = "NodeSP1" }, new TreeNode("Conditions") { Name = "NodeSP2" }, new TreeNode("Variables") { Name = "NodeSP3" }, new TreeNode("Statements") { Name = "NodeSPStatements" } }) { Name = "NodeSP" },
-				new TreeNode("DDL", new TreeNode[] { new TreeNode("CREATE") { Name = "NodeDDLCreate" } }) { Name = "NodeDDL" },
+				new TreeNode("SQL", new TreeNode[] {
+					new TreeNode("SELECT") { Name = "NodeSQLSelect" },
+					new TreeNode("Alignment") { Name = "NodeSQLAlignment" },
+					new TreeNode("INSERT/UPDATE/DELETE") { Name = "NodeSQLInsUpdDel" },
+					new TreeNode("MERGE") { Name = "NodeSQLMerge" },
+					new TreeNode("Lists") { Name = "NodeSQLLists" },
+					new TreeNode("My keyword lists") { Name = "NodeMyKeywordLists" },
+					new TreeNode("Conditions") { Name = "NodeSQLCond" },
+					new TreeNode("CASE") { Name = "NodeSQLCase" },
+					new TreeNode("Analytic functions") { Name = "NodeSQLAnalytic" },
+				}) { Name = "NodeSQL" },
+				new TreeNode("Stored procedures", new TreeNode[] {
+					new TreeNode("Parameters") { Name = "NodeSP1" },
+					new TreeNode("Conditions") { Name = "NodeSP2" },
+					new TreeNode("Variables") { Name = "NodeSP3" },
+					new TreeNode("Statements") { Name = "NodeSPStatements" },
+				}) { Name = "NodeSP" },
+				new TreeNode("DDL", new TreeNode[] {
+					new TreeNode("CREATE") { Name = "NodeDDLCreate" },
+				}) { Name = "NodeDDL" },
 				new TreeNode("Extract/generate code") { Name = "NodeOutput2" },
 				new TreeNode("Licence") { Name = "NodeLicense" },
 			});
@@ -791,7 +808,6 @@ namespace TellaLin
 			this.flowGeneral.SetFlowBreak(this.delimiterTextBox, true);
 			this.flowGeneral.Controls.Add(this.onlinehelpGeneralButton);
 			this.flowGeneral.Controls.Add(this.button2);
-			this.flowGeneral.SetFlowBreak(this.button2, true);
 			this.inputSQLflowLayoutPanel.AutoSize = true;
 			this.inputSQLflowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.inputSQLflowLayoutPanel.Name = "inputSQLflowLayoutPanel";
@@ -896,7 +912,6 @@ namespace TellaLin
 			this.flowColor.Controls.Add(this.resetColorStandard);
 			this.flowColor.SetFlowBreak(this.resetColorStandard, true);
 			this.flowColor.Controls.Add(this.button3);
-			this.flowColor.SetFlowBreak(this.button3, true);
 			this.colorMasterkeyword.AutoSize = true;
 			this.colorMasterkeyword.Name = "colorMasterkeyword";
 			this.colorMasterkeyword.Text = "Master keywords";
@@ -985,7 +1000,6 @@ namespace TellaLin
 			this.flowUpperLower.Controls.Add(this.lowerUpperCaseKeywordtextBox);
 			this.flowUpperLower.SetFlowBreak(this.lowerUpperCaseKeywordtextBox, true);
 			this.flowUpperLower.Controls.Add(this.button8);
-			this.flowUpperLower.SetFlowBreak(this.button8, true);
 			this.UpperLowerCaseSQLLabel.AutoSize = true;
 			this.UpperLowerCaseSQLLabel.Name = "UpperLowerCaseSQLLabel";
 			this.UpperLowerCaseSQLLabel.Text = "Case of the whole SQL:";
@@ -1045,7 +1059,6 @@ namespace TellaLin
 			this.flowOutputFormat.Controls.Add(this.lbb_LastLineSuffixcheckBox);
 			this.flowOutputFormat.SetFlowBreak(this.lbb_LastLineSuffixcheckBox, true);
 			this.flowOutputFormat.Controls.Add(this.button10);
-			this.flowOutputFormat.SetFlowBreak(this.button10, true);
 			this.outputSQLflowLayoutPanel.AutoSize = true;
 			this.outputSQLflowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.outputSQLflowLayoutPanel.Name = "outputSQLflowLayoutPanel";
@@ -1100,7 +1113,6 @@ namespace TellaLin
 			this.flowAlignment.Controls.Add(this.tableLayoutAlignment);
 			this.flowAlignment.SetFlowBreak(this.tableLayoutAlignment, true);
 			this.flowAlignment.Controls.Add(this.button9);
-			this.flowAlignment.SetFlowBreak(this.button9, true);
 			this.tableLayoutAlignment.AutoSize = true;
 			this.tableLayoutAlignment.Name = "tableLayoutAlignment";
 			this.tableLayoutAlignment.ColumnCount = 4;
@@ -1155,7 +1167,6 @@ namespace TellaLin
 			this.flowComments.Controls.Add(this.indNonFormatZoneCheckBox);
 			this.flowComments.SetFlowBreak(this.indNonFormatZoneCheckBox, true);
 			this.flowComments.Controls.Add(this.button11);
-			this.flowComments.SetFlowBreak(this.button11, true);
 			this.noFormatBetweenCheckBox.AutoSize = true;
 			this.noFormatBetweenCheckBox.Name = "noFormatBetweenCheckBox";
 			this.noFormatBetweenCheckBox.Text = "Do not format between markers";
@@ -1205,7 +1216,6 @@ namespace TellaLin
 			this.flowWhiteSpaces.Controls.Add(this.emptyLinesIncreaseButton);
 			this.flowWhiteSpaces.SetFlowBreak(this.emptyLinesIncreaseButton, true);
 			this.flowWhiteSpaces.Controls.Add(this.button12);
-			this.flowWhiteSpaces.SetFlowBreak(this.button12, true);
 			this.spaceCommaChoiceComboBoxlabel.AutoSize = true;
 			this.spaceCommaChoiceComboBoxlabel.Name = "spaceCommaChoiceComboBoxlabel";
 			this.spaceCommaChoiceComboBoxlabel.Text = "Spaces at commas:";
@@ -1297,7 +1307,6 @@ namespace TellaLin
 			this.flowSQL.Controls.Add(this.bindNumberOfSpacesComboBox);
 			this.flowSQL.SetFlowBreak(this.bindNumberOfSpacesComboBox, true);
 			this.flowSQL.Controls.Add(this.button13);
-			this.flowSQL.SetFlowBreak(this.button13, true);
 			this.maxLineLengthLabel.AutoSize = true;
 			this.maxLineLengthLabel.Name = "maxLineLengthLabel";
 			this.maxLineLengthLabel.Text = "Page width:";
@@ -1412,7 +1421,6 @@ namespace TellaLin
 			this.flowSQLSelect.Controls.Add(this.lba_CloseSelectBracket);
 			this.flowSQLSelect.SetFlowBreak(this.lba_CloseSelectBracket, true);
 			this.flowSQLSelect.Controls.Add(this.button14);
-			this.flowSQLSelect.SetFlowBreak(this.button14, true);
 			this.compactSELECTbutton.AutoSize = true;
 			this.compactSELECTbutton.Name = "compactSELECTbutton";
 			this.compactSELECTbutton.Text = "Compact SELECT";
@@ -1552,7 +1560,6 @@ namespace TellaLin
 			this.flowSQLAlignment.Controls.Add(this.largeAxisButton);
 			this.flowSQLAlignment.SetFlowBreak(this.largeAxisButton, true);
 			this.flowSQLAlignment.Controls.Add(this.button1);
-			this.flowSQLAlignment.SetFlowBreak(this.button1, true);
 			this.justifyRightKeywordCheckbox.AutoSize = true;
 			this.justifyRightKeywordCheckbox.Name = "justifyRightKeywordCheckbox";
 			this.justifyRightKeywordCheckbox.Text = "Right-justify the keywords (axis)";
@@ -1604,7 +1611,6 @@ namespace TellaLin
 			this.flowSQLInsUpdDel.Controls.Add(this.numCommasINSERTcomboBox);
 			this.flowSQLInsUpdDel.SetFlowBreak(this.numCommasINSERTcomboBox, true);
 			this.flowSQLInsUpdDel.Controls.Add(this.button15);
-			this.flowSQLInsUpdDel.SetFlowBreak(this.button15, true);
 			this.numCommasINSERTLabel.AutoSize = true;
 			this.numCommasINSERTLabel.Name = "numCommasINSERTLabel";
 			this.numCommasINSERTLabel.Text = "Values per line in INSERT lists:";
@@ -1644,7 +1650,6 @@ namespace TellaLin
 			this.flowSQLLists.Controls.Add(this.numCommaschoiceComboBox);
 			this.flowSQLLists.SetFlowBreak(this.numCommaschoiceComboBox, true);
 			this.flowSQLLists.Controls.Add(this.button17);
-			this.flowSQLLists.SetFlowBreak(this.button17, true);
 			this.lbb_CommaCheckBox.AutoSize = true;
 			this.lbb_CommaCheckBox.Name = "lbb_CommaCheckBox";
 			this.lbb_CommaCheckBox.Text = "Line break before comma";
@@ -1695,7 +1700,6 @@ namespace TellaLin
 			this.flowMyKeywordLists.Controls.Add(this.numCommasFunc3L1ComboBox);
 			this.flowMyKeywordLists.SetFlowBreak(this.numCommasFunc3L1ComboBox, true);
 			this.flowMyKeywordLists.Controls.Add(this.button5);
-			this.flowMyKeywordLists.SetFlowBreak(this.button5, true);
 			this.numCommasFunc1Label.AutoSize = true;
 			this.numCommasFunc1Label.Name = "numCommasFunc1Label";
 			this.numCommasFunc1Label.Text = "Function list 1 - items per line / in the first line:";
@@ -1763,7 +1767,6 @@ namespace TellaLin
 			this.flowSQLCond.Controls.Add(this.ind_Having_And);
 			this.flowSQLCond.SetFlowBreak(this.ind_Having_And, true);
 			this.flowSQLCond.Controls.Add(this.button18);
-			this.flowSQLCond.SetFlowBreak(this.button18, true);
 			this.compactCondbutton.AutoSize = true;
 			this.compactCondbutton.Name = "compactCondbutton";
 			this.compactCondbutton.Text = "Compact conditions";
@@ -1879,7 +1882,6 @@ namespace TellaLin
 			this.flowSQLCase.Controls.Add(this.smallCASEPlusbutton);
 			this.flowSQLCase.SetFlowBreak(this.smallCASEPlusbutton, true);
 			this.flowSQLCase.Controls.Add(this.button19);
-			this.flowSQLCase.SetFlowBreak(this.button19, true);
 			this.compactCASEbutton.AutoSize = true;
 			this.compactCASEbutton.Name = "compactCASEbutton";
 			this.compactCASEbutton.Text = "Compact CASE";
@@ -1997,7 +1999,6 @@ namespace TellaLin
 			this.flowSQLAnalytic.Controls.Add(this.lb_StackAnalyticCheckBox);
 			this.flowSQLAnalytic.SetFlowBreak(this.lb_StackAnalyticCheckBox, true);
 			this.flowSQLAnalytic.Controls.Add(this.button7);
-			this.flowSQLAnalytic.SetFlowBreak(this.button7, true);
 			this.lbb_AnalyticPartitionByCheckBox.AutoSize = true;
 			this.lbb_AnalyticPartitionByCheckBox.Name = "lbb_AnalyticPartitionByCheckBox";
 			this.lbb_AnalyticPartitionByCheckBox.Text = "Line break before PARTITION BY";
@@ -2026,7 +2027,6 @@ namespace TellaLin
 			this.flowSPParms.Controls.Add(this.spNumCommaschoiceComboBox);
 			this.flowSPParms.SetFlowBreak(this.spNumCommaschoiceComboBox, true);
 			this.flowSPParms.Controls.Add(this.button20);
-			this.flowSPParms.SetFlowBreak(this.button20, true);
 			this.sp_lbb_CommaParmCheckBox.AutoSize = true;
 			this.sp_lbb_CommaParmCheckBox.Name = "sp_lbb_CommaParmCheckBox";
 			this.sp_lbb_CommaParmCheckBox.Text = "Line break before comma";
@@ -2087,7 +2087,6 @@ namespace TellaLin
 			this.flowSPStatements.SetFlowBreak(this.sp_lba_CommaStmtCheckbox, true);
 			this.flowSPStatements.Controls.Add(this.sp_ali_moveCommaLeftStmtCheckBox);
 			this.flowSPStatements.Controls.Add(this.sp_ali_moveCommaLeftOneStmtCheckBox);
-			this.flowSPStatements.SetFlowBreak(this.sp_ali_moveCommaLeftOneStmtCheckBox, true);
 			this.sp_lbb_CommaStmtCheckbox.AutoSize = true;
 			this.sp_lbb_CommaStmtCheckbox.Name = "sp_lbb_CommaStmtCheckbox";
 			this.sp_lbb_CommaStmtCheckbox.Text = "Line break before comma";
@@ -2117,7 +2116,6 @@ namespace TellaLin
 			this.flowDDLCreate.Controls.Add(this.ali_moveCommaLeftOneDDLCheckBox);
 			this.flowDDLCreate.SetFlowBreak(this.ali_moveCommaLeftOneDDLCheckBox, true);
 			this.flowDDLCreate.Controls.Add(this.button23);
-			this.flowDDLCreate.SetFlowBreak(this.button23, true);
 			this.lbb_CommaDDLCheckbox.AutoSize = true;
 			this.lbb_CommaDDLCheckbox.Name = "lbb_CommaDDLCheckbox";
 			this.lbb_CommaDDLCheckbox.Text = "Line break before comma";
@@ -2151,7 +2149,6 @@ namespace TellaLin
 			this.flowOutputGenerate.Controls.Add(this.generateCodebutton);
 			this.flowOutputGenerate.SetFlowBreak(this.generateCodebutton, true);
 			this.flowOutputGenerate.Controls.Add(this.button24);
-			this.flowOutputGenerate.SetFlowBreak(this.button24, true);
 			this.alwaysExtractCheckBox.AutoSize = true;
 			this.alwaysExtractCheckBox.Name = "alwaysExtractCheckBox";
 			this.alwaysExtractCheckBox.Text = "Always extract the SQL from code";
@@ -2201,7 +2198,6 @@ namespace TellaLin
 			this.flowLicense.SetFlowBreak(this.registrateButton, true);
 			this.flowLicense.Controls.Add(this.msgLicenseLabel);
 			this.flowLicense.Controls.Add(this.thankYouLabel);
-			this.flowLicense.SetFlowBreak(this.thankYouLabel, true);
 			this.licenseName1Label.AutoSize = true;
 			this.licenseName1Label.Name = "licenseName1Label";
 			this.licenseName1Label.Text = "First name:";
