@@ -10,6 +10,7 @@ using Xunit;
 
 namespace VelvoTec.Tests
 {
+    [Collection("frmMyDlg")]
     public class DialogTests
     {
         /// <summary>Runs the modal rename dialog, typing a name and pressing OK or Cancel from a timer.</summary>

@@ -20,12 +20,12 @@ namespace TellaLin.Forms
             MinimizeBox = false;
             MaximizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(300, 90);
+            ClientSize = new Size(480, 90);
 
             Label versionLabel = new Label { Text = "Installed release: " + installedRelease + "\nParser release: 6.25.09.28" };
-            versionLabel.SetBounds(10, 10, 280, 40);
+            versionLabel.SetBounds(10, 10, 460, 40);
             Button okButton = new Button { Text = "OK" };
-            okButton.SetBounds(215, 57, 75, 23);
+            okButton.SetBounds(395, 57, 75, 23);
             okButton.Click += (sender, e) => Close();
             Controls.AddRange(new Control[] { versionLabel, okButton });
             AcceptButton = okButton;
