@@ -4,10 +4,6 @@ using System.Windows.Forms;
 using TellaLin;
 using Xunit;
 
-// The panel, IniFileTests and DialogTests share IniFile's static settings, so test classes must
-// not run at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace VelvoTec.Tests
 {
     /// <summary>
