@@ -746,8 +746,8 @@ namespace TellaLin
             if (InitDone)
             {
                 IniFile.setBoolParm("livePreviewONcheckBox.Checked", livePreviewToolStripMenuItem.Checked);
+                livePreviewProfileChanged();
             }
-            livePreviewProfileChanged();
         }
 
         private void linebreakBeforeCommaCheckBox_CheckedChanged_1(object sender, EventArgs e)
