@@ -503,11 +503,27 @@ namespace TellaLin
 			this.colorDialog1 = new ColorDialog();
 			this.SuspendLayout();
 			this.menuStrip1.Name = "menuStrip1";
-			this.menuStrip1.Items.AddRange(new ToolStripItem[] { this.profileManageToolStripMenuItem, this.settingsMenuToolStripMenuItem, this.toolsStripMenuItem, this.teamStripMenuItem, this.helpToolStripMenuItem });
+			this.menuStrip1.Items.AddRange(new ToolStripItem[] {
+				this.profileManageToolStripMenuItem,
+				this.settingsMenuToolStripMenuItem,
+				this.toolsStripMenuItem,
+				this.teamStripMenuItem,
+				this.helpToolStripMenuItem,
+			});
 			this.profileManageToolStripMenuItem.Name = "profileManageToolStripMenuItem";
 			this.profileManageToolStripMenuItem.Text = "Profile";
 			this.profileManageToolStripMenuItem.MouseHover += this.profileManageToolStripMenuItem_MouseHover;
-			this.profileManageToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.saveToolStripMenuItem, this.renameToolStripMenuItem, this.resetProfileToolStripMenuItem, this.copyToProfileToolStripMenuItem, this.importProfileButton, this.exportProfiletoolStripButton4, this.showProfileWorkMenuItem, this.showProfileCommitMenuItem, this.profileFolderToolStripMenuItem });
+			this.profileManageToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+				this.saveToolStripMenuItem,
+				this.renameToolStripMenuItem,
+				this.resetProfileToolStripMenuItem,
+				this.copyToProfileToolStripMenuItem,
+				this.importProfileButton,
+				this.exportProfiletoolStripButton4,
+				this.showProfileWorkMenuItem,
+				this.showProfileCommitMenuItem,
+				this.profileFolderToolStripMenuItem,
+			});
 			this.saveToolStripMenuItem.Name = "saveToolStripMenuItem";
 			this.saveToolStripMenuItem.Text = "Save profile";
 			this.saveToolStripMenuItem.Click += this.saveToolStripMenuItem_Click;
@@ -519,7 +535,13 @@ namespace TellaLin
 			this.resetProfileToolStripMenuItem.Click += this.resetProfileToolStripMenuItem_Click;
 			this.copyToProfileToolStripMenuItem.Name = "copyToProfileToolStripMenuItem";
 			this.copyToProfileToolStripMenuItem.Text = "Copy to";
-			this.copyToProfileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.copytoProfile1ToolStripMenuItem, this.copytoProfile2ToolStripMenuItem, this.copytoProfile3ToolStripMenuItem, this.copytoProfile4ToolStripMenuItem, this.copytoProfile5ToolStripMenuItem });
+			this.copyToProfileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+				this.copytoProfile1ToolStripMenuItem,
+				this.copytoProfile2ToolStripMenuItem,
+				this.copytoProfile3ToolStripMenuItem,
+				this.copytoProfile4ToolStripMenuItem,
+				this.copytoProfile5ToolStripMenuItem,
+			});
 			this.copytoProfile1ToolStripMenuItem.Name = "copytoProfile1ToolStripMenuItem";
 			this.copytoProfile1ToolStripMenuItem.Text = "Profile 1";
 			this.copytoProfile1ToolStripMenuItem.Click += this.copytoProfile1ToolStripMenuItem_Click;
@@ -549,7 +571,13 @@ namespace TellaLin
 			this.showProfileCommitMenuItem.Click += this.showProfileCommitMenuItem_Click_1;
 			this.profileFolderToolStripMenuItem.Name = "profileFolderToolStripMenuItem";
 			this.profileFolderToolStripMenuItem.Text = "Profile folder";
-			this.profileFolderToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.showProfilePathMenuItem, this.setProfileDirStripMenuItem, this.resetProfileDirStripMenuItem, this.profileDirOpenCurrenttoolStripMenuItem, this.profileDirOpenDefaulttoolStripMenuItem });
+			this.profileFolderToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+				this.showProfilePathMenuItem,
+				this.setProfileDirStripMenuItem,
+				this.resetProfileDirStripMenuItem,
+				this.profileDirOpenCurrenttoolStripMenuItem,
+				this.profileDirOpenDefaulttoolStripMenuItem,
+			});
 			this.showProfilePathMenuItem.Name = "showProfilePathMenuItem";
 			this.showProfilePathMenuItem.Text = "Show";
 			this.showProfilePathMenuItem.Click += this.showProfilePathMenuItem_Click;
@@ -568,7 +596,19 @@ namespace TellaLin
 			this.settingsMenuToolStripMenuItem.Name = "settingsMenuToolStripMenuItem";
 			this.settingsMenuToolStripMenuItem.Text = "Settings";
 			this.settingsMenuToolStripMenuItem.MouseHover += this.notepadMenuToolStripMenuItem_MouseHover;
-			this.settingsMenuToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.livePreviewToolStripMenuItem, this.formatSelectedCodeToolStripMenuItem, this.formatDocumentWhenNothingSelectedToolStripMenuItem, this.showExampleBoxToolStripMenuItem, this.shortcutShiftAltFToolStripMenuItem, this.colorVelvoTecToolStripMenuItem, this.colorNotepadSQLToolStripMenuItem, this.colorKeepUnchangedToolStripMenuItem, this.colorCodeFoldingStyleToolStripMenuItem, this.showDebugToolStripMenuItem, this.clearDebugToolStripMenuItem });
+			this.settingsMenuToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+				this.livePreviewToolStripMenuItem,
+				this.formatSelectedCodeToolStripMenuItem,
+				this.formatDocumentWhenNothingSelectedToolStripMenuItem,
+				this.showExampleBoxToolStripMenuItem,
+				this.shortcutShiftAltFToolStripMenuItem,
+				this.colorVelvoTecToolStripMenuItem,
+				this.colorNotepadSQLToolStripMenuItem,
+				this.colorKeepUnchangedToolStripMenuItem,
+				this.colorCodeFoldingStyleToolStripMenuItem,
+				this.showDebugToolStripMenuItem,
+				this.clearDebugToolStripMenuItem,
+			});
 			this.livePreviewToolStripMenuItem.Checked = true;
 			this.livePreviewToolStripMenuItem.Name = "livePreviewToolStripMenuItem";
 			this.livePreviewToolStripMenuItem.Text = "Live preview";
@@ -610,7 +650,14 @@ namespace TellaLin
 			this.clearDebugToolStripMenuItem.Click += this.clearDebugToolStripMenuItem_Click;
 			this.toolsStripMenuItem.Name = "toolsStripMenuItem";
 			this.toolsStripMenuItem.Text = "Tools";
-			this.toolsStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.showDBeaverSettingToolStripMenuItem, this.showSSMSSettingToolStripMenuItem, this.showVSCodeSettingToolStripMenuItem, this.showVSSettingToolStripMenuItem, this.windowsHotkeyDefinitionToolStripMenuItem, this.markDbeavertoolStripMenuItem });
+			this.toolsStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+				this.showDBeaverSettingToolStripMenuItem,
+				this.showSSMSSettingToolStripMenuItem,
+				this.showVSCodeSettingToolStripMenuItem,
+				this.showVSSettingToolStripMenuItem,
+				this.windowsHotkeyDefinitionToolStripMenuItem,
+				this.markDbeavertoolStripMenuItem,
+			});
 			this.showDBeaverSettingToolStripMenuItem.Name = "showDBeaverSettingToolStripMenuItem";
 			this.showDBeaverSettingToolStripMenuItem.Text = "DBeaver settings";
 			this.showDBeaverSettingToolStripMenuItem.Click += this.showDBeaverSettingToolStripMenuItem_Click;
@@ -633,7 +680,12 @@ namespace TellaLin
 			this.teamStripMenuItem.Text = "Team";
 			this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
 			this.helpToolStripMenuItem.Text = "Help";
-			this.helpToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.toolStripMenuItem1, this.historyToolStripMenuItem, this.internetForumToolStripMenuItem, this.registrateProMenuItem });
+			this.helpToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+				this.toolStripMenuItem1,
+				this.historyToolStripMenuItem,
+				this.internetForumToolStripMenuItem,
+				this.registrateProMenuItem,
+			});
 			this.toolStripMenuItem1.Name = "toolStripMenuItem1";
 			this.toolStripMenuItem1.Text = "Version";
 			this.toolStripMenuItem1.Click += this.toolStripMenuItem1_Click;
