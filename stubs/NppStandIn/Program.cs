@@ -233,7 +233,10 @@ namespace NppStandIn
                     {
                         seen.Remove(f);
                         Print("closed: " + f.Text + " " + f.GetType().Name);
-                        if (f == Panel) f.Hide(); else f.Close();
+                        if (f == Panel)
+                            f.Hide();
+                        else
+                            f.Close();
                     }
                 }
             };
