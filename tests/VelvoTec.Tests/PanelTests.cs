@@ -10,7 +10,6 @@ namespace VelvoTec.Tests
     /// The options panel in its standalone mode, started as a returning user's would be: the cfg
     /// names this version (no release message) and an empty profile folder of its own.
     /// </summary>
-    [Collection("frmMyDlg")]
     public class PanelTests : IDisposable
     {
         private readonly string profileDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
