@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using TellaLin;
 using Xunit;
@@ -12,7 +13,8 @@ namespace VelvoTec.Tests
     /// <summary>
     /// Starts the options panel in standalone mode as a returning user's would be: velvotecgui.cfg
     /// beside the program (BaseDirectory/VelvoTec, where IniFile looks) names this version and the
-    /// given profile folder, so no message box appears.
+    /// given profile folder, so no message box appears. The panel's version is VelvoTec.dll's:
+    /// Mono's Application.ProductVersion is the calling assembly's when there is no entry assembly.
     /// </summary>
     internal static class Panel
     {
@@ -21,7 +23,7 @@ namespace VelvoTec.Tests
             string iniDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelvoTec");
             Directory.CreateDirectory(iniDir);
             File.WriteAllText(Path.Combine(iniDir, "velvotecgui.cfg"),
-                "[VelvoTec]\r\ncurrentVersion=" + Application.ProductVersion + "\r\nprofilePathChars=" + profileDir + "\r\n");
+                "[VelvoTec]\r\ncurrentVersion=" + typeof(frmMyDlg).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion + "\r\nprofilePathChars=" + profileDir + "\r\n");
             frmMyDlg form = new frmMyDlg(new[] { "VelvoTec" });
             form.Show();
             return form;
@@ -48,7 +50,6 @@ namespace VelvoTec.Tests
         }
     }
 
-    [Collection("frmMyDlg")]
     public class ProfileTests : IDisposable
     {
         private readonly string profileDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
