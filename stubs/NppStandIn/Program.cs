@@ -2,7 +2,8 @@
 // and does the host's part (window handles, exported functions, menu commands, NPPM_ messages, notifications,
 // the docked panel), then prints each document. Message numbers and struct layouts are Notepad++'s.
 // Usage: NppStandIn [--plugin DLL] [--config DIR] [--styles] [--close-after-ms N] [FILE | --ansi FILE]...
-//                   then, in their order: [--select START:END] [--run "MENU COMMAND"] [--activate N (1 = first)]...
+//                   then, in their order: [--select START:END] [--run "MENU COMMAND"] [--activate N (1 = first)]
+//                   [--click FIELD (a control or menu item of the docked panel)]...
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,7 +89,7 @@ namespace NppStandIn
                     case "--styles": styles = true; break;
                     case "--close-after-ms": host.CloseFormsAfter(int.Parse(args[++i])); break;
                     case "--ansi": host.Open(args[++i], true); break;
-                    case "--select": case "--run": case "--activate": actions.Add((args[i], args[++i])); break;
+                    case "--select": case "--run": case "--activate": case "--click": actions.Add((args[i], args[++i])); break;
                     default: host.Open(args[i], false); break;
                 }
             }
@@ -101,6 +102,8 @@ namespace NppStandIn
                     host.Run(value);
                 else if (option == "--activate")
                     host.Activate(int.Parse(value) - 1);
+                else if (option == "--click")
+                    host.Click(value);
                 else
                     host.Select(int.Parse(value.Split(':')[0]), int.Parse(value.Split(':')[1]));
             }
@@ -172,6 +175,17 @@ namespace NppStandIn
             UpdateUI();
         }
 
+        /// <summary>The user's click on the docked panel's control or menu item held in that field (a check box toggles).</summary>
+        public void Click(string field)
+        {
+            object item = Panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(Panel);
+            if (item is CheckBox box)
+                box.Checked = !box.Checked;
+            else
+                item.GetType().GetMethod("PerformClick").Invoke(item, null);
+            UpdateUI();
+        }
+
         public void Select(int start, int end)
         {
             Documents[Active].Message(2160, (IntPtr)start, (IntPtr)end); // SCI_SETSEL
@@ -233,6 +247,9 @@ namespace NppStandIn
                     {
                         seen.Remove(f);
                         Print("closed: " + f.Text + " " + f.GetType().Name);
+                        if (f != Panel) // what it showed: a message box's text (Mono's field), or its text boxes
+                            Print((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f)
+                                ?? string.Join("\n", f.Controls.OfType<TextBoxBase>().Select(t => t.Text)));
                         if (f == Panel)
                             f.Hide();
                         else

@@ -337,6 +337,7 @@ namespace TellaLin
         /// </summary>
         public static void define_Stylings(frmMyDlg f)
         {
+            frmMyDlg = f;
             currentScint = getCurrentScint();
 
             currentScint.StyleSetFore(1, new Colour(255, 153, 0));
