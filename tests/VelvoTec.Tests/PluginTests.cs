@@ -78,9 +78,10 @@ namespace VelvoTec.Tests
         {
             string[] bytes = new string[length];
             string section = Section(output, 1);
-            foreach (Match m in Regex.Matches(section, @"(\d+)-(\d+)=(\d+)"))
-                for (int i = int.Parse(m.Groups[1].Value); i < int.Parse(m.Groups[2].Value); i++)
-                    bytes[i] = m.Groups[3].Value;
+            foreach (Match line in Regex.Matches(section, "^line [^\n]* styles ([^\n]*)", RegexOptions.Multiline))
+                foreach (Match m in Regex.Matches(line.Groups[1].Value, @"(\d+)-(\d+)=(\d+)"))
+                    for (int i = int.Parse(m.Groups[1].Value); i < int.Parse(m.Groups[2].Value); i++)
+                        bytes[i] = m.Groups[3].Value;
             foreach (var (indicator, mark) in new[] { (5, "s"), (6, "b") })
                 foreach (Match m in Regex.Matches(Regex.Match(section, "indicator " + indicator + ": ([^\n]*)").Groups[1].Value, @"(\d+)-(\d+)"))
                     for (int i = int.Parse(m.Groups[1].Value); i < int.Parse(m.Groups[2].Value); i++)
