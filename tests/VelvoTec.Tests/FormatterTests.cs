@@ -113,6 +113,22 @@ namespace VelvoTec.Tests
         }
 
         [Fact]
+        public void TheLastTokenTakesTheRulesAndColoursOfTheOthers()
+        {
+            Assert.Equal(Lines("SELECT", "   a", "FROM t"), Format("select a from\nt"));
+            var tokenlist = new SQLFormatter(new OptionsApi()).formatSQL("select a from t -- ünïcode");
+            var tokens = new OutputSQLNpp(tokenlist).getFormattedSQLinNppTokenList().getTokenList();
+            Assert.Equal(TokenColorGroup.LINECOMMENT_03.getOrdinal(), tokens.Last().getColor());
+        }
+
+        [Fact]
+        public void CaseInABracketAlignsItsBranchesAndEndToCase()
+        {
+            Assert.Equal(Lines("SELECT", "   (CASE", "       WHEN a = 1 THEN 2", "    END) AS x", "FROM t"),
+                Format("select (case when a = 1 then 2 end) as x from t"));
+        }
+
+        [Fact]
         public void InsertUpdateDeleteAndMergeBreakAtTheirClauses()
         {
             string sql = "insert into t1 (a, b, c) values (1, 'x', 3);\nupdate t1 set a = 1, b = 2 where c = 3;\n"

@@ -152,6 +152,7 @@ namespace VelvoTec.Tests
             {
                 Assert.Equal(ExpectedStyling(formatter, 6, Encoding.UTF8.GetByteCount(text)), Styling(output, Encoding.UTF8.GetByteCount(text)));
                 Assert.Contains("line 1: fold 0x2000 markers 0x0 ", output);
+                Assert.Contains("line 5: fold 0x400 markers 0x0 ", output);
             }
         }
 

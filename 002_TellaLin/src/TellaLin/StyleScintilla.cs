@@ -130,6 +130,9 @@ namespace TellaLin
             while (ll.hasMoreLines())
             {
                 com.velvotec.api.tokens.Line l = ll.getNextLineInLoop();
+                // Past the last line the loop hands that line out again.
+                if (!ll.hasMoreLines())
+                    break;
 
                 level = l.getPrimaryIndentTotal();
                 // When indentation grows, the previous line becomes a fold header at its own level

@@ -99,8 +99,8 @@ namespace com.velvotec.api.beautifier
                 && token.hasNoLinebreak()
                 && !lastnonempty.isAlso(KG.SQL_STRUCTURE) && !lastnonempty.isAlso(KN.AND_OR_STRUCT))
             {
-                // The +1 leaves one column for the blank between the previous text and CASE.
-                token.ind.setPrimaryIndent(lastnonempty.now.getLineLength() + 1);
+                // CASE starts after the previous text and its own blanks (none in "(CASE").
+                token.ind.setPrimaryIndent(lastnonempty.now.getLineLength() + token.spa.getTotalNbrOfBlanks());
                 token.ind.setIndent2CursorPerformed();
                 return true;
             }

@@ -680,7 +680,7 @@ namespace com.velvotec.api.parser {
                     token.roleToken.setStartFrozenZone();
                 }
             }
-            if (token.isLastToken())
+            if (token.isLastToken() && token.roleToken.isInFrozenZone())
             {
                 token.roleToken.setEndFrozenZone();
             }
