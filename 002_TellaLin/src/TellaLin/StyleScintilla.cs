@@ -130,6 +130,9 @@ namespace TellaLin
             while (ll.hasMoreLines())
             {
                 com.velvotec.api.tokens.Line l = ll.getNextLineInLoop();
+                // Past the last line the loop hands that line out again.
+                if (!ll.hasMoreLines())
+                    break;
 
                 level = l.getPrimaryIndentTotal();
                 // When indentation grows, the previous line becomes a fold header at its own level
@@ -337,6 +340,7 @@ namespace TellaLin
         /// </summary>
         public static void define_Stylings(frmMyDlg f)
         {
+            frmMyDlg = f;
             currentScint = getCurrentScint();
 
             currentScint.StyleSetFore(1, new Colour(255, 153, 0));
