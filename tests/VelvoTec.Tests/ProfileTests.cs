@@ -171,6 +171,8 @@ namespace VelvoTec.Tests
             form.formatSQLButton2.PerformClick();
 
             Assert.Equal("var q = \"\"\n  + \"SELECT a \"\n;", form.outputRichTextBox.Text.Replace("\r\n", "\n"));
+            // The texts are kept in the profile's options, so they are saved with it.
+            Assert.Contains("\"MY_LASTLINESUFFIX\" : \";\"", form.getCurrentProfile().table2Json());
         }
     }
 }

@@ -71,6 +71,10 @@ namespace TellaLin
                 { form.noFormatStartTextField, Option.NOFORMATSTART },
                 { form.noFormatEndTextField, Option.NOFORMATEND },
                 { form.variableNameTextBox, Option.MY_VARIABLENAME },
+                { form.firstLinePrefixTextBox, Option.MY_FIRSTLINEPREFIX },
+                { form.bodyLinePrefixTextBox, Option.MY_BODYLINEPREFIX },
+                { form.bodyLineSuffixTextBox, Option.MY_BODYLINESUFFIX },
+                { form.lastLineSuffixTextBox, Option.MY_LASTLINESUFFIX },
 
                 { form.colorBlockComments, Option.COLOR_BLOCKCOMMENT_RGB },
                 { form.colorCaseKeyword, Option.COLOR_CASE_RGB },
@@ -282,27 +286,27 @@ namespace TellaLin
         }
 
         /// <summary>
-        /// For CUSTOM ("My Output Format") the panel's My Output Format fields are put around the
+        /// For CUSTOM ("My Output Format") the My Output Format texts are put around the
         /// lines; "{my-var}" in the prefixes becomes the variable name, as in the other languages.
         /// </summary>
         public override string getSqlStart()
         {
-            return !isCustom() ? base.getSqlStart() : (frm.firstLinePrefixTextBox.Text + base.getSqlStart()).Replace("{my-var}", get(Option.MY_VARIABLENAME));
+            return !isCustom() ? base.getSqlStart() : (get(Option.MY_FIRSTLINEPREFIX) + base.getSqlStart()).Replace("{my-var}", get(Option.MY_VARIABLENAME));
         }
 
         public override string getSqlLineStart()
         {
-            return !isCustom() ? base.getSqlLineStart() : (frm.bodyLinePrefixTextBox.Text + base.getSqlLineStart()).Replace("{my-var}", get(Option.MY_VARIABLENAME));
+            return !isCustom() ? base.getSqlLineStart() : (get(Option.MY_BODYLINEPREFIX) + base.getSqlLineStart()).Replace("{my-var}", get(Option.MY_VARIABLENAME));
         }
 
         public override string getSqlLineEnd()
         {
-            return !isCustom() ? base.getSqlLineEnd() : frm.bodyLineSuffixTextBox.Text + base.getSqlLineEnd();
+            return !isCustom() ? base.getSqlLineEnd() : get(Option.MY_BODYLINESUFFIX) + base.getSqlLineEnd();
         }
 
         public override string getSqlEnd()
         {
-            return !isCustom() ? base.getSqlEnd() : base.getSqlEnd() + frm.lastLineSuffixTextBox.Text;
+            return !isCustom() ? base.getSqlEnd() : base.getSqlEnd() + get(Option.MY_LASTLINESUFFIX);
         }
 
         private bool isCustom()

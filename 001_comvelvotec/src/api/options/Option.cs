@@ -252,6 +252,11 @@ namespace com.velvotec.api.options
         public static readonly Option WHSP_COMMA = new Option("WHSP_COMMA", typeof(SpacesComma), SpacesComma.ONEAFTER.getText());
         public static readonly Option WHSP_EQUAL = new Option("WHSP_EQUAL", typeof(SpacesEqual), SpacesEqual.ONEAROUND.getText());
         public static readonly Option WHSP_NONE_SQUARE_BRACKET = new Option("WHSP_NONE_SQUARE_BRACKET", B, "false");
+        // The "My Output Format" texts around the lines of the CUSTOM output language.
+        public static readonly Option MY_FIRSTLINEPREFIX = new Option("MY_FIRSTLINEPREFIX", S, "");
+        public static readonly Option MY_BODYLINEPREFIX = new Option("MY_BODYLINEPREFIX", S, "");
+        public static readonly Option MY_BODYLINESUFFIX = new Option("MY_BODYLINESUFFIX", S, "");
+        public static readonly Option MY_LASTLINESUFFIX = new Option("MY_LASTLINESUFFIX", S, "");
 
         private readonly string nameValue;
         private readonly int ordinalValue;
