@@ -19,13 +19,8 @@ namespace VelvoTec.Tests
 
         public StandaloneTests()
         {
-            string iniDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelvoTec");
-            Directory.CreateDirectory(iniDir);
             Directory.CreateDirectory(profileDir);
-            File.WriteAllText(Path.Combine(iniDir, "velvotecgui.cfg"),
-                "[VelvoTec]\r\ncurrentVersion=" + Application.ProductVersion + "\r\nprofilePathChars=" + profileDir + "\r\n");
-            form = new frmMyDlg(new[] { "VelvoTec" });
-            form.Show();
+            form = Panel.start(profileDir);
         }
 
         public void Dispose()
