@@ -20,11 +20,15 @@ namespace VelvoTec.Tests
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         private static readonly string Version = typeof(frmMyDlg).Assembly.GetName().Version.ToString();
         private const string Sql = "select a,b from t where a=1 and b=2\n";
+        private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         /// <summary>Runs the stand-in on the files with the ini lines (and a stored work profile) in a new config folder; returns its output.</summary>
-        private static string Run(string ini, string[] files, params string[] args) => Run(ini, null, files, args);
+        private static string Run(string ini, string[] files, params string[] args) => Run(ini, null, false, files, args);
 
-        private static string Run(string ini, string profile, string[] files, params string[] args)
+        private static string Run(string ini, string profile, string[] files, params string[] args) => Run(ini, profile, false, files, args);
+
+        /// <summary>With ansi the files are ANSI documents in Latin-1 and the stand-in runs in a Latin-1 locale made by localedef (Encoding.Default is then Windows-1252, as on Windows).</summary>
+        private static string Run(string ini, string profile, bool ansi, string[] files, params string[] args)
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(dir, "VelvoTec"));
@@ -33,13 +37,21 @@ namespace VelvoTec.Tests
                 File.WriteAllText(Path.Combine(dir, "VelvoTec", "profile1_work.json"), profile);
             string[] paths = files.Select((f, i) => Path.Combine(dir, (char)('a' + i) + ".sql")).ToArray();
             for (int i = 0; i < files.Length; i++)
-                File.WriteAllText(paths[i], files[i]);
+                File.WriteAllText(paths[i], files[i], ansi ? Latin1 : new UTF8Encoding(false));
+            if (ansi)
+                using (Process localedef = Process.Start("localedef", "-i en_US -f ISO-8859-1 \"" + Path.Combine(dir, "en_US.ISO-8859-1") + "\""))
+                    Assert.True(localedef.WaitForExit(60000) && localedef.ExitCode == 0);
             string exe = Path.Combine(Bin.Replace(Path.Combine("tests", "VelvoTec.Tests"), Path.Combine("stubs", "NppStandIn")), "NppStandIn.exe");
-            var arguments = new[] { exe, "--plugin", Path.Combine(Bin, "VelvoTec.dll"), "--config", dir, "--close-after-ms", "300" }.Concat(paths).Concat(args);
+            var arguments = new[] { exe, "--plugin", Path.Combine(Bin, "VelvoTec.dll"), "--config", dir, "--close-after-ms", "300" }.Concat(paths.SelectMany(p => ansi ? new[] { "--ansi", p } : new[] { p })).Concat(args);
             var start = new ProcessStartInfo("mono", string.Join(" ", arguments.Select(a => "\"" + a + "\"")))
             {
-                UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8,
+                UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = ansi ? Latin1 : Encoding.UTF8,
             };
+            if (ansi)
+            {
+                start.EnvironmentVariables["LOCPATH"] = dir;
+                start.EnvironmentVariables["LC_ALL"] = "en_US.ISO-8859-1";
+            }
             using (Process process = Process.Start(start))
             {
                 var output = process.StandardOutput.ReadToEndAsync();
@@ -91,15 +103,15 @@ namespace VelvoTec.Tests
 
         /// <summary>
         /// The styling of a document of length bytes with the formatted text at offset: each token in its colour
-        /// group's style, indicator 5 on added spaces, 6 on the last byte of an added line break; 0 elsewhere.
+        /// group's style, indicator 5 on added spaces, 6 on the last byte of an added line break; 0 elsewhere (bytes in UTF-8 unless given).
         /// </summary>
-        private static string[] ExpectedStyling(SQLFormatterNpp formatter, int offset, int length)
+        private static string[] ExpectedStyling(SQLFormatterNpp formatter, int offset, int length, Encoding encoding = null)
         {
             string[] bytes = Enumerable.Repeat("0", length).ToArray();
             int pos = offset;
             foreach (NppToken token in formatter.getNppTokenList().getTokenList())
             {
-                int end = pos + Encoding.UTF8.GetByteCount(token.getText());
+                int end = pos + (encoding ?? Encoding.UTF8).GetByteCount(token.getText());
                 for (int i = pos; i < end; i++)
                     bytes[i] = token.getColor() + (token.isAddedAlignmnetSpaces() || token.isAddedIndentSpaces() ? "s" : "");
                 if (token.isAddedLinebreak())
@@ -133,6 +145,19 @@ namespace VelvoTec.Tests
             Assert.Contains("line 0: fold 0x2000 markers 0x0 ", output);
             Assert.Contains("line 1: fold 0x1F markers 0x20000000 ", output);
             Assert.Contains("line 3: fold 0x1C markers 0x20000000 ", output);
+        }
+
+        [Fact]
+        public void FormatsAnsiDocumentWithStylesAndIndicatorsOnItsBytes()
+        {
+            string sql = "select 'café' as naïve, b from t where x='à' -- résumé\n";
+            SQLFormatterNpp formatter = Formatter(sql);
+            int length = formatter.getFormattedSQLinString().Length;
+
+            string output = Run("", null, true, new[] { sql }, "--run", "Format Selected SQL", "--styles");
+
+            Assert.Equal(Formatted(sql), Doc(output, 1));
+            Assert.Equal(ExpectedStyling(formatter, 0, length, Latin1), Styling(output, length));
         }
 
         [Theory]
