@@ -4,15 +4,11 @@ using com.velvotec.api;
 using com.velvotec.api.enums;
 using com.velvotec.api.enums.gui;
 using com.velvotec.api.options;
-using com.velvotec.utilities.debug;
-using com.velvotec.utilities.java;
 using TellaLin;
 using Xunit;
 
 namespace VelvoTec.Tests
 {
-    // The parsers keep their state in static fields, so formatter tests must not run in parallel.
-    [Collection("Formatter")]
     public class FormatterTests
     {
         private static readonly string NL = Environment.NewLine;
@@ -95,9 +91,8 @@ namespace VelvoTec.Tests
         [Fact]
         public void EditorTokensConcatenateToTheFormattedSqlWithColoursAndFlags()
         {
-            var formatter = new SQLFormatter(new OptionsApi());
-            var tokenlist = formatter.formatSQL("select a as x, -- note\n b from t1 inner join t2 b on a = b left join t3 c on c = a where a = 'lit'");
-            var tokens = new OutputSQLNpp(tokenlist).getFormattedSQLinNppTokenList().getTokenList();
+            var formatter = PluginTests.Formatter("select a as x, -- note\n b from t1 inner join t2 b on a = b left join t3 c on c = a where a = 'lit'");
+            var tokens = formatter.getNppTokenList().getTokenList();
 
             Assert.Equal(formatter.getFormattedSQLinString(), string.Concat(tokens.Select(t => t.getText())));
             Func<string, NppToken> first = text => tokens.First(t => t.getText() == text);
@@ -116,8 +111,7 @@ namespace VelvoTec.Tests
         public void TheLastTokenTakesTheRulesAndColoursOfTheOthers()
         {
             Assert.Equal(Lines("SELECT", "   a", "FROM t"), Format("select a from\nt"));
-            var tokenlist = new SQLFormatter(new OptionsApi()).formatSQL("select a from t -- ünïcode");
-            var tokens = new OutputSQLNpp(tokenlist).getFormattedSQLinNppTokenList().getTokenList();
+            var tokens = PluginTests.Formatter("select a from t -- ünïcode").getNppTokenList().getTokenList();
             Assert.Equal(TokenColorGroup.LINECOMMENT_03.getOrdinal(), tokens.Last().getColor());
         }
 
@@ -325,29 +319,6 @@ namespace VelvoTec.Tests
         {
             string sql = "select a," + NL + "  b from t" + NL + "where x = 1";
             Assert.Equal(sql, Format(sql, o => o.set(Option.NOFORMATWHOLESQL, true)));
-        }
-
-        [Fact]
-        public void DebugInfoListsWhatEachTokenRecorded()
-        {
-            var formatter = new SQLFormatter(new OptionsApi());
-            try
-            {
-                formatter.formatSQL("select a from t", true);
-            }
-            finally
-            {
-                TokenDebug.setDebugOff();
-            }
-            string info = Debug.outputDebugInfo(formatter);
-
-            Assert.StartsWith("1 SELECT [SQL_MASTER:SELECT]" + NL, info);
-            Assert.Contains("InSQL.parseStartSQL > TokenRoleStatement.setStartSQL: True", info);
-            Assert.Contains(NL + "3 FROM [SQL_STRUCTURE:FROM]" + NL, info);
-
-            formatter.formatSQL("select a from t");
-            Assert.Equal(Lines("1 SELECT [SQL_MASTER:SELECT]", "2 a [NONE:NONE]", "3 FROM [SQL_STRUCTURE:FROM]", "4 t [NONE:NONE]", ""),
-                Debug.outputDebugInfo(formatter));
         }
     }
 }

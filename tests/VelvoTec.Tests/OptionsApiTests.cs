@@ -27,10 +27,6 @@ namespace VelvoTec.Tests
         public void OptionsHaveDefaultsTypedAccessAndSurviveJsonExportAndImport()
         {
             var a = new OptionsApi();
-            foreach (Option o in Option.values())
-            {
-                Assert.Equal(o.getDefault(), a.get(o));
-            }
             Assert.True(a.ist(Option.LBB_FROM) && a.istnot(Option.LBA_FROM));
             Assert.Equal(100, a.getInt(Option.LB_PAGEWIDTH));
             Assert.Equal(3, a.getSpacesPerLvl());

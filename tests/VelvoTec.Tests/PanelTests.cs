@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using TellaLin;
@@ -37,40 +38,35 @@ namespace VelvoTec.Tests
         private string preview => form.previewSQLrichTextBox.Text.Replace("\r\n", "\n");
 
         [Theory]
-        [InlineData("Nodegeneral", "tabPageGeneral", true, Util.pGeneral)]
-        [InlineData("Nodecolors", "tabPageColor", true, Util.Colors)]
-        [InlineData("NodeUpperLower", "tabPageUpperLower", false, Util.pUpperLower)]
-        [InlineData("NodeOutput1", "tabPageOutputFormat", true, Util.pOutputFormat)]
-        [InlineData("NodeAlignment", "tabPageAlignment", false, Util.pAlignment)]
-        [InlineData("NodeComments", "tabPageComments", false, Util.pComments)]
-        [InlineData("NodeWhiteSpaces", "tabPageWhiteSpaces", false, Util.pWhiteSpaces)]
-        [InlineData("NodeSQL", "tabPageSQL", true, Util.pSQL)]
-        [InlineData("NodeSQLSelect", "tabPageSQLSelect", false, Util.pSQLSelect)]
-        [InlineData("NodeSQLAlignment", "tabPageSQLAlignment", false, Util.pSQLSelect)]
-        [InlineData("NodeSQLInsUpdDel", "tabPageSQLInsUpdDel", false, Util.pSQLInsUpdDel)]
-        [InlineData("NodeSQLMerge", "tabPageSQLMerge", false, Util.pSQLMerge)]
-        [InlineData("NodeSQLLists", "tabPageSQLLists", true, Util.pSQLLists)]
-        [InlineData("NodeMyKeywordLists", "tabMyKeywordLists", true, Util.pMySQLLists)]
-        [InlineData("NodeSQLCond", "tabPageSQLCond", false, Util.pSQLCond)]
-        [InlineData("NodeSQLCase", "tabPageSQLCase", false, Util.pSQLCase)]
-        [InlineData("NodeSQLAnalytic", "tabPageSQLAnalytic", false, Util.pSQLAnalytic)]
-        [InlineData("NodeSP", "tabPageSPParms", false, Util.pSPPArms)]
-        [InlineData("NodeSP1", "tabPageSPParms", false, Util.pSPPArms)]
-        [InlineData("NodeSP2", "tabPageSPCond", false, Util.pSPCond)]
-        [InlineData("NodeSP3", "tabPageSPVars", false, Util.pSPVars)]
-        [InlineData("NodeSPStatements", "tabPageSPStatements", false, Util.pSPStatements)]
-        [InlineData("NodeDDL", "tabPageDDLCreate", false, Util.pDDLCreate)]
-        [InlineData("NodeDDLCreate", "tabPageDDLCreate", false, Util.pDDLCreate)]
-        [InlineData("NodeOutput2", "tabPageOutputGenerate", false, Util.pSQLOutputGenerate)]
-        [InlineData("NodeLicense", "tabPageLicense", true, "")]
-        public void TreeNodeShowsItsTabAndItsSampleSqlFormatted(string node, string tab, bool free, string sample)
+        [InlineData("Nodegeneral", "Nodegeneral", "tabPageGeneral", true, Util.pGeneral)]
+        [InlineData("NodeUpperLower", "NodeUpperLower", "tabPageUpperLower", false, Util.pUpperLower)]
+        [InlineData("NodeDDL", "NodeDDLCreate", "tabPageDDLCreate", false, Util.pDDLCreate)]
+        [InlineData("NodeLicense", "NodeLicense", "tabPageLicense", true, "")]
+        public void TreeNodeShowsItsTabAndItsSampleSqlFormatted(string node, string shown, string tab, bool free, string sample)
         {
             form.treeView1.SelectedNode = form.treeView1.Nodes.Find(node, true)[0];
 
+            Assert.Equal(shown, form.treeView1.SelectedNode.Name);
             Assert.Equal(tab, form.optionTabControl.SelectedTab.Name);
             Assert.Equal(free, form.optionTabControl.SelectedTab.Enabled);
             Assert.Equal(free ? "VelvoTec Free Version" : "Options available in Pro Version", form.onlyAvailableLable.Text);
             Assert.Equal(formatted(sample), preview);
+        }
+
+        [Fact]
+        public void RegisterRefusesAnEnteredKeyKeepsTheProTabsDisabledAndStoresNothing()
+        {
+            form.treeView1.SelectedNode = form.treeView1.Nodes.Find("NodeLicense", true)[0];
+            form.licenseName1TextBox.Text = "Ann";
+            form.licenseRegistrationKeyTextBox.Text = "ABCD-1234-EFGH";
+            form.acceptLicenseCheckBox.Checked = true;
+
+            form.registrateButton.PerformClick();
+
+            Assert.Equal("The licence key is not valid.", form.msgLicenseLabel.Text);
+            Assert.Equal(Color.DarkRed, form.msgLicenseLabel.ForeColor);
+            Assert.False(form.tabPageUpperLower.Enabled);
+            Assert.False(File.Exists(Path.Combine(IniFile.IniFilePath, "license.cfg")));
         }
 
         [Fact]

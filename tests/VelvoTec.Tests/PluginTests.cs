@@ -63,7 +63,7 @@ namespace VelvoTec.Tests
         }
 
         /// <summary>The library's formatter, with the options the plug-in adds (COLOR_SQL, SQL output unless the profile generates code).</summary>
-        private static SQLFormatterNpp Formatter(string sql, FormatLanguage language = null, Option off = null)
+        internal static SQLFormatterNpp Formatter(string sql, FormatLanguage language = null, Option off = null)
         {
             var options = new OptionsApi();
             options.set(Option.COLOR_SQL, true);

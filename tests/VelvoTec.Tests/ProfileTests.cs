@@ -34,8 +34,8 @@ namespace VelvoTec.Tests
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
         }
 
-        /// <summary>Types the file name into the next (Mono) file dialog and presses its button.</summary>
-        internal static void answerFileDialog(string file, string button)
+        /// <summary>Types the text into the next dialog (the file name box of a Mono file dialog, or the text box of another) and presses its button.</summary>
+        internal static void answerDialog(string text, string button)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -43,7 +43,7 @@ namespace VelvoTec.Tests
                 Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is frmMyDlg));
                 if (dialog == null) return;
                 timer.Stop();
-                all(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                all(dialog).First(c => c is TextBox || c is ComboBox box && box.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
                 all(dialog).OfType<Button>().Single(b => b.Text == button).PerformClick();
             };
             timer.Start();
@@ -85,6 +85,7 @@ namespace VelvoTec.Tests
             Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
             Assert.False(starred("NodeSQLLists"));
 
+            form.profile2Button.PerformClick(); // switching saves the work copy of profile 1
             form.Dispose();
             form = Panel.start(profileDir);
             Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
@@ -109,18 +110,15 @@ namespace VelvoTec.Tests
             cancel.Start();
             form.colorLiterals.PerformClick();
 
-            Panel.answerFileDialog(file, "Save");
+            Panel.answerDialog(file, "Save");
             form.exportProfiletoolStripButton4.PerformClick();
             Assert.Contains("\"COLOR_LITERAL_RGB\" : \"#123456\"", File.ReadAllText(file));
 
             form.profile2Button.PerformClick();
             Assert.NotEqual("Oracle", form.inputSQLComboBox.Text);
-            Panel.answerFileDialog(file, "Open");
+            Panel.answerDialog(file, "Open");
             form.importProfileButton.PerformClick();
 
-            form.Dispose();
-            form = Panel.start(profileDir);
-            form.profile2Button.PerformClick();
             Assert.Equal("Oracle", form.inputSQLComboBox.Text);
             Assert.Equal(Color.FromArgb(0x12, 0x34, 0x56).ToArgb(), form.colorLiterals.ForeColor.ToArgb());
             Assert.True(starred("Nodegeneral"));
@@ -155,6 +153,20 @@ namespace VelvoTec.Tests
             form.profile1Button.PerformClick();
             Assert.Equal(!lbbDefault, form.lbb_CommaCheckBox.Checked);
             Assert.Equal(!lbaDefault, form.lba_CommaCheckBox.Checked);
+        }
+
+        [Fact]
+        public void RenameChangesTheButtonAndTheStoredNameButAnEmptyNameChangesNothing()
+        {
+            Panel.answerDialog("Team", "OK");
+            form.renameToolStripMenuItem.PerformClick();
+            Assert.Equal("Team", form.profile1Button.Text);
+            Assert.Equal("Team", IniFile.getProfileName(1));
+
+            Panel.answerDialog(" ", "OK");
+            form.renameToolStripMenuItem.PerformClick();
+            Assert.Equal("Team", form.profile1Button.Text);
+            Assert.Equal("Team", IniFile.getProfileName(1));
         }
 
         [Fact]

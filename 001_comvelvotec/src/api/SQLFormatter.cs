@@ -211,7 +211,7 @@ namespace com.velvotec.api
 			SPStatement.parse2ndPass_SETisSQL(Skip.IS_IN_COMMENT, Skip.NOT_1ST_IN_GROUP);
 
 
-			// sets Bracket.surroundsCondition after IF and WHILE (parameter lists: BracketCategory)
+			// sets Bracket.surroundingSPParms
 			Structure.parse_SPH_SPS_Structure(Skip.IS_SQL_MASTER_KEYWORD, Skip.IS_SQL_STRUCTURE_KEYWORD, Skip.IS_IN_COMMENT, Skip.NOT_1ST_IN_GROUP);
 			SPSFlowControl.parse2ndPass_CASE_IF_BEGIN_END_isSQL(Skip.IS_IN_COMMENT, Skip.NOT_1ST_IN_GROUP);
 

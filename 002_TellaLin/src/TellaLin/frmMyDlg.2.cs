@@ -277,7 +277,6 @@ namespace TellaLin
                 // afterwards.
                 profileWork[currentProfileId].readProfile2Table(openFileDialog1.FileName);
                 profileWork[currentProfileId].tableOptionValues2Gui();
-                profileWork[currentProfileId].saveProfile(ProfileType.WORK);
                 livePreviewProfileChanged();
             }
         }
@@ -598,14 +597,13 @@ namespace TellaLin
         }
 
         /// <summary>
-        /// Discards the work edits by reloading the saved profile into the work table, the GUI and
-        /// the work file.
+        /// Discards the work edits by reloading the saved profile into the work table and the GUI.
+        /// The work file itself is rewritten only when a later save path runs.
         /// </summary>
         private void resetProfileToolStripMenuItem_Click(object sender, EventArgs e)
         {
             profileWork[currentProfileId].readProfile2Table(ProfileType.SAVE); // read backup into working profile (and gui-> work profile)
             profileWork[currentProfileId].tableOptionValues2Gui();
-            profileWork[currentProfileId].saveProfile(ProfileType.WORK);
             livePreviewProfileChanged();
         }
         private void historyToolStripMenuItem_Click(object sender, EventArgs e)

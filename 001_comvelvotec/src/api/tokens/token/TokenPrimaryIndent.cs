@@ -1,6 +1,5 @@
 namespace com.velvotec.api.tokens.token
 {
-    using Gui = com.velvotec.api.OptionsApi;
     using com.velvotec.utilities.java;
     /// <summary>
     /// Indent of one token in spaces: a primary indent plus extra spaces, together with the indent
