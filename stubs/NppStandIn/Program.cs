@@ -18,7 +18,7 @@ namespace NppStandIn
 {
     public class Program
     {
-        public const uint NPPMSG = 0x400 + 1000, NPPN_FIRST = 1000, NPPM_GETFILENAME = 0x400 + 3000 + 3, SCN_UPDATEUI = 2007;
+        public const uint NPPMSG = 0x400 + 1000, NPPN_FIRST = 1000, NPPM_GETFILENAME = 0x400 + 3000 + 3, SCN_UPDATEUI = 2007, SCN_PAINTED = 2013;
         public static readonly IntPtr NppHandle = (IntPtr)0x1000, MainHandle = (IntPtr)0x1001, SecondHandle = (IntPtr)0x1002;
 
         public readonly List<Scintilla> Documents = new List<Scintilla>();
@@ -175,7 +175,10 @@ namespace NppStandIn
             UpdateUI();
         }
 
-        /// <summary>The user's click on the docked panel's control or menu item held in that field (a check box toggles).</summary>
+        /// <summary>
+        /// The user's click on the docked panel's control or menu item held in that field (a check box toggles);
+        /// the view then repaints: SCN_UPDATEUI for its changes, then SCN_PAINTED, as Scintilla sends them.
+        /// </summary>
         public void Click(string field)
         {
             object item = Panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(Panel);
@@ -184,6 +187,7 @@ namespace NppStandIn
             else
                 item.GetType().GetMethod("PerformClick").Invoke(item, null);
             UpdateUI();
+            Notify(MainHandle, IntPtr.Zero, SCN_PAINTED);
         }
 
         public void Select(int start, int end)

@@ -20,6 +20,8 @@ namespace VelvoTec.Tests
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         private static readonly string Version = typeof(frmMyDlg).Assembly.GetName().Version.ToString();
         private const string Sql = "select a,b from t where a=1 and b=2\n";
+        /// <summary>Sql between two comment lines; its query line without the line end is the selection 6:41.</summary>
+        private const string Commented = "-- ä\n" + Sql + "-- ö\n";
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         /// <summary>Runs the stand-in on the files with the ini lines (and a stored work profile) in a new config folder; returns its output.</summary>
@@ -76,6 +78,10 @@ namespace VelvoTec.Tests
         }
 
         private static string Formatted(string sql, Option off = null) => Formatter(sql, null, off).getFormattedSQLinString() + "\n";
+
+        /// <summary>Commented as the panel formats it with the selection START:END: with none (0:0) the whole document, else only the query line.</summary>
+        private static string Reformatted(string selection, Option off = null) => selection == "0:0" ? Formatted(Commented, off)
+            : "-- ä\n" + Formatter(Sql.TrimEnd('\n'), null, off).getFormattedSQLinString() + "\n-- ö\n";
 
         /// <summary>What is printed for document n (1 = first), from its header line on.</summary>
         private static string Section(string output, int n) => Regex.Match(output, "=== " + n + ": .*?\n(?==== |--- ini)", RegexOptions.Singleline).Value;
@@ -212,23 +218,26 @@ namespace VelvoTec.Tests
             Assert.Contains("colourSQLradioButton.Checked=1", output);
         }
 
-        [Fact]
-        public void ShowFormattingOptionsDocksThePanelWhoseFormatButtonReformats()
+        [Theory]
+        [InlineData("0:0")]
+        [InlineData("6:41")]
+        public void ShowFormattingOptionsDocksThePanelWhoseFormatButtonReformats(string selection)
         {
-            string output = Run("", new[] { Sql }, "--run", "Show Formatting Options", "--click", "formatSQLButton");
+            string output = Run("", new[] { Commented }, "--run", "Show Formatting Options", "--select", selection, "--click", "formatSQLButton");
 
             Assert.Contains("dock: VelvoTec " + Version + " -  Parser: 6.25.09.28 (Please do not use in Floating Mode) [VelvoTec]\n", output);
-            Assert.Equal(Formatted(Sql), Doc(output, 1));
+            Assert.Equal(Reformatted(selection), Doc(output, 1));
         }
 
         [Theory]
-        [InlineData("", true)]
-        [InlineData("livePreviewONcheckBox.Checked=0\n", false)]
-        public void ChangedOptionReformatsOnlyWithLivePreview(string ini, bool reformatted)
+        [InlineData("", "0:0", true)]
+        [InlineData("livePreviewONcheckBox.Checked=0\n", "0:0", false)]
+        [InlineData("", "6:41", true)]
+        public void ChangedOptionReformatsOnlyWithLivePreview(string ini, string selection, bool reformatted)
         {
-            string output = Run(ini, new[] { Sql }, "--run", "Show Formatting Options", "--click", "lba_SELECT");
+            string output = Run(ini, new[] { Commented }, "--run", "Show Formatting Options", "--select", selection, "--click", "lba_SELECT");
 
-            Assert.Equal(reformatted ? Formatted(Sql, Option.LBA_SELECT) : Sql, Doc(output, 1));
+            Assert.Equal(reformatted ? Reformatted(selection, Option.LBA_SELECT) : Commented, Doc(output, 1));
         }
 
         [Fact]
