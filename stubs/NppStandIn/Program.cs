@@ -85,7 +85,7 @@ namespace NppStandIn
                 switch (args[i])
                 {
                     case "--plugin": plugin = args[++i]; break;
-                    case "--config": host.ConfigDir = args[++i]; break;
+                    case "--config": host.ConfigDir = Path.GetFullPath(args[++i]); break;
                     case "--styles": styles = true; break;
                     case "--close-after-ms": host.CloseFormsAfter(int.Parse(args[++i])); break;
                     case "--ansi": host.Open(args[++i], true); break;
