@@ -55,19 +55,12 @@ namespace NppStandIn
             public string pszModuleName;
         }
 
+        /// <summary>The start of Scintilla's SCNotification, up to the fields the plug-in reads.</summary>
         [StructLayout(LayoutKind.Sequential)]
         struct SCNotification
         {
             public IntPtr hwndFrom, idFrom;
             public uint code;
-            public IntPtr position;
-            public int ch, modifiers, modificationType;
-            public IntPtr text, length, linesAdded;
-            public int message;
-            public IntPtr wParam, lParam, line;
-            public int foldLevelNow, foldLevelPrev, margin, listType, x, y, token;
-            public IntPtr annotationLinesAdded;
-            public int updated, listCompletionMethod, characterSource;
         }
 
         delegate void Command();
@@ -205,9 +198,9 @@ namespace NppStandIn
             UpdateUI();
         }
 
-        public void Notify(IntPtr from, IntPtr id, uint code, int updated = 0)
+        public void Notify(IntPtr from, IntPtr id, uint code)
         {
-            var notification = new SCNotification { hwndFrom = from, idFrom = id, code = code, updated = updated };
+            var notification = new SCNotification { hwndFrom = from, idFrom = id, code = code };
             IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(notification));
             Marshal.StructureToPtr(notification, p, false);
             exports["beNotified"].Invoke(null, new object[] { p });
@@ -219,9 +212,8 @@ namespace NppStandIn
         {
             while (Documents[Active].Updated != 0)
             {
-                int updated = Documents[Active].Updated;
                 Documents[Active].Updated = 0;
-                Notify(MainHandle, IntPtr.Zero, SCN_UPDATEUI, updated);
+                Notify(MainHandle, IntPtr.Zero, SCN_UPDATEUI);
             }
         }
 
