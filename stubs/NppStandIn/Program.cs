@@ -18,7 +18,7 @@ namespace NppStandIn
 {
     public class Program
     {
-        public const uint NPPMSG = 0x400 + 1000, NPPN_FIRST = 1000, NPPM_GETFILENAME = 0x400 + 3000 + 3, SCN_UPDATEUI = 2007;
+        public const uint NPPMSG = 0x400 + 1000, NPPN_FIRST = 1000, NPPM_GETFILENAME = 0x400 + 3000 + 3, SCN_UPDATEUI = 2007, SCN_PAINTED = 2013;
         public static readonly IntPtr NppHandle = (IntPtr)0x1000, MainHandle = (IntPtr)0x1001, SecondHandle = (IntPtr)0x1002;
 
         public readonly List<Scintilla> Documents = new List<Scintilla>();
@@ -55,19 +55,12 @@ namespace NppStandIn
             public string pszModuleName;
         }
 
+        /// <summary>The start of Scintilla's SCNotification, up to the fields the plug-in reads.</summary>
         [StructLayout(LayoutKind.Sequential)]
         struct SCNotification
         {
             public IntPtr hwndFrom, idFrom;
             public uint code;
-            public IntPtr position;
-            public int ch, modifiers, modificationType;
-            public IntPtr text, length, linesAdded;
-            public int message;
-            public IntPtr wParam, lParam, line;
-            public int foldLevelNow, foldLevelPrev, margin, listType, x, y, token;
-            public IntPtr annotationLinesAdded;
-            public int updated, listCompletionMethod, characterSource;
         }
 
         delegate void Command();
@@ -85,7 +78,7 @@ namespace NppStandIn
                 switch (args[i])
                 {
                     case "--plugin": plugin = args[++i]; break;
-                    case "--config": host.ConfigDir = args[++i]; break;
+                    case "--config": host.ConfigDir = Path.GetFullPath(args[++i]); break;
                     case "--styles": styles = true; break;
                     case "--close-after-ms": host.CloseFormsAfter(int.Parse(args[++i])); break;
                     case "--ansi": host.Open(args[++i], true); break;
@@ -175,7 +168,10 @@ namespace NppStandIn
             UpdateUI();
         }
 
-        /// <summary>The user's click on the docked panel's control or menu item held in that field (a check box toggles).</summary>
+        /// <summary>
+        /// The user's click on the docked panel's control or menu item held in that field (a check box toggles);
+        /// the view then repaints: SCN_UPDATEUI for its changes, then SCN_PAINTED, as Scintilla sends them.
+        /// </summary>
         public void Click(string field)
         {
             object item = Panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(Panel);
@@ -184,6 +180,7 @@ namespace NppStandIn
             else
                 item.GetType().GetMethod("PerformClick").Invoke(item, null);
             UpdateUI();
+            Notify(MainHandle, IntPtr.Zero, SCN_PAINTED);
         }
 
         public void Select(int start, int end)
@@ -201,9 +198,9 @@ namespace NppStandIn
             UpdateUI();
         }
 
-        public void Notify(IntPtr from, IntPtr id, uint code, int updated = 0)
+        public void Notify(IntPtr from, IntPtr id, uint code)
         {
-            var notification = new SCNotification { hwndFrom = from, idFrom = id, code = code, updated = updated };
+            var notification = new SCNotification { hwndFrom = from, idFrom = id, code = code };
             IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(notification));
             Marshal.StructureToPtr(notification, p, false);
             exports["beNotified"].Invoke(null, new object[] { p });
@@ -215,9 +212,8 @@ namespace NppStandIn
         {
             while (Documents[Active].Updated != 0)
             {
-                int updated = Documents[Active].Updated;
                 Documents[Active].Updated = 0;
-                Notify(MainHandle, IntPtr.Zero, SCN_UPDATEUI, updated);
+                Notify(MainHandle, IntPtr.Zero, SCN_UPDATEUI);
             }
         }
 
