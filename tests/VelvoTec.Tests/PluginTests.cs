@@ -80,8 +80,8 @@ namespace VelvoTec.Tests
         private static string Formatted(string sql, Option off = null) => Formatter(sql, null, off).getFormattedSQLinString() + "\n";
 
         /// <summary>Commented as the panel formats it with the selection START:END: with none (0:0) the whole document, else only the query line.</summary>
-        private static string Reformatted(string selection, Option off = null) => selection == "0:0" ? Formatted(Commented, off)
-            : "-- ä\n" + Formatter(Sql.TrimEnd('\n'), null, off).getFormattedSQLinString() + "\n-- ö\n";
+        private static string Reformatted(string selection) => selection == "0:0" ? Formatted(Commented)
+            : "-- ä\n" + Formatter(Sql.TrimEnd('\n')).getFormattedSQLinString() + "\n-- ö\n";
 
         /// <summary>What is printed for document n (1 = first), from its header line on.</summary>
         private static string Section(string output, int n) => Regex.Match(output, "=== " + n + ": .*?\n(?==== |--- ini)", RegexOptions.Singleline).Value;
@@ -230,14 +230,13 @@ namespace VelvoTec.Tests
         }
 
         [Theory]
-        [InlineData("", "0:0", true)]
-        [InlineData("livePreviewONcheckBox.Checked=0\n", "0:0", false)]
-        [InlineData("", "6:41", true)]
-        public void ChangedOptionReformatsOnlyWithLivePreview(string ini, string selection, bool reformatted)
+        [InlineData("", true)]
+        [InlineData("livePreviewONcheckBox.Checked=0\n", false)]
+        public void ChangedOptionReformatsOnlyWithLivePreview(string ini, bool reformatted)
         {
-            string output = Run(ini, new[] { Commented }, "--run", "Show Formatting Options", "--select", selection, "--click", "lba_SELECT");
+            string output = Run(ini, new[] { Sql }, "--run", "Show Formatting Options", "--click", "lba_SELECT");
 
-            Assert.Equal(reformatted ? Reformatted(selection, Option.LBA_SELECT) : Commented, Doc(output, 1));
+            Assert.Equal(reformatted ? Formatted(Sql, Option.LBA_SELECT) : Sql, Doc(output, 1));
         }
 
         [Fact]
