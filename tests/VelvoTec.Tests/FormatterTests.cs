@@ -349,5 +349,30 @@ namespace VelvoTec.Tests
             Assert.Equal(Lines("1 SELECT [SQL_MASTER:SELECT]", "2 a [NONE:NONE]", "3 FROM [SQL_STRUCTURE:FROM]", "4 t [NONE:NONE]", ""),
                 Debug.outputDebugInfo(formatter));
         }
+
+        [Fact]
+        public void GeneratedCodeEscapesQuotesForItsLanguage()
+        {
+            string sql = "select a.\"Full Name\", 'it''s' from t";
+            Assert.Equal(Lines(
+                "sql = \"\"",
+                "sql = sql & \"SELECT\" & vbCrLf",
+                "sql = sql & \"   a.\"\"Full Name\"\",\" & vbCrLf",
+                "sql = sql & \"   ''it''''s''\" & vbCrLf",
+                "sql = sql & \"FROM t\" & vbCrLf",
+                ""), Format(sql, o =>
+                {
+                    o.set(Option.EDIT_GENERATE_CODE, true);
+                    o.set(Option.EDIT_REPL_SINGLEQUOTE, true);
+                    o.set(FormatLanguage.VBSTRING5);
+                }));
+            // Any other output language escapes C-style.
+            Assert.Equal(Lines("", "SELECT", "   a.\\\"Full Name\\\",", "   'it''s'", "FROM t", ""), Format(sql, o =>
+            {
+                o.set(Option.EDIT_GENERATE_CODE, true);
+                o.set(FormatLanguage.CUSTOM);
+            }));
+        }
+
     }
 }

@@ -39,7 +39,7 @@ namespace com.velvotec.api.beautifier
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens())
             {
-                Token token = tokenlist.getNextAfterHasMore(Skip.NIFZ);
+                Token token = tokenlist.getNextAfterHasMore();
                 RulesCase.applyEscapeCharRules(token);
             }
         }

@@ -80,8 +80,8 @@ namespace com.velvotec.api.beautifier
         
         public static void applyEscapeCharRules(Token token)
         {
-            // Only the closing quote of a quoted string is escaped: doubled for VB style,
-            // backslash-escaped otherwise, and left unchanged for plain SQL.
+            // The token that closes a quoted name holds the whole name by now; its quotes are
+            // doubled for VB style, backslash-escaped otherwise, and left unchanged for plain SQL.
             if (token.roleToken.isInDoubleQuotes() && token.roleToken.isEndDoubleQuotes()) 
             // double quotes in a string VB/C the end character
             {
@@ -91,7 +91,7 @@ namespace com.velvotec.api.beautifier
                 }
                 else if(!gui.ist(FormatLanguage.SQL))
                 {
-                    token.replaceCharsInText("\"", "\\\\\\\""); // c-style
+                    token.replaceCharsInText("\"", "\\\""); // c-style
                 }
             }
             if (gui.ist(Option.EDIT_REPL_SINGLEQUOTE) && token.roleToken.isInLiteral()) 
