@@ -374,5 +374,24 @@ namespace VelvoTec.Tests
             }));
         }
 
+        [Fact]
+        public void MySqlAndHsqldbIfElseEndIfIndentLikeTheOtherDialects()
+        {
+            string sql = "create procedure p()\nbegin\nif a > 1 then\nset b = 1;\nelse\nset b = 2;\nend if;\nset c = 3;\nend";
+            foreach (DB db in new[] { DB.MYSQL, DB.HSQLDB })
+            {
+                Assert.Equal(Lines(
+                    "CREATE PROCEDURE p()",
+                    "   BEGIN",
+                    "      IF a > 1 THEN",
+                    "         SET b = 1;",
+                    "      ELSE",
+                    "         SET b = 2;",
+                    "      END IF;",
+                    "      SET c = 3;",
+                    "   END"), Format(sql, o => o.set(db)));
+            }
+        }
+
     }
 }

@@ -312,7 +312,7 @@ public class SPSFlowControl
 			rexList.addStructRegex("end +repeat$", KN.END_REPEAT);
 			rexList.addStructRegex("if$", KN.IF);
 			rexList.addStructRegex("elseif$", KN.ELSE_IF);
-			rexList.addStructRegex("endif$", KN.END_IF);
+			rexList.addStructRegex("end +if$", KN.END_IF);
 		}
 
 		protected internal override void checkLoop()
@@ -435,8 +435,8 @@ public class SPSFlowControl
 
 		protected internal override void checkIf()
 		{
-			// Only the token's own IF starts a structure here; THEN and END IF are checked only
-			// when the token is not IF, and no ELSE branch rule exists.
+			// Only the token's own IF starts a structure here; THEN, ELSE and END IF are checked
+			// only when the token is not IF.
 			if (token.isAlso(KN.IF))
 			{
 				Structure.checkStart(KG.SP_STMT_STARTER, KN.IF);
@@ -444,6 +444,7 @@ public class SPSFlowControl
 			else if (currentStackToken.isAlso(KN.IF))
 			{
 				Structure.checkIn(KG.SP_STMT_STARTER, KN.THEN, KN.THEN_IF);
+				Structure.checkIn(KG.SP_STMT_STARTER, KN.ELSE_IF, KN.ELSE_IF);
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_IF);
 			}
 		}
