@@ -393,5 +393,18 @@ namespace VelvoTec.Tests
             }
         }
 
+        [Fact]
+        public void LiteralsKeepTheirLinesAndTabsCountTheInitialIndentOnce()
+        {
+            Assert.Equal(Lines("SELECT", "   'first line", "    indented line'", "FROM t"),
+                Format("select 'first line\n    indented line' from t"));
+            // 4 initial spaces + 3 per level: one tab (of 3) and a space, then two tabs and a space.
+            Assert.Equal(Lines("\t SELECT", "\t\t a", "\t FROM t"), Format("select a from t", o =>
+            {
+                o.set(Option.IND_INITIALVALUE, 4);
+                o.set(Option.EDIT_USE_TABS_INDENT, true);
+            }));
+        }
+
     }
 }

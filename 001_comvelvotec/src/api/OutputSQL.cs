@@ -161,8 +161,6 @@ namespace com.velvotec.api
                 spacesIni += tokenlist.getIndentSpaces1stLine();
             }
 
-            exportString(blanks[System.Math.Min(MAXBLANKS,spacesIni)]);
-
             // ONLY calculate the primaryIndent value for the tokens in this line
             int primaryIndentTabs = line.getPrimaryIndentTotal();
 
@@ -188,6 +186,7 @@ namespace com.velvotec.api
             }
             else
             {
+                exportString(blanks[System.Math.Min(MAXBLANKS,spacesIni)]);
                 // lineindentation has already been multiplied with the specified number of spaces
                 exportString(blanks[System.Math.Min(MAXBLANKS,primaryIndentTabs)]);
             }

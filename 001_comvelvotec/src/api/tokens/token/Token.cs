@@ -253,7 +253,7 @@ namespace com.velvotec.api.tokens.token
 			{
 				string blanks = StringUtil.repeat(' ', token.spa.getTotalNbrOfBlanks());
 				string lbrs = StringUtil.repeat(Environment.NewLine, token.inp.getNbrOfLinebreaks());
-				setText(text + blanks + lbrs + token.getText());
+				setText(text + lbrs + blanks + token.getText());
 			}
 			return this;
 		}
