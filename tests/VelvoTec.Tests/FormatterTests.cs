@@ -406,5 +406,24 @@ namespace VelvoTec.Tests
             }));
         }
 
+        private static NppTokenList Coloured(string sql)
+        {
+            var options = new OptionsApi();
+            options.set(Option.COLOR_SQL, true);
+            return new SQLFormatterNpp(options).formatSQLNpp(sql, false);
+        }
+
+        [Fact]
+        public void FrozenZonesKeepTheirCaseAndBlockCommentsTakeTheirColourThroughout()
+        {
+            var tokens = Coloured("select a /* one two */ from t\n-- NOFORMAT_START\nselect b from u\n-- NOFORMAT_END").getTokenList();
+
+            Assert.Equal(Lines("SELECT", "   a /* one two */", "FROM t", "-- NOFORMAT_START", "select b from u", "-- NOFORMAT_END"),
+                string.Concat(tokens.Select(t => t.getText())));
+            Assert.All(tokens.Where(t => new[] { "/*", "one", "two", "*/" }.Contains(t.getText())),
+                t => Assert.Equal(TokenColorGroup.BLOCKCOMMENT_05.getOrdinal(), t.getColor()));
+            Assert.Equal(TokenColorGroup.DEFAULT_04.getOrdinal(), tokens.First(t => t.getText() == "select").getColor());
+        }
+
     }
 }

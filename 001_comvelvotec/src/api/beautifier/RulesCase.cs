@@ -126,7 +126,7 @@ namespace com.velvotec.api.beautifier
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens()) // loop per token
             {
-                var token = tokenlist.getNextAfterHasMore(Skip.NIFZ);
+                var token = tokenlist.getNextAfterHasMore(Skip.NIFZ, Skip.IS_IN_FROZEN_ZONE);
                 applyGuiLowerUpperCase(token);
             }
         }

@@ -33,7 +33,7 @@ namespace com.velvotec.api.beautifier
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens()) // loop per token
             {
-                var token = tokenlist.getNextAfterHasMore(Skip.IS_IN_FROZEN_ZONE);
+                var token = tokenlist.getNextAfterHasMore();
                 applyColorRules(token);
             }
         }
@@ -62,8 +62,9 @@ namespace com.velvotec.api.beautifier
             }
             else
             {
-                // Tokens outside the format zone keep the default or comment colour set above.
-                if (token.roleToken.isNotInFormatZone()){return;} // do nothing
+                // Tokens outside the format zone or in a frozen zone keep the default or comment
+                // colour set above.
+                if (token.roleToken.isNotInFormatZone() || token.roleToken.isInFrozenZone()){return;} // do nothing
                 if (token.roleStmt.isInSP())
                 {
                     applyColorSPToken(token);
