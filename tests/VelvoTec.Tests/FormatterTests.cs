@@ -425,5 +425,13 @@ namespace VelvoTec.Tests
             Assert.Equal(TokenColorGroup.DEFAULT_04.getOrdinal(), tokens.First(t => t.getText() == "select").getColor());
         }
 
+        [Fact]
+        public void BracketLevelsTakeTheStylesOneToSevenThenZero()
+        {
+            var tokens = Coloured("select ((((((((a)))))))) from t").getTokenList();
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 0 }, tokens.Where(t => t.getText() == "(").Select(t => t.getColor()));
+            Assert.Equal(new[] { 0, 7, 6, 5, 4, 3, 2, 1 }, tokens.Where(t => t.getText() == ")").Select(t => t.getColor()));
+        }
     }
 }

@@ -2,11 +2,13 @@ namespace com.velvotec.api.enums
 {
     /// <summary>
     /// Colour group of a token. getOrdinal() is the Scintilla style number in the name (the
-    /// plug-in styles text with it); getFromOrdinal takes the position in declaration order, so
-    /// the bracket colours (bracket level modulo 8, RulesColor) cycle through all eight groups.
+    /// plug-in styles text with it); getFromOrdinal takes that number, so the bracket colours
+    /// (bracket level modulo 8, RulesColor) cycle through the styles 0 to 7.
     /// </summary>
     public sealed class TokenColorGroup
     {
+        public static readonly TokenColorGroup BRACKET_00          = new TokenColorGroup(0);
+        public static readonly TokenColorGroup BRACKET_01          = new TokenColorGroup(1);
         public static readonly TokenColorGroup RESERVEDWORD_02     = new TokenColorGroup(2);
         public static readonly TokenColorGroup LINECOMMENT_03      = new TokenColorGroup(3);
         public static readonly TokenColorGroup DEFAULT_04          = new TokenColorGroup(4);
@@ -18,8 +20,8 @@ namespace com.velvotec.api.enums
 
         private static readonly TokenColorGroup[] valueArray =
         {
-            RESERVEDWORD_02, LINECOMMENT_03, DEFAULT_04, BLOCKCOMMENT_05, MASTERKEYWORD_06,
-            GROUPLITERAL_07, STRUCTUREKEYWORD_08, CASE_11
+            BRACKET_00, BRACKET_01, RESERVEDWORD_02, LINECOMMENT_03, DEFAULT_04, BLOCKCOMMENT_05,
+            MASTERKEYWORD_06, GROUPLITERAL_07, STRUCTUREKEYWORD_08, CASE_11
         };
 
         private readonly int style;
@@ -36,7 +38,7 @@ namespace com.velvotec.api.enums
 
         public static TokenColorGroup getFromOrdinal(int i)
         {
-            return valueArray[i];
+            return System.Array.Find(valueArray, group => group.style == i);
         }
     }
 }
