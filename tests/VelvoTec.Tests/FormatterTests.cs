@@ -320,5 +320,82 @@ namespace VelvoTec.Tests
             string sql = "select a," + NL + "  b from t" + NL + "where x = 1";
             Assert.Equal(sql, Format(sql, o => o.set(Option.NOFORMATWHOLESQL, true)));
         }
+
+        [Fact]
+        public void GeneratedCodeEscapesQuotesForItsLanguage()
+        {
+            string sql = "select a.\"Full Name\", 'it''s' from t";
+            Assert.Equal(Lines(
+                "sql = \"\"",
+                "sql = sql & \"SELECT\" & vbCrLf",
+                "sql = sql & \"   a.\"\"Full Name\"\",\" & vbCrLf",
+                "sql = sql & \"   ''it''''s''\" & vbCrLf",
+                "sql = sql & \"FROM t\" & vbCrLf",
+                ""), Format(sql, o =>
+                {
+                    o.set(Option.EDIT_GENERATE_CODE, true);
+                    o.set(Option.EDIT_REPL_SINGLEQUOTE, true);
+                    o.set(FormatLanguage.VBSTRING5);
+                }));
+            // Any other output language escapes C-style.
+            Assert.Equal(Lines("", "SELECT", "   a.\\\"Full Name\\\",", "   'it''s'", "FROM t", ""), Format(sql, o =>
+            {
+                o.set(Option.EDIT_GENERATE_CODE, true);
+                o.set(FormatLanguage.CUSTOM);
+            }));
+        }
+
+        [Fact]
+        public void MySqlAndHsqldbIfElseEndIfIndentLikeTheOtherDialects()
+        {
+            string sql = "create procedure p()\nbegin\nif a > 1 then\nset b = 1;\nelse\nset b = 2;\nend if;\nset c = 3;\nend";
+            foreach (DB db in new[] { DB.MYSQL, DB.HSQLDB })
+            {
+                Assert.Equal(Lines(
+                    "CREATE PROCEDURE p()",
+                    "   BEGIN",
+                    "      IF a > 1 THEN",
+                    "         SET b = 1;",
+                    "      ELSE",
+                    "         SET b = 2;",
+                    "      END IF;",
+                    "      SET c = 3;",
+                    "   END"), Format(sql, o => o.set(db)));
+            }
+        }
+
+        [Fact]
+        public void LiteralsKeepTheirLinesAndTabsCountTheInitialIndentOnce()
+        {
+            Assert.Equal(Lines("SELECT", "   'first line", "    indented line'", "FROM t"),
+                Format("select 'first line\n    indented line' from t"));
+            // 4 initial spaces + 3 per level: one tab (of 3) and a space, then two tabs and a space.
+            Assert.Equal(Lines("\t SELECT", "\t\t a", "\t FROM t"), Format("select a from t", o =>
+            {
+                o.set(Option.IND_INITIALVALUE, 4);
+                o.set(Option.EDIT_USE_TABS_INDENT, true);
+            }));
+        }
+
+        [Fact]
+        public void FrozenZonesKeepTheirCaseAndBlockCommentsTakeTheirColourThroughout()
+        {
+            var tokens = PluginTests.Formatter("select a /* one two */ from t\n-- NOFORMAT_START\nselect b from u\n-- NOFORMAT_END").getNppTokenList().getTokenList();
+
+            Assert.Equal(Lines("SELECT", "   a /* one two */", "FROM t", "-- NOFORMAT_START", "select b from u", "-- NOFORMAT_END"),
+                string.Concat(tokens.Select(t => t.getText())));
+            Assert.All(tokens.Where(t => new[] { "/*", "one", "two", "*/" }.Contains(t.getText())),
+                t => Assert.Equal(TokenColorGroup.BLOCKCOMMENT_05.getOrdinal(), t.getColor()));
+            Assert.Equal(TokenColorGroup.DEFAULT_04.getOrdinal(), tokens.First(t => t.getText() == "select").getColor());
+        }
+
+        [Fact]
+        public void BracketLevelsTakeTheStylesOneToSevenThenZero()
+        {
+            var tokens = PluginTests.Formatter("select ((((((((a)))))))) from t").getNppTokenList().getTokenList();
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 0 }, tokens.Where(t => t.getText() == "(").Select(t => t.getColor()));
+            Assert.Equal(new[] { 0, 7, 6, 5, 4, 3, 2, 1 }, tokens.Where(t => t.getText() == ")").Select(t => t.getColor()));
+        }
     }
 }
