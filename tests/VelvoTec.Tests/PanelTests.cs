@@ -11,23 +11,8 @@ namespace VelvoTec.Tests
     /// The options panel in its standalone mode, started as a returning user's would be: the cfg
     /// names this version (no release message) and an empty profile folder of its own.
     /// </summary>
-    public class PanelTests : IDisposable
+    public class PanelTests : PanelTest
     {
-        private readonly string profileDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly frmMyDlg form;
-
-        public PanelTests()
-        {
-            Directory.CreateDirectory(profileDir);
-            form = Panel.start(profileDir);
-        }
-
-        public void Dispose()
-        {
-            form.Dispose();
-            Directory.Delete(profileDir, true);
-        }
-
         private string formatted(string sql)
         {
             SQLFormatterNpp formatter = new SQLFormatterNpp(form.getCurrentProfile());

@@ -50,22 +50,26 @@ namespace VelvoTec.Tests
         }
     }
 
-    public class ProfileTests : IDisposable
+    /// <summary>A test on the panel started by Panel.start with an empty profile folder of its own.</summary>
+    public abstract class PanelTest : IDisposable
     {
-        private readonly string profileDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        private frmMyDlg form;
+        protected readonly string profileDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        protected frmMyDlg form;
 
-        public ProfileTests()
+        protected PanelTest()
         {
             form = Panel.start(profileDir);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             form.Dispose();
             Directory.Delete(profileDir, true);
         }
+    }
 
+    public class ProfileTests : PanelTest
+    {
         private bool starred(string node)
         {
             return form.treeView1.Nodes.Find(node, true)[0].Text.EndsWith(" *");

@@ -12,22 +12,12 @@ namespace VelvoTec.Tests
     /// The standalone program's jobs on its input and output boxes, started as a returning user's
     /// would be (the same prepared cfg as PanelTests).
     /// </summary>
-    public class StandaloneTests : IDisposable
+    public class StandaloneTests : PanelTest
     {
-        private readonly string profileDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly frmMyDlg form;
-
-        public StandaloneTests()
-        {
-            Directory.CreateDirectory(profileDir);
-            form = Panel.start(profileDir);
-        }
-
-        public void Dispose()
+        public override void Dispose()
         {
             TokenDebug.setDebugOff();
-            form.Dispose();
-            Directory.Delete(profileDir, true);
+            base.Dispose();
         }
 
         private string input => form.inputRichTextBox.Text.Replace("\r\n", "\n");
