@@ -173,6 +173,8 @@ namespace VelvoTec.Tests
                 "   name",
                 "FROM emp",
                 "WHERE salary > 1000;"), Format(sql));
+            Assert.StartsWith(Lines("CREATE TRIGGER trg1", "NO CASCADE BEFORE INSERT", "ON emp", ""),
+                Format("create trigger trg1 no cascade before insert on emp for each row mode db2sql set n.x = 1", o => o.set(DB.DB2)));
         }
 
         [Fact]
@@ -274,6 +276,12 @@ namespace VelvoTec.Tests
             }));
             Assert.Equal(Lines("SELECT", "   a,", "   b", "FROM t", "WHERE x = 1 AND y = 2"),
                 Format(sql, o => o.set(Option.LBB_WHERE_AND, false)));
+            // SQL Server's SELECT TOP takes the SELECT options; "=" stays apart from a host variable.
+            Assert.Equal(Lines("SELECT TOP 10", "   a,", "   b", "FROM t", "WHERE x = :var"),
+                Format("select top 10 a, b from t where x =:var", o => o.set(DB.SQLSERVER)));
+            // One-line SQL spaces the token after FROM also after a leading comment.
+            Assert.Equal("/* c */ select a from (select 1 from dual) x;",
+                Format("/* c */ select a from(select 1 from dual) x;", o => o.set(Option.LB_ONELINESQL, true)));
         }
 
         [Fact]
@@ -361,6 +369,16 @@ namespace VelvoTec.Tests
                     "      END IF;",
                     "      SET c = 3;",
                     "   END"), Format(sql, o => o.set(db)));
+            }
+            // A MySQL bracket that does not follow IF is no reserved word.
+            var options = new OptionsApi();
+            options.set(DB.MYSQL);
+            var tokens = new SQLFormatter(options).formatSQL("select count(b) from t");
+            tokens.resetLoopIndex();
+            while (tokens.hasMoreTokens())
+            {
+                var token = tokens.getNextAfterHasMore();
+                Assert.False(token.eq("(") && token.isAlso(KG.RESERVED_WORD));
             }
         }
 

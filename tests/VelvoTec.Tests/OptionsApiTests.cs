@@ -38,6 +38,7 @@ namespace VelvoTec.Tests
             a.set(DB.ORACLE);
             a.set(Option.SRCE_QUOTECHAR, "\"");
             var b = new OptionsApi();
+            b.set(Option.MY_LASTLINESUFFIX, "x");
             Assert.Equal("", b.json2Table(a.table2Json()));
             Assert.Equal(a.getValuesList(), b.getValuesList());
             Assert.True(b.istnot(Option.LBB_FROM) && b.ist(CaseKeyword.LOWER) && b.ist(DB.ORACLE));
@@ -121,7 +122,7 @@ namespace VelvoTec.Tests
         }
 
         [Fact]
-        public void JsonImportTakesLowerCaseIdsAndSkipsUnknownInvalidAndBrokenLines()
+        public void JsonImportTakesLowerCaseIdsAndEmptyValuesAndSkipsUnknownAndInvalidLines()
         {
             var api = new OptionsApi();
             Assert.Equal("", api.json2Table(Json("iD0bf", "80", "NO_SUCH_OPTION", "true", "CASE_KEYWORDS", "MIXED")));
@@ -130,7 +131,7 @@ namespace VelvoTec.Tests
 
             api.set(Option.MY_VARIABLENAME, "q");
             api.json2Table("{" + NL + "\"MY_VARIABLENAME\":\"\"" + NL + "}");
-            Assert.Equal("q", api.get(Option.MY_VARIABLENAME));
+            Assert.Equal("", api.get(Option.MY_VARIABLENAME));
         }
     }
 }

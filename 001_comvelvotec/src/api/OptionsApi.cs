@@ -629,12 +629,11 @@ namespace com.velvotec.api
                 String[] keyValue = line.Split("\"", true);
                 IList<String> keyValueList = new List<String>(keyValue);
                 // A line such as "Key" : "" splits into three parts ending in ":"; an empty value
-                // is appended to keep four parts.
-                if ((keyValueList.Count == 3) && keyValueList[keyValueList.Count - 1].Equals(":"))
+                // is appended to keep four parts, and the line is then read like any other.
+                if ((keyValueList.Count == 3) && keyValueList[keyValueList.Count - 1].Trim().Equals(":"))
                 {
                     keyValueList.Add(""); // false array will be one to small -> parts[3]
                 }
-                else
                 {
                     // Lines with fewer than four parts, such as the braces, are ignored.
                     if (keyValueList.Count < 4)

@@ -276,7 +276,8 @@ namespace com.velvotec.api.beautifier
             token.lbr.setNbrOfLinebreaks(br.hasLbb() ? 1 : 0, br.hasLba() ? 1 : 0);
             if (br.isPrimaryIndentIncreaseBefore())
             {
-                // This removes the level the opening bracket added after itself.
+                // This removes the level the opening bracket added before itself; the level after
+                // it is dropped by aligning to the opening bracket.
                 token.ind.setIndent(null, -1);
             }
             return true;

@@ -516,6 +516,7 @@ private static int cntRealign;
                     tOfLineBefore.spa.addNbrOfBlanksAlign(nbrOfMissingBlanksRealign);
 
                     bool found = false;
+                    bool resetLine = false;
                     int cnt = 0;
                     foreach (Token loopToken in lineBefore.getLineTokenList())
 					{
@@ -537,6 +538,7 @@ private static int cntRealign;
 									if (loopToken.spa.getNbrOfBlanksAlign() < nbrOfMissingBlanksRealign)
 									{
 										reAlignNeeded = true;
+										resetLine = true;
         								loopToken.spa.setNbrOfBlanksAlign(0);
 									}
 									else
@@ -544,7 +546,7 @@ private static int cntRealign;
         								loopToken.spa.reduceNbrOfBlanksAlign(nbrOfMissingBlanksRealign);
 									}
 								}
-								if (reAlignNeeded && cnt > 1)
+								if (resetLine && cnt > 1)
 								{
 								    loopToken.spa.setNbrOfBlanksAlign(0);
                                 }

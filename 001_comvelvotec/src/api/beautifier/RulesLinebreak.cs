@@ -52,10 +52,10 @@ namespace com.velvotec.api.beautifier
                 Token token = tokenlist.getNextAfterHasMore();
                 remove1LineSQLLinebreak(token);
 
-                // The loop stops at the first token that is not in SQL, so only a leading run of
-                // SQL tokens is collapsed onto one line.
+                // Tokens that are not in SQL are skipped, so every SQL statement is collapsed onto
+                // one line.
                 if (!token.roleStmt.isInSQL())
-                    return;
+                    continue;
 
                 RulesSpaces.add1LineSQLSpace(token);
             }

@@ -514,7 +514,7 @@ namespace com.velvotec.api.parser {
             }
             // Two-character operators are rebuilt from two adjacent tokens, keeping their blanks,
             // for example "<" ">" becomes "<>".
-            IList<string> list = new List<string> { "**", "!=", "<>", "()", "=*", "||", "=>", ">=", "<=", "<<", ">>", "->", ":=", "=:" };
+            IList<string> list = new List<string> { "**", "!=", "<>", "()", "=*", "||", "=>", ">=", "<=", "<<", ">>", "->", ":=" };
             if (list.Contains(tokenlist.getNextNonEmpty(token, 2, ConcatMode.FIX_TOKENNBR_WITH_THEIRBLANKS)))
             {
                 tokenlist.concat(token, 2, ConcatMode.FIX_TOKENNBR_WITH_THEIRBLANKS);

@@ -8,8 +8,7 @@ namespace com.velvotec.api.parser.anchor
 	{
 		private static TokenList tokenlist;
 		/// <summary>
-		/// Static flag carried across calls to parseEndDDL; it stays set if the last DDL statement
-		/// gets no end.
+		/// Set by a DDL start during a parseEndDDL pass; each pass starts with it cleared.
 		/// </summary>
 		private static bool startFound = false;
 
@@ -77,6 +76,7 @@ namespace com.velvotec.api.parser.anchor
 		public static void parseEndDDL(params Skip[] values)
 		{
 			tokenlist.resetLoopIndex();
+			startFound = false;
 			while (tokenlist.hasMoreTokens())
 			{
 				Token t = tokenlist.getNextAfterHasMore(values);

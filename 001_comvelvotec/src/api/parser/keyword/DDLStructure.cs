@@ -94,7 +94,7 @@ using com.velvotec.api.helper;
 
 			rexList.addStructRegex("for +(insert|update|delete)$", KN.FOR_INSERT_UPDATE_DELETE);
 			rexList.addStructRegex("instead +of +(insert|update|delete)$", KN.FOR_INSERT_UPDATE_DELETE);
-			rexList.addStructRegex("no +cascade + before+(insert|update|delete)$", KN.FOR_INSERT_UPDATE_DELETE);
+			rexList.addStructRegex("no +cascade +before +(insert|update|delete)$", KN.FOR_INSERT_UPDATE_DELETE);
 			rexList.addStructRegex("before +(insert|update|delete)$", KN.FOR_INSERT_UPDATE_DELETE);
 			rexList.addStructRegex("after +(insert|update|delete)$", KN.FOR_INSERT_UPDATE_DELETE);
 
@@ -113,10 +113,11 @@ using com.velvotec.api.helper;
 			{
 				if (!what.Equals(""))
 				{
-					// Each rule is anchored with "$" so it matches only where the token ends. For
-					// example, "primary key" becomes "primary key$".
+					// Each rule is anchored with "$" so it matches only where the token ends, and
+					// its blanks match any number of blanks. For example, "primary key" becomes
+					// "primary +key$".
 					rexListCreate.addStructRegex(
-                            what.Replace(" +", " \\+") + "$", KN.UNDEF);
+                            System.Text.RegularExpressions.Regex.Replace(what, " +", " +") + "$", KN.UNDEF);
 				}
 			}
 

@@ -675,8 +675,8 @@ namespace com.velvotec.api.parser.keyword {
 					return true;
 				}
 
-				// The layout flags below are set only when the bracket follows a token that is
-				// also IF. The method still returns true for any "(" that reaches this point.
+				// The layout flags below are set, and true is returned, only when the bracket
+				// follows a token that is also IF.
 				if (token.eq("(")) {
 					Bracket br = token.getBracket();
 
@@ -687,9 +687,8 @@ namespace com.velvotec.api.parser.keyword {
 						br.setSurroundsCommaList(false);
 						br.setPrimaryIndentIncreaseAfter(true);
 						br.setLB(true, true);
+						return true;
 					}
-
-					return true;
 				}
 				return false;
 			}

@@ -254,7 +254,7 @@ namespace com.velvotec.api.parser.keyword
             {
                 // https://learn.microsoft.com/en-us/sql/t-sql/queries/top-transact-sql?view=sql-server-ver16#syntax
                 string match10 = @"select +(distinct +)?top *(\( *)?\S+ *(\) *)?(percent *)?(with ties)?";
-                rexList.add(match10, KN.UNDEF);
+                rexList.add(match10, KN.SELECT);
 
                 // https://learn.microsoft.com/en-us/sql/t-sql/language-elements/open-transact-sql?view=sql-server-ver16
                 string open1 = "open +global +\\S+";

@@ -57,8 +57,8 @@ namespace com.velvotec.api.parser.keyword
 			}
 			else if (t.eqLc("values") && t.roleStmt.isInSQLMasterKeywordSameLvl(KN.INSERT_FIRST, KN.INSERT_ALL))
 			{
-				// VALUES in INSERT FIRST/ALL is tagged with the same kind as WHEN.
-				t.key.addMatchedKeyword(KG.SQL_STRUCTURE, KN.INSERT_WHEN, 1, null, null, null, new Action[]{Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST});
+				// VALUES in INSERT FIRST/ALL is tagged as insert values, as in a plain INSERT.
+				t.key.addMatchedKeyword(KG.SQL_STRUCTURE, KN.INSERT_VALUES, 1, null, null, null, new Action[]{Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST});
 				return true;
 			}
 			else

@@ -25,7 +25,7 @@ namespace com.velvotec.api.parser.regex
         {
             setLinebreaks(lbBefore, lbAfter);
             setIndentions(indentBefore, indentAfter);
-            setActions(values);
+            setActions(new List<Action>(values));
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace com.velvotec.api.parser.regex
         /// </summary>
         public MatchAction(params Action[] values)
         {
-            setActions(values);
+            setActions(new List<Action>(values));
         }
 
         public virtual int? getIndA()

@@ -397,7 +397,7 @@ namespace com.velvotec.api.tokens.token
 
 		protected internal virtual bool eq(params KG[] values)
 		{
-            if (this.matchedKeyword.eq(KN.NONE))
+            if (this.matchedKeyword.eq(KG.NONE))
             {
                 return false;
             }

@@ -11,6 +11,7 @@ namespace com.velvotec.api.tokens.token
 	{
 		private int nbrOfLinebreaksAfterT;
 		private int nbrOfLinebreaksBeforeT;
+		private int reduceIndentLevelsAfterT;
         private Token token;
 
 		internal TokenLinebreak(in Token t)
@@ -83,7 +84,7 @@ namespace com.velvotec.api.tokens.token
                 {
                     this.token.dbg.addStack(i.ToString());
                 }
-                setReduceIndentLevelsAfterT(i);
+                reduceIndentLevelsAfterT = (int) i;
 			}
 		}
 

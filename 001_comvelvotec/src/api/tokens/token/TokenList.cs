@@ -228,8 +228,7 @@ namespace com.velvotec.api.tokens.token
 		/// Appends following tokens until the text reaches the matched string's length. A token
 		/// that would overshoot is split: its head is appended and its tail stays in place. For
 		/// example, with text "GROUP", match "GROUP BY" and next token "BYX", the gap " " is added,
-		/// then "BY", and "X" remains. The length check counts the gap, so the one-blank mode may
-		/// stop short of the match.
+		/// then "BY", and "X" remains.
 		/// </summary>
 		public virtual void concat(Token token, MatchResult result, ConcatMode gapSpaces)
 		{
@@ -251,11 +250,11 @@ namespace com.velvotec.api.tokens.token
 				Token tempTokenToMerge = this.tokenArrayList[indexOfTokensToMerge];
 				if (tempTokenToMerge.isNotEmpty())
 				{
-					int lengthOfWhatWeWantToMerge = tokensAsString.Length + tempTokenToMerge.getText().Length - stringToMatch.Length;
+					int lengthOfWhatWeWantToMerge = tokensAsString.Length + gap.Length + tempTokenToMerge.getText().Length - stringToMatch.Length;
 
 					if (lengthOfWhatWeWantToMerge > 0)
 					{
-						int lengthToMerge = stringToMatch.Length - tokensAsString.Length;
+						int lengthToMerge = stringToMatch.Length - tokensAsString.Length - gap.Length;
 
 						tokensAsString = tokensAsString + gap + tempTokenToMerge.getText().Substring(0, lengthToMerge);
 						tempTokenToMerge.setText(tempTokenToMerge.getText().Substring(lengthToMerge));
@@ -1004,14 +1003,14 @@ namespace com.velvotec.api.tokens.token
 		}
 
 		/// <summary>
-		/// The start token is added, then added again when the loop reaches its own index.
-		/// Collection stops at the first ")", so nested brackets are not balanced.
+		/// The start token comes first, then the tokens after it. Collection stops at the first
+		/// ")", so nested brackets are not balanced.
 		/// </summary>
 		public virtual IList<Token> getTokensinBrackets(Token token)
 		{
 			IList<Token> x = new List<Token>();
 			x.Add(token);
-			int i = token.getIndex();
+			int i = token.getIndex() + 1;
 			while (i <= this.maxNbrOfTokens)
 			{
 				Token nextToken = this.tokenArrayList[i];

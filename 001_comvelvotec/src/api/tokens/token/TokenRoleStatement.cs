@@ -171,7 +171,8 @@ namespace com.velvotec.api.tokens.token
         }
         /// <summary>
         /// A token that already starts the SQL becomes START_AND_END, so a one-token statement
-        /// reports both start and end; any other status, including OUTSIDE, becomes END.
+        /// reports both start and end; START_AND_END stays, and any other status, including
+        /// OUTSIDE, becomes END.
         /// </summary>
         public virtual void setEndSQL()
         {
@@ -183,7 +184,7 @@ namespace com.velvotec.api.tokens.token
             {
                 inSQL = Status.START_AND_END;
             }
-            else
+            else if (inSQL != Status.START_AND_END)
             {
                 inSQL = Status.END;
             }

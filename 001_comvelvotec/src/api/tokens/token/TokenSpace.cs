@@ -21,7 +21,7 @@ public class TokenSpace
     }
     public virtual void addNbrOfBlanks(int i)
     {
-        setNbrOfBlanks(getTotalNbrOfBlanks() + i);
+        setNbrOfBlanks(getNbrOfBlanks() + i);
         if (TokenDebug.isDebug())
             this.token.dbg.addStack("+" + i + "=" + getNbrOfBlanks().ToString());
     }
@@ -72,7 +72,7 @@ public class TokenSpace
         }
         if (TokenDebug.isDebug())
             this.token.dbg.addStack(getNbrOfBlanks().ToString() + "->" + a);
-        setNbrOfBlanks(System.Math.Min(a, getTotalNbrOfBlanks()));
+        setNbrOfBlanks(System.Math.Min(a, getNbrOfBlanks()));
     }
     public virtual int getNbrOfBlanksAlign()
     {
