@@ -45,6 +45,7 @@ namespace VelvoTec.Tests
             IniFile.updateProfileName("Reports", 2);
             IniFile.setLastUsedVersion("1.0.0.0");
             IniFile.setProfilePath(configDir);
+            IniFile.setLanguage("de");
             IniFile.init();
 
             Assert.Equal((1, 0, 0), (IniFile.ColorVelvoTec, IniFile.ColorSQL, IniFile.ColorKeep));
@@ -53,6 +54,7 @@ namespace VelvoTec.Tests
             Assert.Equal("Profile 3", IniFile.getProfileName(3));
             Assert.Equal("1.0.0.0", IniFile.getLastUsedVersion());
             Assert.Equal(configDir, IniFile.getProfilePath());
+            Assert.Equal("de", IniFile.Language);
         }
 
         [Theory]

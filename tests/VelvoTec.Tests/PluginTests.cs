@@ -140,7 +140,7 @@ namespace VelvoTec.Tests
         [Fact]
         public void FormatsWholeUtf8DocumentWithStylesIndicatorsAndFolds()
         {
-            string sql = "select 'äöü' as größe, b from täb where x='€' -- ünïcode\n";
+            string sql = "select 'äöü' as größe, b from täb where x in (select y from u where z='€') -- ünïcode\n";
             SQLFormatterNpp formatter = Formatter(sql);
             int length = Encoding.UTF8.GetByteCount(formatter.getFormattedSQLinString());
 
@@ -148,9 +148,12 @@ namespace VelvoTec.Tests
 
             Assert.Equal(Formatted(sql), Doc(output, 1));
             Assert.Equal(ExpectedStyling(formatter, 0, length), Styling(output, length));
-            Assert.Contains("line 0: fold 0x2000 markers 0x0 ", output);
+            Assert.Contains("line 0: fold 0x201C markers 0x0 ", output);
             Assert.Contains("line 1: fold 0x1F markers 0x20000000 ", output);
             Assert.Contains("line 3: fold 0x1C markers 0x20000000 ", output);
+            // The subquery's SELECT (indent 6) folds its deeper column line (indent 9).
+            Assert.Contains("line 5: fold 0x2022 markers 0x0 ", output);
+            Assert.Contains("line 6: fold 0x25 markers 0x20000000 ", output);
         }
 
         [Fact]
@@ -182,7 +185,7 @@ namespace VelvoTec.Tests
             if (formatted)
             {
                 Assert.Equal(ExpectedStyling(formatter, 6, Encoding.UTF8.GetByteCount(text)), Styling(output, Encoding.UTF8.GetByteCount(text)));
-                Assert.Contains("line 1: fold 0x2000 markers 0x0 ", output);
+                Assert.Contains("line 1: fold 0x201C markers 0x0 ", output);
                 Assert.Contains("line 5: fold 0x400 markers 0x0 ", output);
             }
         }

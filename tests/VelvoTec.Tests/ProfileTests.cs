@@ -75,6 +75,16 @@ namespace VelvoTec.Tests
             return form.treeView1.Nodes.Find(node, true)[0].Text.EndsWith(" *");
         }
 
+        /// <summary>Clicks the literal colour button while the colour dialog holds the colour, and presses the dialog's button.</summary>
+        private void pickColour(Color colour, string button)
+        {
+            form.colorDialog1.Color = colour;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) => { timer.Stop(); Panel.all(Application.OpenForms.Cast<Form>().First(f => !(f is frmMyDlg))).OfType<Button>().Single(b => b.Text == button).PerformClick(); };
+            timer.Start();
+            form.colorLiterals.PerformClick();
+        }
+
         [Fact]
         public void SaveResetAndRestartKeepTheProfile()
         {
@@ -108,11 +118,9 @@ namespace VelvoTec.Tests
             string file = Path.Combine(profileDir, "exported.json");
             form.inputSQLComboBox.SelectedItem = "Oracle";
             form.treeView1.SelectedNode = form.treeView1.Nodes.Find("Nodecolors", true)[0];
-            form.colorDialog1.Color = Color.FromArgb(0x12, 0x34, 0x56);
-            Timer cancel = new Timer { Interval = 50 };
-            cancel.Tick += (sender, e) => { cancel.Stop(); Application.OpenForms.Cast<Form>().First(f => !(f is frmMyDlg)).Close(); };
-            cancel.Start();
-            form.colorLiterals.PerformClick();
+            pickColour(Color.FromArgb(0x65, 0x43, 0x21), "Cancel");
+            Assert.NotEqual(Color.FromArgb(0x65, 0x43, 0x21).ToArgb(), form.colorLiterals.ForeColor.ToArgb());
+            pickColour(Color.FromArgb(0x12, 0x34, 0x56), "OK");
 
             Panel.answerDialog(file, "Save");
             form.exportProfiletoolStripButton4.PerformClick();

@@ -90,6 +90,10 @@ namespace TellaLin
             FormatDocumentWhenNothingSelected = Win32.GetPrivateProfileInt("VelvoTec", "formatDocumentWhenNothingSelected.Checked", 1, IniFileName);
             FormatSelectedText = Win32.GetPrivateProfileInt("VelvoTec", "formatSelectedCode.Checked", 1, IniFileName);
             ShowExampleBox = Win32.GetPrivateProfileInt("VelvoTec", "showExampleBox.Checked", 1, IniFileName);
+
+            char[] language = new char[Win32.MAX_PATH];
+            Win32.GetPrivateProfileString("VelvoTec", "language", "en", language, Win32.MAX_PATH, IniFileName);
+            Language = new string(language).TrimEnd('\0');
         }
 
 

@@ -45,6 +45,8 @@ namespace TellaLin
                 ImageAttributes attr = new ImageAttributes();
                 attr.SetRemapTable(colorMap);
                 graphics.DrawImage(tbBmp_tbTab, new Rectangle(0, 0, 16, 16), 0, 0, 16, 16, GraphicsUnit.Pixel, attr);
+                graphics.Dispose();
+                attr.Dispose();
                 // The icon is built from an HICON of the bitmap, and its handle is passed to
                 // Notepad++ as the tab icon.
                 tbIcon = Icon.FromHandle(newBmp.GetHicon());
@@ -136,15 +138,15 @@ namespace TellaLin
 
                 level = l.getPrimaryIndentTotal();
                 // When indentation grows, the previous line becomes a fold header at its own level
-                // and loses its VLINE marker (29).
+                // (plus 28 like every line) and loses its VLINE marker (29).
                 if (level > lastLevel && lastLevel > -1)
                 {
                     currentScint.MarkerDelete(line, 29);
-                    currentScint.SetFoldLevel(line, lastLevel | (int)FoldLevels.SC_FOLDLEVELHEADERFLAG);
+                    currentScint.SetFoldLevel(line, lastLevel + 28 | (int)FoldLevels.SC_FOLDLEVELHEADERFLAG);
                 }
-                // Every line first gets its level ORed with 28 and a VLINE marker; the next
-                // iteration may turn it into a header.
-                currentScint.SetFoldLevel(lineStart, level | 28);
+                // Every line first gets its level plus 28 and a VLINE marker, so deeper lines have
+                // higher fold levels; the next iteration may turn it into a header.
+                currentScint.SetFoldLevel(lineStart, level + 28);
                 currentScint.MarkerAdd(lineStart, 29);
 
                 line = lineStart;

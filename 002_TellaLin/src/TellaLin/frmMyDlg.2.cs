@@ -39,13 +39,13 @@ namespace TellaLin
             }
         }
         /// <summary>
-        /// The colour is taken even when the dialog is cancelled; colorDialog1.Color then still
-        /// holds the last picked colour, so this reapplies it.
+        /// A cancelled dialog leaves the colour as it was.
         /// </summary>
         private void colorReservedWords_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             Color pickedColor = colorDialog1.Color;
             colorReservedWords.ForeColor = pickedColor;
             livePreviewOptionChanged(sender, e);
@@ -53,7 +53,8 @@ namespace TellaLin
         private void colorComments_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             Color pickedColor = colorDialog1.Color;
             colorLineComments.ForeColor = pickedColor;
             livePreviewOptionChanged(sender, e);
@@ -61,7 +62,8 @@ namespace TellaLin
         private void colorStructureKeyword_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             Color pickedColor = colorDialog1.Color;
             colorStructureKeyword.ForeColor = pickedColor;
             livePreviewOptionChanged(sender, e);
@@ -69,7 +71,8 @@ namespace TellaLin
         private void colorCaseKeyword_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             Color pickedColor = colorDialog1.Color;
             colorCaseKeyword.ForeColor = pickedColor;
             livePreviewOptionChanged(sender, e);
@@ -107,14 +110,16 @@ namespace TellaLin
         private void colorMasterkeyword_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             colorMasterkeyword.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
         private void colorLiterals_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             colorLiterals.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
@@ -153,7 +158,7 @@ namespace TellaLin
             e.Graphics.DrawString(tabName, f, textcolor, r, sf);
 
             // Only brushes and fonts created here are disposed. Brushes.Black is shared and must
-            // not be disposed. The regular font f in the else branch is not disposed.
+            // not be disposed.
             sf.Dispose();
             if (e.Index == optionTabControl.SelectedIndex)
             {
@@ -162,6 +167,7 @@ namespace TellaLin
             }
             else
             {
+                f.Dispose();
                 backgroundcolor.Dispose();
                 textcolor.Dispose();
             }
@@ -418,6 +424,7 @@ namespace TellaLin
         {
             if (node.Nodes.Count == 0)// child node
             {
+                Font oldFont = node.NodeFont;
                 if (checkTreeViewNodeContainsChanges(node))
                 {
                     // Trims any existing " *" first so that repeated recolouring never appends a
@@ -430,6 +437,7 @@ namespace TellaLin
                     node.Text = node.Text.TrimEnd(new Char[] { ' ', '*' });
                     node.NodeFont = new Font(treeView1.Font, FontStyle.Regular);
                 }
+                oldFont?.Dispose();
             }
             // Every node takes the current profile button colour here; enableDisableProNodes runs
             // afterwards and overwrites it with GuiColor or gray.
@@ -738,14 +746,14 @@ namespace TellaLin
             livePreviewOptionChanged(maxLineLengthTextBox, e);
         }
         /// <summary>
-        /// The floor here is 25, though checkAliAsPosition resets values below 30 to the default.
+        /// The floor here is 30, the lowest value that checkAliAsPosition keeps.
         /// </summary>
         private void alignAsPositionMinus_Click(object sender, EventArgs e)
         {
             int value;
             int.TryParse(alignmentAsPositionTextBox.Text, out value);
             value = value - 5;
-            alignmentAsPositionTextBox.Text = Math.Max(25, value).ToString();
+            alignmentAsPositionTextBox.Text = Math.Max(30, value).ToString();
             livePreviewOptionChanged(alignmentAsPositionTextBox, e);
         }
         /// <summary>

@@ -191,13 +191,13 @@ namespace TellaLin
             livePreviewOptionChanged(sender, e);
         }
         /// <summary>
-        /// The dialog result is not checked, so a cancelled dialog still applies whatever colour
-        /// the dialog holds.
+        /// A cancelled dialog leaves the colour as it was.
         /// </summary>
         private void colorStandard_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             colorStandard.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
@@ -259,7 +259,8 @@ namespace TellaLin
         private void colorBlockComments_Click(object sender, EventArgs e)
         {
             colorDialog1.SolidColorOnly = true;
-            colorDialog1.ShowDialog();
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
             Color selectedColor = colorDialog1.Color;
             colorBlockComments.ForeColor = selectedColor;
             livePreviewOptionChanged(sender, e);
