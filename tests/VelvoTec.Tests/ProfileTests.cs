@@ -34,7 +34,7 @@ namespace VelvoTec.Tests
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
         }
 
-        /// <summary>Types the text into the next dialog (the file name box of a Mono file dialog, or the text box of another) and presses its button.</summary>
+        /// <summary>Types the text, unless null, into the next dialog (the file name box of a Mono file dialog, or the text box of another) and presses its button.</summary>
         internal static void answerDialog(string text, string button)
         {
             Timer timer = new Timer { Interval = 50 };
@@ -43,7 +43,8 @@ namespace VelvoTec.Tests
                 Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is frmMyDlg));
                 if (dialog == null) return;
                 timer.Stop();
-                all(dialog).First(c => c is TextBox || c is ComboBox box && box.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
+                if (text != null)
+                    all(dialog).First(c => c is TextBox || c is ComboBox box && box.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
                 all(dialog).OfType<Button>().Single(b => b.Text == button).PerformClick();
             };
             timer.Start();
@@ -79,9 +80,7 @@ namespace VelvoTec.Tests
         private void pickColour(Color colour, string button)
         {
             form.colorDialog1.Color = colour;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (sender, e) => { timer.Stop(); Panel.all(Application.OpenForms.Cast<Form>().First(f => !(f is frmMyDlg))).OfType<Button>().Single(b => b.Text == button).PerformClick(); };
-            timer.Start();
+            Panel.answerDialog(null, button);
             form.colorLiterals.PerformClick();
         }
 
