@@ -123,7 +123,7 @@ namespace com.velvotec.api.beautifier
         }
         private static void applyColorSqlToken(Token token)
         {
-            if (token.isAlso(default(KG)) || token.isAlso(KN.JOIN))
+            if (token.isAlso(KG.SQL_MASTER) || token.isAlso(KN.JOIN))
             {
                 token.color.setColorGroup(TokenColorGroup.MASTERKEYWORD_06);
             }

@@ -2,7 +2,7 @@ namespace com.velvotec.api.enums
 {
     /// <summary>
     /// Keyword group. The declaration order is the priority: TokenKeyword picks the first group in
-    /// this order that a token matched as its governing keyword, and default(KG), the first one, is
+    /// this order that a token matched as its governing keyword, and SQL_MASTER, the first one, is
     /// the SQL master keyword (RulesColor). Masters come before structures, user functions before
     /// built-in ones, and reserved words last.
     /// </summary>
