@@ -162,10 +162,10 @@ namespace com.velvotec.api
             }
 
             // ONLY calculate the primaryIndent value for the tokens in this line
-            int primaryIndentTabs = line.getPrimaryIndentTotal();
+            int primaryIndentSpaces = line.getPrimaryIndentTotal();
 
             // With 4 spaces per level and a total of 10, tabs mode writes 2 tabs and 2 spaces.
-            int spacesTotal = primaryIndentTabs + spacesIni;
+            int spacesTotal = primaryIndentSpaces + spacesIni;
 
             // Option USE_TABS = "EDITOR", SIZE = "TABLE SIZE" tabsize
             if (gui.ist(Option.EDIT_USE_TABS_INDENT) && gui.getSpacesPerLvl() > 0)
@@ -188,7 +188,7 @@ namespace com.velvotec.api
             {
                 exportString(blanks[System.Math.Min(MAXBLANKS,spacesIni)]);
                 // lineindentation has already been multiplied with the specified number of spaces
-                exportString(blanks[System.Math.Min(MAXBLANKS,primaryIndentTabs)]);
+                exportString(blanks[System.Math.Min(MAXBLANKS,primaryIndentSpaces)]);
             }
         } // insertIndention
 

@@ -345,20 +345,20 @@ namespace com.velvotec.api.beautifier
 				// Function-list commas are counted on the bracket, not on the line, so each
 				// function call keeps its own count.
 				b.increaseNowNbrCommas();
-				Token LBC = b.getStartToken().getLastNoBracketNoComment();
-				if (LBC.isAlso(KN.MY_SQLFUNCTION_GROUP1))
+				Token funcName = b.getStartToken().getLastNoBracketNoComment();
+				if (funcName.isAlso(KN.MY_SQLFUNCTION_GROUP1))
 				{
 					Beautifier.setCommaLinebreakFuncList(tComma, gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST));
 				}
-				else if (LBC.isAlso(KN.MY_SQLFUNCTION_GROUP2))
+				else if (funcName.isAlso(KN.MY_SQLFUNCTION_GROUP2))
 				{
 					Beautifier.setCommaLinebreakFuncList(tComma, gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST2_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST2));
 				}
-				else if (LBC.isAlso(KN.MY_SQLFUNCTION_GROUP3))
+				else if (funcName.isAlso(KN.MY_SQLFUNCTION_GROUP3))
 				{
 					Beautifier.setCommaLinebreakFuncList(tComma, gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST3_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST3));
 				}
-				else if (LBC.isAlso(KN.MY_SQLFUNCTION_DECODE, KN.MY_SQLFUNCTION_IIF))
+				else if (funcName.isAlso(KN.MY_SQLFUNCTION_DECODE, KN.MY_SQLFUNCTION_IIF))
 				{
 					// DECODE and IIF use fixed limits of 1 and 2 rather than user options.
 					Beautifier.setCommaLinebreakFuncList(tComma, 1, 2);

@@ -140,23 +140,22 @@ namespace com.velvotec.api.beautifier
 
         private static void applyGuiKeepEmptyLines(Token token)
         {
-            // The value is the break before this token, whatever the name says. Tokens on the same
-            // line never get empty lines.
-            int nbrlb_AfterT = token.lbr.getNbrOfLinebreaksBeforeT();
-            if (nbrlb_AfterT <= 0)
+            // The value is the break before this token. Tokens on the same line never get empty lines.
+            int nbrlb_BeforeT = token.lbr.getNbrOfLinebreaksBeforeT();
+            if (nbrlb_BeforeT <= 0)
                 return;
 
             if (gui.ist(EmptyLines.ALL))
             {
                 // ALL restores every input empty line; ONE caps a run of empty lines at one, which
                 // means 2 line breaks.
-                if (token.inp.getNbrOfLinebreaks() > nbrlb_AfterT)
+                if (token.inp.getNbrOfLinebreaks() > nbrlb_BeforeT)
                     token.lbr.setNbrOfLinebreaks(token.inp.getNbrOfLinebreaks());
 
             }
             else if (gui.ist(EmptyLines.ONE))
             {
-                if (token.inp.getNbrOfLinebreaks() > nbrlb_AfterT)
+                if (token.inp.getNbrOfLinebreaks() > nbrlb_BeforeT)
                     token.lbr.setNbrOfLinebreaks(2);
             }
         }

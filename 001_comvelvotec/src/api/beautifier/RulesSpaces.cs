@@ -53,28 +53,28 @@ namespace com.velvotec.api.beautifier
                 // Width of the keyword as laid out; with BIG auto-indent a token that starts a
                 // group counts the whole group, so a multi-word keyword is right-justified as one
                 // unit.
-                int keywordLet;
+                int keywordLength;
                 if (token.roleToken.isStartTokenGroup()
                         && gui.get(Option.GEN_SQL_AUTO_IND).Equals("BIG")) {
-                    keywordLet = token.group.getGroupLength();
+                    keywordLength = token.group.getGroupLength();
                 } else {
-                    keywordLet = token.getText().Length;
+                    keywordLength = token.getText().Length;
                 }
                 if (token.isAlso(KN.SELECT)
                         && !gui.ist(Option.LBA_SELECTBRACKET)
                         && token.key.isSurroundedByBracket()) {
                     // Special handling: the bracket in front of SELECT is counted as well
-                    keywordLet++;
+                    keywordLength++;
                     token.spa.setNbrOfBlanks(0);
                 }
                 int indent = token.getSQL().getAutoIndent(token);
                 // A keyword as wide as or wider than the indent is left where it is; this also
                 // keeps the extra indent computed below from going negative.
-                if (keywordLet >= indent) return;
+                if (keywordLength >= indent) return;
                 // Pads the keyword so it ends one column before the indent, leaving one column for
                 // the blank before the next token. Example: indent 10, "FROM" length 4 gives an
                 // extra indent of 5.
-                token.ind.setNbrOfExtraIndent(indent-keywordLet-1);
+                token.ind.setNbrOfExtraIndent(indent-keywordLength-1);
                 return;
             }
 
@@ -576,12 +576,12 @@ namespace com.velvotec.api.beautifier
                     && gui.istnot(Option.LBB_MERGE_USING))
                 return;
 
-            int lastToken_Text;
+            int lastToken_Len;
             // A keyword group such as a multi-word keyword is measured as a whole.
             if (lastToken.roleToken.isStartTokenGroup() ) {
-                lastToken_Text = lastToken.group.getGroupLength();
+                lastToken_Len = lastToken.group.getGroupLength();
             } else {
-                lastToken_Text = lastToken.getLengthWithoutBlanks();
+                lastToken_Len = lastToken.getLengthWithoutBlanks();
             }
             int lastToken_Ind = lastToken.ind.getPrimaryIndent();
             if (lastToken.eq(KN.SELECT)) {
@@ -593,14 +593,14 @@ namespace com.velvotec.api.beautifier
                     Token selectBracketStartToken = lastToken.getBracket()
                             .getStartToken();
                     lastToken_Ind = selectBracketStartToken.ind.getPrimaryIndent();
-                    lastToken_Text = lastToken_Text
+                    lastToken_Len = lastToken_Len
                             + lastToken.spa.getTotalNbrOfBlanks() + 1;
                 }
             }
             // Example: token indent 10, SELECT indent 0, width 6 gives 4 blanks. Values below 1
             // fall back to one blank.
             int ind = token.ind.getPrimaryIndent() - lastToken_Ind
-                    - lastToken_Text;
+                    - lastToken_Len;
             if (ind < 1) {
                 token.spa.setNbrOfBlanks(1);
             } else {
