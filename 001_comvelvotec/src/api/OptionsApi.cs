@@ -254,9 +254,8 @@ namespace com.velvotec.api
 
         public virtual String getSqlLineStart()
         {
-            FormatLanguage fl = FormatLanguage.getFromText(values[Option.OUTPUT_LANGUAGE.getPos()]);
-            String s = fl.getLineStart();
-            return s.Replace("{my-var}", values[Option.MY_VARIABLENAME.getPos()]);
+            return FormatLanguage.getFromText(values[Option.OUTPUT_LANGUAGE.getPos()]).getLineStart()
+                .Replace("{my-var}", values[Option.MY_VARIABLENAME.getPos()]);
         }
 
         public virtual String getSqlLineEnd()
@@ -683,11 +682,8 @@ namespace com.velvotec.api
                         optionValue = FormatLanguage.getTextFromGuiText(optionValue);
                     }
 
-                    bool ok = checkOptionValue(optionValue, optionPos); //does it need further checks == true or false
-
-
                     // Invalid values leave the current value unchanged.
-                    if (ok)
+                    if (checkOptionValue(optionValue, optionPos)) //does it need further checks == true or false
                     {
                         //is OK - set new value in gui.getValue-list
                         values[optionPos] = optionValue; // good code -> write

@@ -178,8 +178,7 @@ namespace com.velvotec.api
 
 
                 // first print tabs
-                string t = StringUtil.repeat("\t", tabs);
-                exportString(t);
+                exportString(StringUtil.repeat("\t", tabs));
 
                 // second fill by spaces
                 exportString(blanks[spaces]);

@@ -527,8 +527,7 @@ namespace com.velvotec.api.beautifier
                 {
                     token.lbr.setNbrOfLinebreaks(1, 1);
                     token.ind.setIndent(null, 1);
-                    Token t = BeautifierSP.tokenlist.getLastNoComment(token);
-                    if (!t.eqLc("then", "else", "elsif", "elseif"))
+                    if (!BeautifierSP.tokenlist.getLastNoComment(token).eqLc("then", "else", "elsif", "elseif"))
                     {
                         token.ind.setIndent(-1, null);
                     }

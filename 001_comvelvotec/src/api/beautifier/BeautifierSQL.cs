@@ -781,10 +781,9 @@ namespace com.velvotec.api.beautifier
 		{
 			protected internal override bool applyGui(Token token)
 			{
-				bool result = base.applyGui(token);
 				// The & check runs only for tokens the base logic left unhandled; those tokens
 				// then begin on a new line.
-				if (result)
+				if (base.applyGui(token))
 				{
 					return true;
 				}

@@ -450,8 +450,7 @@ private static int cntRealign;
 			}
 			else
 			{					
-				var result = addNbrMissingBlanksPrecedingLines(token, line, nbrMissingBlanks);
-				return result;
+				return addNbrMissingBlanksPrecedingLines(token, line, nbrMissingBlanks);
 			}
 		}
 		

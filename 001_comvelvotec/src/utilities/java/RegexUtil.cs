@@ -39,11 +39,7 @@ namespace com.velvotec.utilities.java
         {
             foreach (Match m in matches)
             {
-                var match = m;
-
-                var groups = match.Groups;
-
-                return match.Value;
+                return m.Value;
             }
             return "";
         }
