@@ -14,7 +14,7 @@ namespace com.velvotec.env
 
             if (File.Exists(s))
             {
-                var readtext = File.ReadAllLines(@s);
+                var readtext = File.ReadAllLines(s);
                 foreach (var line in readtext)
                 {
                     // The key is matched case-insensitively; the first matching line wins.
