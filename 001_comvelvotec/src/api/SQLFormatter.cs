@@ -183,7 +183,7 @@ namespace com.velvotec.api
 			InDDL.parseInDDL();
 
 
-			// sets Bracket.surroundingDDLCreateParms
+			// sets Bracket.setSurroundsDDLCreateParms
 			Structure.parse_DDL_Structure(Skip.IS_NOT_IN_DDL, Skip.NIFZ, Skip.NOT_1ST_IN_GROUP);
 
 
@@ -199,7 +199,7 @@ namespace com.velvotec.api
 			SQLStructure.parseMergeStructureKeywords(Skip.IS_NOT_IN_SQL_SEMICOLON, Skip.IS_IN_COMMENT, Skip.NOT_1ST_IN_GROUP);
 
 
-			// sets Bracket.surroundingCase and Bracket.surroundingCondition
+			// sets Bracket.setSurroundsCase and Bracket.setSurroundsCondition
 			Structure.parse_SQL_CASE_Structure(Skip.IS_SQL_MASTER_KEYWORD, Skip.IS_SQL_STRUCTURE_KEYWORD, Skip.IS_NOT_IN_SQL_SEMICOLON, Skip.IS_IN_COMMENT, Skip.NOT_1ST_IN_GROUP);
 
 
@@ -306,7 +306,7 @@ namespace com.velvotec.api
 
 
 			// SPHeader has to be set before SPStatement.SET, which has to be
-			// set before Structure.parseSPHSPSStructure
+			// set before Structure.parse_SPH_SPS_Structure
 			SPHeader.initParser(this.tokenlist);
 			// SPStatement is initialised right after SPHeader; the reason is given in the comment
 			// above.
