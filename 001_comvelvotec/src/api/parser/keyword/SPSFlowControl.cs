@@ -5,7 +5,6 @@ using com.velvotec.api.enums;
 using com.velvotec.api.parser.regex;
 using com.velvotec.api.tokens.token;
 using System.Collections.Generic;
-using Action = com.velvotec.api.parser.regex.MatchAction;
 
 /// <summary>
 /// Recognises control-flow keywords of stored procedures; one subclass per dialect adds its own
@@ -250,7 +249,7 @@ public class SPSFlowControl
 
 	protected internal virtual void checkBegin()
 	{
-		Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, Action.ma_1_n_n_1);
+		Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, MatchAction.ma_1_n_n_1);
 		if (currentStackToken.isAlso(KN.BEGIN))
 		{
 			Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_BEGIN);
@@ -262,7 +261,7 @@ public class SPSFlowControl
 	{
 		protected internal override void checkLoop()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_LOOP);
@@ -286,7 +285,7 @@ public class SPSFlowControl
 
 		protected internal override void checkWhile()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.WHILE))
 			{
 				// Only END WHILE closes a WHILE here; a plain END does not.
@@ -317,14 +316,14 @@ public class SPSFlowControl
 
 		protected internal override void checkLoop()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_LOOP);
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_LOOP);
 			}
 			// FOR is tested after LOOP, and only END FOR closes it.
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.FOR_LOOP, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.FOR_LOOP, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.FOR_LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_FOR_LOOP);
@@ -344,7 +343,7 @@ public class SPSFlowControl
 
 		protected internal override void checkWhile()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.WHILE))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_WHILE);
@@ -383,19 +382,19 @@ public class SPSFlowControl
 
 		protected internal override void checkWhile()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.WHILE))
 			{
 				// DO is accepted as an inner keyword of WHILE, using a different match action and
 				// an extra argument of 1 compared with the other checks.
-				Structure.checkIn(KG.SP_STMT_STARTER, KN.DO, Action.ma_0_1_n_n, 1);
+				Structure.checkIn(KG.SP_STMT_STARTER, KN.DO, MatchAction.ma_0_1_n_n, 1);
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_WHILE);
 			}
 		}
 
 		protected internal override void checkLoop()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_LOOP);
@@ -451,17 +450,17 @@ public class SPSFlowControl
 
 		protected internal override void checkWhile()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.WHILE))
 			{
-				Structure.checkIn(KG.SP_STMT_STARTER, KN.DO, Action.ma_0_1_n_n, 1);
+				Structure.checkIn(KG.SP_STMT_STARTER, KN.DO, MatchAction.ma_0_1_n_n, 1);
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_WHILE);
 			}
 		}
 
 		protected internal override void checkLoop()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_LOOP);
@@ -544,12 +543,12 @@ public class SPSFlowControl
 
 		protected internal override void checkBegin()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.BEGIN))
 			{
 				// EXCEPTION is an inner part of BEGIN and uses a different match action from the
 				// other starts.
-				Structure.checkIn(KG.SP_STMT_STARTER, KN.EXCEPTION, Action.ma_1_1_n_1);
+				Structure.checkIn(KG.SP_STMT_STARTER, KN.EXCEPTION, MatchAction.ma_1_1_n_1);
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_BEGIN);
 			}
 		}
@@ -557,7 +556,7 @@ public class SPSFlowControl
 		protected internal override void checkLoop()
 		{
 			// LOOP starts with ma_1_1_n_1 here, unlike the ma_1_n_n_1 used by the other dialects.
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_1_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_1_n_1);
 			if (currentStackToken.isAlso(KN.LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_LOOP);
@@ -610,7 +609,7 @@ public class SPSFlowControl
 
 		protected internal override void checkWhile()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.WHILE))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_WHILE);
@@ -619,14 +618,14 @@ public class SPSFlowControl
 
 		protected internal override void checkLoop()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.FOREACH, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.FOREACH, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.FOREACH))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_FOREACH);
 			}
 			else
 			{
-				Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_n_n_1);
+				Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_n_n_1);
 				if (currentStackToken.isAlso(KN.LOOP))
 				{
 					Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_LOOP);
@@ -638,14 +637,14 @@ public class SPSFlowControl
 		{
 			// BEGIN WORK is closed by COMMIT WORK rather than END; the plain BEGIN rules apply
 			// only when BEGIN WORK is not innermost.
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN_WORK, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN_WORK, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.BEGIN_WORK))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.COMMIT_WORK);
 			}
 			else
 			{
-				Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, Action.ma_1_n_n_1);
+				Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, MatchAction.ma_1_n_n_1);
 				if (currentStackToken.isAlso(KN.BEGIN))
 				{
 					Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_BEGIN);
@@ -693,7 +692,7 @@ public class SPSFlowControl
 				return;
 			}
 
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.BEGIN, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.BEGIN))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_BEGIN);
@@ -703,7 +702,7 @@ public class SPSFlowControl
 
 		protected internal override void checkLoop()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.LOOP, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.LOOP))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END, KN.END_LOOP);
@@ -725,7 +724,7 @@ public class SPSFlowControl
 
 		protected internal override void checkWhile()
 		{
-			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, Action.ma_1_n_n_1);
+			Structure.checkStart(KG.SP_STMT_STARTER, KN.WHILE, MatchAction.ma_1_n_n_1);
 			if (currentStackToken.isAlso(KN.WHILE))
 			{
 				Structure.checkEnd(KG.SP_STMT_STARTER, KN.END_WHILE);
