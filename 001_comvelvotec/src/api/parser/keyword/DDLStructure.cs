@@ -34,20 +34,20 @@ using com.velvotec.api.helper;
 		public static void initParser(TokenList tl)
 		{
 			tokenlist = tl;
-			OptionsApi gfi = tokenlist.getGui();
+			OptionsApi gui = tokenlist.getGui();
 
-			setGuiMatchRules(gfi);
+			setGuiMatchRules(gui);
 
 			// Rules built from the user's create keyword list are rebuilt on every call, so edits
 			// to that list apply at once; the general and dialect rules below are rebuilt only
 			// when the database changes.
-			if (gfi.ist(saveCurrentDB))
+			if (gui.ist(saveCurrentDB))
 			{
 				return;
 			}
 			// Remember the dialect so later calls with the same database skip rebuilding the rule
 			// list and keep the same parser.
-			saveCurrentDB = gfi.getDb();
+			saveCurrentDB = gui.getDb();
 			// Must run before the parser is created: each dialect constructor appends its own
 			// rules to the fresh list made here.
 			setGeneralMatchRules();

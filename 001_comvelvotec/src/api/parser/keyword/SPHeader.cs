@@ -21,13 +21,13 @@ namespace com.velvotec.api.parser.keyword
         public static void initParser(TokenList tl)
         {
             tokenlist = tl;
-            var o = tokenlist.getGui();
+            var gui = tokenlist.getGui();
             // Rebuilding is skipped while the GUI still reports the same database as the last
             // build, so the pattern list and parser persist across calls; any change in database
             // forces a fresh list.
-            if (o.ist(saveCurrentDB)) return;
+            if (gui.ist(saveCurrentDB)) return;
 
-            saveCurrentDB = o.getDb();
+            saveCurrentDB = gui.getDb();
            
             // A new list is created before the dialect constructor runs, because each subclass
             // constructor adds its patterns to this static field rather than to an instance.

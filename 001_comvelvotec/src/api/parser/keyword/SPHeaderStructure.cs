@@ -29,14 +29,14 @@ namespace com.velvotec.api.parser.keyword
 		public static void  initParser(TokenList tl)
 		{
 			tokenlist = tl;
-			OptionsApi go = tokenlist.getGui();
+			OptionsApi gui = tokenlist.getGui();
 			
-			// When go.ist(saveCurrentDB) holds, the rules and parser from the previous call are
+			// When gui.ist(saveCurrentDB) holds, the rules and parser from the previous call are
 			// kept and nothing is rebuilt. On the first call saveCurrentDB is still null.
-			if (go.ist(saveCurrentDB))
+			if (gui.ist(saveCurrentDB))
 				return ;
 			
-			saveCurrentDB = go.getDb();
+			saveCurrentDB = gui.getDb();
 			// The dialect constructors below add their rules to rexList, so the general rules must
 			// be created first; otherwise rexList is still null on the first call, or still holds
 			// the previous dialect's rules.

@@ -80,12 +80,12 @@ namespace com.velvotec.api.parser.keyword
         /// </summary>
         public static void applyRegexActionsDefault(com.velvotec.api.tokens.token.Token token)
         {
-            MatchAction myrm = token.key.getKeywordMatchActions(KG.SQL_MASTER);
-            if ((myrm == null) || (myrm.getLbB() == null))
+            MatchAction ma = token.key.getKeywordMatchActions(KG.SQL_MASTER);
+            if ((ma == null) || (ma.getLbB() == null))
             {
                 token.lbr.setNbrOfLinebreaks(1, null);
             }
-            if ((myrm == null) || (myrm.getIndA() == null))
+            if ((ma == null) || (ma.getIndA() == null))
             {
                 token.ind.setIndent(null, 1);
             }

@@ -364,11 +364,11 @@ namespace com.velvotec.api.parser.keyword
 				// case1: gruppenkopf jeder token muss mit start_structure belegt werden
 				if (t.roleToken.isInTokenGroupNotFirst())
 				{
-					Token glt = t.getLastNonEmpty();
-					if (glt.roleStruct.isInStructure(kn))
+					Token prevToken = t.getLastNonEmpty();
+					if (prevToken.roleStruct.isInStructure(kn))
 					{
 						t.roleStruct.setInStructure(kn);
-						if (glt.roleStruct.isSameBrLvlAsMasterKeyword())
+						if (prevToken.roleStruct.isSameBrLvlAsMasterKeyword())
 						{
 							t.roleStruct.setSameBrLvlAsMasterKeyword();
 						}
@@ -578,7 +578,7 @@ namespace com.velvotec.api.parser.keyword
 			}
 		}
 
-		protected internal virtual bool parse(Token token, MatchRulesRegex rexxe, bool sameLvlAsMasterKeyword)
+		protected internal virtual bool parse(Token token, MatchRulesRegex rules, bool sameLvlAsMasterKeyword)
 		{
 
 			// A token below or above the master keyword's bracket level cannot start a main
@@ -594,7 +594,7 @@ namespace com.velvotec.api.parser.keyword
 				return false;
 			}
 
-			bool isMatch = rexxe.match(token);
+			bool isMatch = rules.match(token);
 			if (isMatch)
 			{
 				// A plain USING is retagged by the statement it belongs to: MERGE USING inside
