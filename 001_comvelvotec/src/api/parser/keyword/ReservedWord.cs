@@ -147,7 +147,7 @@ namespace com.velvotec.api.parser.keyword {
 		private static void setPopularStrings() {
 
 			//The more popular, the higher in the list
-			((List<string>)(object)stringList.getStringList()).AddRange(new List<string> {
+			stringList.getStringList().AddRange(new List<string> {
 				"abs", "add", "after", "alias", "all", "alter", "any", "asc", "atomic", "avg", "begin", "between", "binary", 
 				"bit", "blob", "boolean", "break", "by", "byteint", "call", "cascade", "cast", "char", "char_convert", 
 				"character", "check", "checkpoint", "chr", "clob", "close", "coalesce", "comment", "commit", "connect", 
@@ -436,7 +436,7 @@ namespace com.velvotec.api.parser.keyword {
 			/// Appends this dialect's words after the popular strings from setPopularStrings.
 			/// </summary>
 			protected internal SQLServer() {
-				((List<string>)(object)stringList.getStringList()).AddRange(new List<string> {
+				stringList.getStringList().AddRange(new List<string> {
 				   "abs", "add", "after", "alias", "all", "alter", "any", "asc", "atomic", "avg", "begin", "between", "binary", 
 					"bit", "blob", "boolean", "break", "by", "byteint", "call", "cascade", "cast", "char_convert", "character", 
 					"check", "checkpoint", "chr", "clob", "close", "coalesce", "comment", "commit", "connect", "constraint", 
@@ -496,7 +496,7 @@ namespace com.velvotec.api.parser.keyword {
         protected internal class ClickHouse : ReservedWord {
 
             protected internal ClickHouse() {
-                ((List<string>)(object)stringList.getStringList()).AddRange(new List<string> {
+                stringList.getStringList().AddRange(new List<string> {
                    "abs", "add", "after", "alias", "all", "alter", "any", "asc", "atomic", "avg", "begin", "between", "binary",
                     "bit", "blob", "boolean", "break", "by", "byteint", "call", "cascade", "cast", "char_convert", "character",
                     "check", "checkpoint", "chr", "clob", "close", "coalesce", "comment", "commit", "connect", "constraint",
@@ -551,7 +551,7 @@ namespace com.velvotec.api.parser.keyword {
         protected internal class Informix : ReservedWord {
 
 			protected internal Informix() {
-				((List<string>)(object)stringList.getStringList()).AddRange(new List<string> {
+				stringList.getStringList().AddRange(new List<string> {
 					"abs", "add", "after", "alias", "all", "alter", "any", "asc", "atomic", "avg", "begin", "between", "binary", 
 					"bit", "blob", "boolean", "break", "by", "byteint", "call", "cascade", "cast", "char", "char_convert", "character", 
 					"check", "checkpoint", "chr", "clob", "close", "coalesce", "comment", "commit", "connect", "constraint", 
@@ -701,7 +701,7 @@ namespace com.velvotec.api.parser.keyword {
 
 			protected internal Teradata() {
 
-				((List<string>)(object)stringList.getStringList()).AddRange(new List<string> {
+				stringList.getStringList().AddRange(new List<string> {
 					"abort", "abortsession", "abs", "access_lock", "account", "acos", "acosh", "add", "add_months", "admin", "after", "aggregate", 
 					"all", "alter", "amp", "and", "ansidate", "any", "arglparen", "asc", "asin", "asinh", "at", "atan", "atan2", "atanh", "atomic", 
 					"authorization", "ave", "average", "avg", "before", "begin", "between", "bigint", "binary", "blob", "both", "bt", "but", "by", 

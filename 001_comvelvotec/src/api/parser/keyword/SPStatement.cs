@@ -236,7 +236,7 @@ namespace com.velvotec.api.parser.keyword
 			{
 				// Mostly SQLPlus statements, see:
 				// http://docs.oracle.com/cd/B28359_01/appdev.111/b28419/qstart.htm
-				((List<string>)stringList.getStringList()).AddRange(new List<string> { "accept", "append", "archive", "attribute", "break", "btitle", "change", "clear", "commit", "column", "compute", "connect", "copy", "define", "del", "describe", "disconnect", "edit", "execute", "exit", "get", "help", "host", "input", "list", "password", "pause", "print", "prompt", "quit", "recover", "remark", "repfooter", "repheader", "rollback", "run", "save", "show", "shutdown", "spool", "start", "startup", "store", "timing", "ttitle", "undefine", "variable", "whenever" });
+				stringList.getStringList().AddRange(new List<string> { "accept", "append", "archive", "attribute", "break", "btitle", "change", "clear", "commit", "column", "compute", "connect", "copy", "define", "del", "describe", "disconnect", "edit", "execute", "exit", "get", "help", "host", "input", "list", "password", "pause", "print", "prompt", "quit", "recover", "remark", "repfooter", "repheader", "rollback", "run", "save", "show", "shutdown", "spool", "start", "startup", "store", "timing", "ttitle", "undefine", "variable", "whenever" });
 				rexList.add("start +with");
 				rexList.add("connect +by");
 				rexList.add("exit +when");
