@@ -318,8 +318,7 @@ namespace com.velvotec.api.parser.keyword
                 rexList.add("drop +(table|index|trigger|view) +\\S+", KN.UNDEF);
         rexList.add("truncate +table +\\S+", KN.TRUNCATE_TABLE);
         // This dialect declares temporary tables with "global", while HyperSQL below uses "local".
-        string rex = "declare +global +temporary +table +\\S+";
-        rexList.add(rex, KN.DECLARE_TABLE, Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST);
+        rexList.add("declare +global +temporary +table +\\S+", KN.DECLARE_TABLE, Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST);
       }
     }
 
@@ -332,8 +331,7 @@ namespace com.velvotec.api.parser.keyword
         rexList.add("create +(unique +|clustered +|nonclustered +)?index +\\S+", KN.CREATE_INDEX, 1, 1);
         rexList.add("drop +(table|index|trigger|view) +\\S+", KN.UNDEF);
         rexList.add("truncate +table +\\S+", KN.TRUNCATE_TABLE);
-        string rex = "declare +local +temporary +table +\\S+";
-        rexList.add(rex, KN.DECLARE_TABLE, Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST);
+        rexList.add("declare +local +temporary +table +\\S+", KN.DECLARE_TABLE, Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST);
         // Here only one space is allowed before the view name, unlike the " +" used in the general
         // rule.
         rexList.add("create +view \\S+", KN.CREATE_ALTER_VIEW,
@@ -388,14 +386,12 @@ namespace com.velvotec.api.parser.keyword
         rexList.add("truncate +table +\\S+", KN.TRUNCATE_TABLE);
         // This pattern has no name part, so it also matches "create index" with no name, along
         // with the distinct/unique/cluster forms.
-        string rex = "create +(distinct +)?(unique +)?(cluster +)?index";
-        rexList.add(rex, KN.CREATE_INDEX);
+        rexList.add("create +(distinct +)?(unique +)?(cluster +)?index", KN.CREATE_INDEX);
         // **************************************************//
         // ================ CREATE TRIGGER IF NOT EXISTS
         // (Informix)================ //
         // **************************************************//
-        rex = "create +trigger +if +not +exists +\\S+";
-        rexList.add(rex, KN.CREATE_TRIGGER);
+        rexList.add("create +trigger +if +not +exists +\\S+", KN.CREATE_TRIGGER);
       }
     }
 
@@ -545,8 +541,7 @@ namespace com.velvotec.api.parser.keyword
         rexList.add("truncate +table +\\S+", KN.TRUNCATE_TABLE);
         // Rules added without a keyword kind, in the same way as the statistics rule in the other
         // dialects.
-        string rex = "collect +(stats|statistic) +on";
-        rexList.add(rex);
+        rexList.add("collect +(stats|statistic) +on");
         rexList.add("locking +table");
         // The Teradata view rules have no name part, so they match on the keywords alone.
         rexList.add("create +view", KN.CREATE_ALTER_VIEW,

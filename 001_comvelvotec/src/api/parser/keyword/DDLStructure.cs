@@ -266,18 +266,12 @@ using com.velvotec.api.helper;
                     rexList.addStructRegex("return$", KN.RETURN);
                     // Separate patterns cover one, two and three events joined by OR; a list of
                     // four or more events matches none of them.
-                    string regex ="after +(update|insert|delete) +on +\\S+";
-                    rexList.addStructRegex(regex, KN.AFTER_TRIGGER);
-                    regex = "after +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+" ;
-                    rexList.addStructRegex(regex, KN.AFTER_TRIGGER);
-                    regex = "after +(update|insert|delete) +OR +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+" ;
-                    rexList.addStructRegex(regex, KN.AFTER_TRIGGER);
-                    regex = "before +(update|insert|delete) +on +\\S+";
-                    rexList.addStructRegex(regex, KN.BEFORE_TRIGGER);
-                    regex = "before +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+" ;
-                    rexList.addStructRegex(regex, KN.BEFORE_TRIGGER);
-                    regex = "before +(update|insert|delete) +OR +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+" ;
-                    rexList.addStructRegex(regex, KN.BEFORE_TRIGGER);
+                    rexList.addStructRegex("after +(update|insert|delete) +on +\\S+", KN.AFTER_TRIGGER);
+                    rexList.addStructRegex("after +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+", KN.AFTER_TRIGGER);
+                    rexList.addStructRegex("after +(update|insert|delete) +OR +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+", KN.AFTER_TRIGGER);
+                    rexList.addStructRegex("before +(update|insert|delete) +on +\\S+", KN.BEFORE_TRIGGER);
+                    rexList.addStructRegex("before +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+", KN.BEFORE_TRIGGER);
+                    rexList.addStructRegex("before +(update|insert|delete) +OR +(update|insert|delete) +OR +(update|insert|delete) +on +\\S+", KN.BEFORE_TRIGGER);
             }
 
 

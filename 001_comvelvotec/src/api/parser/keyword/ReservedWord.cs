@@ -618,12 +618,9 @@ namespace com.velvotec.api.parser.keyword {
 
 				// The unescaped '.' matches any single character, so "#1/2/3#" and "#1.2.3#" both
 				// match.
-				string regex = @"#[0-9]+.[0-9]+.[0-9]+#";
 				// The rule spans five tokens, and the check starts from a token that ends with
 				// "#".
-				Regex re = new Regex(KG.RESERVED_WORD, KN.UNDEF, regex).setNbrofTokensForMatching(5).setFirstStringToTest("#").setActionFirstString(RegexFirstStringAction.ENDSWITH);
-
-				rexList.add(re);
+				rexList.add(new Regex(KG.RESERVED_WORD, KN.UNDEF, @"#[0-9]+.[0-9]+.[0-9]+#").setNbrofTokensForMatching(5).setFirstStringToTest("#").setActionFirstString(RegexFirstStringAction.ENDSWITH));
 			}
 		}
 

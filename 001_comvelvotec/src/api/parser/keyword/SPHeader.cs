@@ -140,30 +140,21 @@ namespace com.velvotec.api.parser.keyword
                 rexList.add("create +function +\\S+", KN.CREATE_FUNCTION, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
                 rexList.add("create +or +replace +function +\\S+", KN.CREATE_FUNCTION, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
                 rexList.add("alter +(func|function) +\\S+", KN.ALTER_FUNCTION, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                string text = "create +type +\\S+";
-                rexList.add(text, KN.CREATE_TYPE, new int?(1), new int?(1), new int?(), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +or +replace +type +\\S+";
-                rexList.add(text, KN.CREATE_TYPE, new int?(1), new int?(1), new int?(), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +package +\\S+";
+                rexList.add("create +type +\\S+", KN.CREATE_TYPE, new int?(1), new int?(1), new int?(), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +or +replace +type +\\S+", KN.CREATE_TYPE, new int?(1), new int?(1), new int?(), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
                 // Package headers take one break, an indent of 0 and a further value of -1, unlike
                 // procedures, which take 1 and 1.
-                rexList.add(text, KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +package +body +\\S+";
-                rexList.add(text, KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +or +replace +package +\\S+";
-                rexList.add(text, KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +package +\\S+", KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +package +body +\\S+", KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +or +replace +package +\\S+", KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
                 // With the optional body group, this pattern covers both package and package body
                 // for OR REPLACE, overlapping the plain form on the line above.
-                text = "create +or +replace +package +(body +)?\\S+";
-                rexList.add(text, KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +or +replace +package +(body +)?\\S+", KN.CREATE_PACKAGE, new int?(1), new int?(0), new int?(-1), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
                 // Bare PROCEDURE and FUNCTION headers without CREATE are matched so that members
                 // declared inside a package are placed like top-level ones.
-                text = "(proc|procedure) +\\S+";
-                rexList.add(text, KN.PROCEDURE_HEADER, new int?(1), new int?(1), new int?(), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "function +\\S+";
-                rexList.add(text, KN.FUNCTION_HEADER, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +(or +replace +)?package +\\S+";
-                rexList.add(text, KN.CREATE_PACKAGE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("(proc|procedure) +\\S+", KN.PROCEDURE_HEADER, new int?(1), new int?(1), new int?(), new int?(), Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("function +\\S+", KN.FUNCTION_HEADER, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +(or +replace +)?package +\\S+", KN.CREATE_PACKAGE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
             }
         }
 
@@ -214,26 +205,17 @@ namespace com.velvotec.api.parser.keyword
         {
             protected internal Informix()
             {
-                string text = "alter +procedure +\\S+";
-                rexList.add(text, KN.ALTER_PROCEDURE);
-                text = "alter +(func|function) +\\S+";
-                rexList.add(text, KN.ALTER_FUNCTION);
+                rexList.add("alter +procedure +\\S+", KN.ALTER_PROCEDURE);
+                rexList.add("alter +(func|function) +\\S+", KN.ALTER_FUNCTION);
                 // Informix allows an optional DBA keyword and IF NOT EXISTS between CREATE and the
                 // procedure name; both are optional groups so all four forms match.
-                text = "create +(or +replace +)?(dba +)?procedure +(if +not +exists +)?\\S+";
-                rexList.add(text, KN.CREATE_PROCEDURE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +(or +replace +)?type +\\S+ +as +object";
-                rexList.add(text, KN.CREATE_TYPE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +(or +replace +)?function +\\S+";
-                rexList.add(text, KN.CREATE_FUNCTION, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "create +(or +replace +)?package +\\S+";
-                rexList.add(text, KN.CREATE_PACKAGE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
-                text = "drop +procedure +\\S+";
-                rexList.add(text, KN.UNDEF);
-                text = "drop +(func|function) +\\S+";
-                rexList.add(text, KN.UNDEF);
-                text = "type +\\S+ +is +record";
-                rexList.add(text, KN.TYPE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +(or +replace +)?(dba +)?procedure +(if +not +exists +)?\\S+", KN.CREATE_PROCEDURE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +(or +replace +)?type +\\S+ +as +object", KN.CREATE_TYPE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +(or +replace +)?function +\\S+", KN.CREATE_FUNCTION, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("create +(or +replace +)?package +\\S+", KN.CREATE_PACKAGE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
+                rexList.add("drop +procedure +\\S+", KN.UNDEF);
+                rexList.add("drop +(func|function) +\\S+", KN.UNDEF);
+                rexList.add("type +\\S+ +is +record", KN.TYPE, Action.NEXT_BR_IN_SAME_STMT_HAS_SP_PARMLIST);
             }
         }
 
@@ -243,10 +225,8 @@ namespace com.velvotec.api.parser.keyword
             {
                 // Sybase rules carry no parameter-list action, so only the header line break and
                 // indent apply.
-                string text = "create +(or +replace +)?(proc|procedure) +\\S+";
-                rexList.add(text, KN.CREATE_PROCEDURE);
-                text = "create +trigger +\\S+";
-                rexList.add(text, KN.CREATE_TRIGGER);
+                rexList.add("create +(or +replace +)?(proc|procedure) +\\S+", KN.CREATE_PROCEDURE);
+                rexList.add("create +trigger +\\S+", KN.CREATE_TRIGGER);
             }
         }
 
@@ -254,22 +234,15 @@ namespace com.velvotec.api.parser.keyword
         {
             protected internal MySQL()
             {
-                string text = "alter +procedure +\\S+";
-                rexList.add(text, KN.ALTER_PROCEDURE);
-                text = "alter +function +\\S+";
-                rexList.add(text, KN.ALTER_FUNCTION);
-                text = "create +(or +replace +)?procedure +\\S+";
-                rexList.add(text, KN.CREATE_PROCEDURE);
-                text = "create +(or +replace +)?package +(body +)?\\S+";
-                rexList.add(text, KN.CREATE_PACKAGE);
+                rexList.add("alter +procedure +\\S+", KN.ALTER_PROCEDURE);
+                rexList.add("alter +function +\\S+", KN.ALTER_FUNCTION);
+                rexList.add("create +(or +replace +)?procedure +\\S+", KN.CREATE_PROCEDURE);
+                rexList.add("create +(or +replace +)?package +(body +)?\\S+", KN.CREATE_PACKAGE);
                 // The optional empty brackets let a function declared with an empty parameter list
                 // match as a single header.
-                text = "create +(or +replace +)?function +\\S+( *\\( *\\))?";
-                rexList.add(text, KN.CREATE_FUNCTION);
-                text = "drop +procedure +\\S+";
-                rexList.add(text, KN.UNDEF);
-                text = "drop +function +\\S+";
-                rexList.add(text, KN.UNDEF);
+                rexList.add("create +(or +replace +)?function +\\S+( *\\( *\\))?", KN.CREATE_FUNCTION);
+                rexList.add("drop +procedure +\\S+", KN.UNDEF);
+                rexList.add("drop +function +\\S+", KN.UNDEF);
             }
         }
 

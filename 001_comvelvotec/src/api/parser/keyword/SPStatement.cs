@@ -341,9 +341,8 @@ namespace com.velvotec.api.parser.keyword
 			{
 				// Matches CREATE [OR REPLACE] ALGORITHM = MERGE across up to six tokens, for
 				// example create, or, replace, algorithm, =, merge.
-				string keyAlg = "create +(or +replace +)?ALGORITHM *= *MERGE";
 				// https://dev.mysql.com/doc/refman/5.7/en/create-view.html
-				Regex regAlg = new Regex(KG.SP_STMT_STARTER, KN.UNDEF, keyAlg).setNbrofTokensForMatching(6);
+				Regex regAlg = new Regex(KG.SP_STMT_STARTER, KN.UNDEF, "create +(or +replace +)?ALGORITHM *= *MERGE").setNbrofTokensForMatching(6);
 				regAlg.getMatchActionsForUpdate().setLinebreaks(null, 1);
 				rexList.add(regAlg);
 				// https://docs.oracle.com/cd/E17952_01/connector-j-5.1-en/connector-j-stored-procedures-extensions.html

@@ -99,39 +99,25 @@ namespace com.velvotec.api.parser.keyword
             rexList = new MatchRulesRegex(KG.SQL_MASTER);
             // Patterns ending in $ must match the whole token text, so "select" alone does not
             // also match "select distinct".
-            string match1 = "select$";
-            rexList.add(match1, KN.SELECT);
-            string match2 = "select +(distinct|all)$";
-            rexList.add(match2, KN.SELECT);
-            string match3 = "insert$";
+            rexList.add("select$", KN.SELECT);
+            rexList.add("select +(distinct|all)$", KN.SELECT);
             // Only the insert rules pass Action.GUI, so their formatting can be set in the
             // options.
-            rexList.add(match3, KN.INSERT, Action.GUI);
-            string match4 = "insert +into$";
-            rexList.add(match4, KN.INSERT, Action.GUI);
-            string match5 = "update$";
-            rexList.add(match5, KN.UPDATE);
-            string match6 = "delete$";
-            rexList.add(match6, KN.DELETE);
-            string match7 = "merge$";
-            rexList.add(match7, KN.MERGE);
-            string match8 = "merge +into$";
-            rexList.add(match8, KN.MERGE);
-            string match9 = "fetch$";
-            rexList.add(match9, KN.FETCH);
+            rexList.add("insert$", KN.INSERT, Action.GUI);
+            rexList.add("insert +into$", KN.INSERT, Action.GUI);
+            rexList.add("update$", KN.UPDATE);
+            rexList.add("delete$", KN.DELETE);
+            rexList.add("merge$", KN.MERGE);
+            rexList.add("merge +into$", KN.MERGE);
+            rexList.add("fetch$", KN.FETCH);
 
             // Intersect, except, minus and union all share KN.UNION, so every set operator is
             // formatted the same way.
-            string match10 = "intersect$";
-            rexList.add(match10, KN.UNION);
-            string match11 = "except$";
-            rexList.add(match11, KN.UNION);
-            string match12 = "minus$";
-            rexList.add(match12, KN.UNION);
-            string match13 = "union$";
-            rexList.add(match13, KN.UNION);
-            string match14 = "union +all$";
-            rexList.add(match14, KN.UNION);
+            rexList.add("intersect$", KN.UNION);
+            rexList.add("except$", KN.UNION);
+            rexList.add("minus$", KN.UNION);
+            rexList.add("union$", KN.UNION);
+            rexList.add("union +all$", KN.UNION);
         }
         // #####################################################################
         //     END GENERAL MATCH RULES
@@ -201,8 +187,7 @@ namespace com.velvotec.api.parser.keyword
                     }
                     // A match action with all values null or zero is set explicitly, so the CTE
                     // keyword gets no line-break or indent changes from the match action.
-                    MatchAction ma = new MatchAction(null, null, null, 0);
-                    match.setMatchAction(ma);
+                    match.setMatchAction(new MatchAction(null, null, null, 0));
                     token.key.addMatchedKeyword(match);
                     // The matched tokens, e.g. "with", "recursive" and the name, are merged into
                     // this token.
@@ -226,13 +211,11 @@ namespace com.velvotec.api.parser.keyword
             protected internal Oracle()
             {
                 // https://docs.oracle.com/cd/B28359_01/server.111/b28286/statements_9014.htm#SQLRF01604
-                string insertFirst = "insert +first";
                 // Registered without $, so "insert first" can be followed by more text in the same
                 // token.
-                rexList.add(insertFirst, KN.INSERT_FIRST);
+                rexList.add("insert +first", KN.INSERT_FIRST);
                 // https://docs.oracle.com/cd/B28359_01/server.111/b28286/statements_9014.htm#SQLRF01604
-                string insertAll = "insert +all";
-                rexList.add(insertAll, KN.INSERT_ALL);
+                rexList.add("insert +all", KN.INSERT_ALL);
             }
         }
 
@@ -241,10 +224,9 @@ namespace com.velvotec.api.parser.keyword
             protected internal DB2()
             {
                 // https://www.ibm.com/support/knowledgecenter/SSEPGG_9.5.0/com.ibm.db2.luw.sql.ref.doc/doc/r0000731.html
-                string fetchFirst = "fetch +first";
                 // Filed under SQL_STRUCTURE rather than SQL_MASTER, so "fetch first" is formatted
                 // as a clause and not as a statement start.
-                rexList.add(fetchFirst, KG.SQL_STRUCTURE, KN.FETCH_FIRST, 1, null, null, null);
+                rexList.add("fetch +first", KG.SQL_STRUCTURE, KN.FETCH_FIRST, 1, null, null, null);
             }
         }
 
@@ -253,53 +235,36 @@ namespace com.velvotec.api.parser.keyword
             protected internal SQLServer()
             {
                 // https://learn.microsoft.com/en-us/sql/t-sql/queries/top-transact-sql?view=sql-server-ver16#syntax
-                string match10 = @"select +(distinct +)?top *(\( *)?\S+ *(\) *)?(percent *)?(with ties)?";
-                rexList.add(match10, KN.SELECT);
+                rexList.add(@"select +(distinct +)?top *(\( *)?\S+ *(\) *)?(percent *)?(with ties)?", KN.SELECT);
 
                 // https://learn.microsoft.com/en-us/sql/t-sql/language-elements/open-transact-sql?view=sql-server-ver16
-                string open1 = "open +global +\\S+";
                 // Each "global" pattern comes before its shorter form, which would also match
                 // "open global" and read "global" as the cursor name. The list is sorted after
                 // construction, so the final order depends on MatchRulesRegex's sort.
-                rexList.add(open1, 1, null, null, 0);
-                string open2 = "open +\\S+";
-                rexList.add(open2, 1, null, null, 0);
+                rexList.add("open +global +\\S+", 1, null, null, 0);
+                rexList.add("open +\\S+", 1, null, null, 0);
 
                 // https://learn.microsoft.com/en-us/sql/t-sql/language-elements/close-transact-sql?view=sql-server-ver16
-                string close1 = "close +global +\\S+";
-                rexList.add(close1, 1, null, null, 0);
-                string close2 = "close +\\S+";
-                rexList.add(close2, 1, null, null, 0);
+                rexList.add("close +global +\\S+", 1, null, null, 0);
+                rexList.add("close +\\S+", 1, null, null, 0);
 
                 // https://learn.microsoft.com/en-gb/sql/t-sql/language-elements/deallocate-transact-sql?view=sql-server-ver16
-                string dealloc1 = "deallocate +global +\\S+";
-                rexList.add(dealloc1, 1, null, null, 0);
-                string dealloc2 = "deallocate +\\S+";
-                rexList.add(dealloc2, 1, null, null, 0);
+                rexList.add("deallocate +global +\\S+", 1, null, null, 0);
+                rexList.add("deallocate +\\S+", 1, null, null, 0);
 
                 // https://learn.microsoft.com/en-us/sql/t-sql/queries/from-transact-sql?view=sql-server-ver16
-                string match13 = "left +(loop|hash|merge|remote) +join";
-                string match14 = "left +outer +(loop|hash|merge|remote) +join";
-                string match15 = "right +(loop|hash|merge|remote) +join";
-                string match16 = "right +outer +(loop|hash|merge|remote) +join";
-                string match17 = "full +(loop|hash|merge|remote) +join";
-                string match18 = "full +(inner|outer) +(loop|hash|merge|remote) +join";
                 // Join hints such as "left hash join" are marked as SQL_STRUCTURE joins; the forms
                 // without a side end in $ so they match only as whole tokens.
-                string match19 = "inner +(loop|hash|merge|remote) +join$";
-                string match20 = "outer +(loop|hash|merge|remote) +join$";
-                string match21 = "cross +(loop|hash|merge|remote) +join$";
-                rexList.add(match13, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match14, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match15, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match16, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match17, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match18, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match19, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match20, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                rexList.add(match21, KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
-                string match22 = "fetch( +next| +prior| +first| +last| +absolute| +relative)";
-                rexList.add(match22, KN.FETCH, 1, null, null, null);
+                rexList.add("left +(loop|hash|merge|remote) +join", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("left +outer +(loop|hash|merge|remote) +join", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("right +(loop|hash|merge|remote) +join", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("right +outer +(loop|hash|merge|remote) +join", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("full +(loop|hash|merge|remote) +join", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("full +(inner|outer) +(loop|hash|merge|remote) +join", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("inner +(loop|hash|merge|remote) +join$", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("outer +(loop|hash|merge|remote) +join$", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("cross +(loop|hash|merge|remote) +join$", KG.SQL_STRUCTURE, KN.JOIN, 1, 0, 0, 1);
+                rexList.add("fetch( +next| +prior| +first| +last| +absolute| +relative)", KN.FETCH, 1, null, null, null);
 
             }
         }
@@ -310,14 +275,10 @@ namespace com.velvotec.api.parser.keyword
             {
                 // Teradata abbreviations: ins, upd, sel and del get the same keyword names and
                 // actions as their full forms.
-                string insert = "ins( +into)?$";
-                rexList.add(insert, KN.INSERT, Action.GUI);
-                string update = "upd$";
-                rexList.add(update, KN.UPDATE);
-                string select = "sel$";
-                rexList.add(select, KN.SELECT);
-                string delete = "del$";
-                rexList.add(delete, KN.DELETE);
+                rexList.add("ins( +into)?$", KN.INSERT, Action.GUI);
+                rexList.add("upd$", KN.UPDATE);
+                rexList.add("sel$", KN.SELECT);
+                rexList.add("del$", KN.DELETE);
             }
         }
     }
