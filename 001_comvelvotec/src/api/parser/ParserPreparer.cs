@@ -85,15 +85,15 @@ namespace com.velvotec.api.parser {
                         // This relies on getBracket having been filled in by
                         // assignTokenToBracketAndCountCommasInBracket; without that the start
                         // token is not known.
-                        Token tokenBeforeOpeningBracket = tokenNext.getBracket().getStartToken();
-                        Token tokenBeforeOpeningBracketNoComment = tokenlist.getLastNoComment(tokenBeforeOpeningBracket);
-                        if (tokenBeforeOpeningBracketNoComment.eq("("))
+                        Token tokenInnerOpenBr = tokenNext.getBracket().getStartToken();
+                        Token tokenBeforeInnerOpenBr = tokenlist.getLastNoComment(tokenInnerOpenBr);
+                        if (tokenBeforeInnerOpenBr.eq("("))
                         {
-                            Token tokenOpenBr = tokenBeforeOpeningBracketNoComment;
+                            Token tokenOpenBr = tokenBeforeInnerOpenBr;
                             Token tokenCloseBr = tokenAfterClosingBracket;
                             // The spacing that stood before the removed "(" is moved onto the
                             // token in front of it, so the visible gap does not change.
-                            tokenBeforeOpeningBracket.spa.setNbrOfBlanksMax(tokenOpenBr.spa.getTotalNbrOfBlanks());
+                            tokenInnerOpenBr.spa.setNbrOfBlanksMax(tokenOpenBr.spa.getTotalNbrOfBlanks());
                             tokenOpenBr.setToNull();
                             tokenCloseBr.setToNull();
                             tokenlist.increaseNbrOfBracketsRemoved();

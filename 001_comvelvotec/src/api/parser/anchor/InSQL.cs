@@ -314,7 +314,7 @@ namespace com.velvotec.api.parser.anchor
             tokenlist.resetLoopIndex();
 
             bool startTokenSeen = false;
-            int curlyCaseLength = 0;
+            int caseLength = 0;
             Token startTokenCase = null, endTokenCase = null;
             while( tokenlist.hasMoreTokens() )
             {
@@ -324,18 +324,18 @@ namespace com.velvotec.api.parser.anchor
                     startTokenSeen = true;
                     startTokenCase = token;
                     endTokenCase = startTokenCase.key.getEndToken();
-                    curlyCaseLength = 0;
+                    caseLength = 0;
                 }
                 if( startTokenSeen )
                 {
-                    curlyCaseLength += token.getLengthWithoutBlanks()+1;
+                    caseLength += token.getLengthWithoutBlanks()+1;
                 }
                 if( startTokenSeen && token == endTokenCase )
                 {
                     startTokenSeen = false;
                     // The length is stored on the CASE keyword, counted from CASE to its end token
                     // inclusive, with one per token for blanks.
-                    startTokenCase.key.setLengthKeyStatement( curlyCaseLength );
+                    startTokenCase.key.setLengthKeyStatement( caseLength );
                 }
             }
         }
@@ -428,12 +428,12 @@ namespace com.velvotec.api.parser.anchor
                 }
                 // A token counts as in SQL when the last non-empty token before it does, unless
                 // that token ended a root statement.
-                Token endSQL = token.getLastNonEmpty();
-                if( endSQL.roleStmt.isEndRootSQL() )
+                Token tokenLast = token.getLastNonEmpty();
+                if( tokenLast.roleStmt.isEndRootSQL() )
                 {
                     continue;
                 }
-                if( endSQL.roleStmt.isInSQL() )
+                if( tokenLast.roleStmt.isInSQL() )
                 {
                     token.roleStmt.setInSQL();
                 }

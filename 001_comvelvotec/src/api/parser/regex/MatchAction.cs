@@ -78,18 +78,18 @@ namespace com.velvotec.api.parser.regex
         }
 
         /// <summary>
-        /// ib is the line break before the keyword and ia the one after it.
+        /// lbBefore is the line break before the keyword and lbAfter the one after it.
         /// </summary>
-        public void setLinebreaks(int? ib, int? ia)
+        public void setLinebreaks(int? lbBefore, int? lbAfter)
         {
-            if (ia.HasValue)
+            if (lbAfter.HasValue)
             {
-                lbA = ia;
+                lbA = lbAfter;
             }
 
-            if (ib.HasValue)
+            if (lbBefore.HasValue)
             {
-                lbB = ib;
+                lbB = lbBefore;
             }
         }
 
