@@ -286,7 +286,6 @@ namespace com.velvotec.api.parser {
             while (tokenlist.hasMoreTokens())
             {
                 Token token = tokenlist.getNextAfterHasMore();
-                Token tokenLast = token.getLastNonEmpty();
                 Token tokenNext = token.getNextNonEmpty();
                 Token tokenNextSecond = tokenlist.getNextNonEmpty(token, 2);
                 if (tokenlist.areNextTokensAdjacent(token, 2) && token.eq(gui.get(Option.SRCE_QUOTECHAR)) && tokenNext.eq("\\") && tokenNextSecond.eq(gui.get(Option.SRCE_QUOTECHAR)))
@@ -624,7 +623,6 @@ namespace com.velvotec.api.parser {
 
         private static void determineFrozenZoneForParaComment(Token token)
         {
-            Token tokenLast = token.getLastNonEmpty();
             // Block comments are frozen only when neither option reformats them. The last token
             // always closes the zone.
             if (gui.istnot(Option.IND_PARACOMMENT) && gui.istnot(Option.LBB_BLOCKCOMMENT))
