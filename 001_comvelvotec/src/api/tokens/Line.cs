@@ -39,8 +39,7 @@ namespace com.velvotec.api.tokens
 		{
 			// Rebuilt on every call from the indent and the token blanks, so alignment changes
 			// made after the line was filled are included.
-			var i = this.primaryIndentTotal;
-			string str = StringUtil.repeat(' ', i);
+			string str = StringUtil.repeat(' ', this.primaryIndentTotal);
 
 			foreach (var t in lineTokenList)
 			{
@@ -221,9 +220,7 @@ namespace com.velvotec.api.tokens
 
 		public virtual Line getPreviousLine()
 		{
-            var line = this.linelist.getPreviousLine(this);
-
-            return line;
+            return this.linelist.getPreviousLine(this);
         }
 
 		public virtual int getIndex()

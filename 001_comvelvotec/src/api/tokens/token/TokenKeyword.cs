@@ -142,7 +142,7 @@ namespace com.velvotec.api.tokens.token
             MK.setGroup(kwg);
             MK.setKName(kwn);
             MK.setMatchResult(null);
-            MK.setMatchActions((MatchAction)null);
+            MK.setMatchActions(null);
             this.addMatchedKeyword(MK);
 		}
 
@@ -189,7 +189,7 @@ namespace com.velvotec.api.tokens.token
 				{
 					MK.setGroup(kwgNew);
 					MK.setKName(knNew);
-                    MK.setMatchActions((MatchAction)null);
+                    MK.setMatchActions(null);
 					MK.setMatchResult(null);
                     matchedKeyword = MK;
                     if (TokenDebug.isDebug())
@@ -221,7 +221,7 @@ namespace com.velvotec.api.tokens.token
 				{
 					MK.setGroup(kwgNew);
 					MK.setKName(knNew);
-					MK.setMatchActions((MatchAction) null);
+					MK.setMatchActions(null);
 					MK.setMatchResult(null);
                     matchedKeyword = MK;
                     if (TokenDebug.isDebug())

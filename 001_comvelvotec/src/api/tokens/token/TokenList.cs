@@ -438,8 +438,7 @@ namespace com.velvotec.api.tokens.token
 
 		public virtual Token getMaxToken()
 		{
-			Token maxToken = this.tokenArrayList[this.maxNbrOfTokens];
-			return maxToken;
+			return this.tokenArrayList[this.maxNbrOfTokens];
 		}
 
 		public virtual BracketList getBracketlist()
@@ -1008,23 +1007,23 @@ namespace com.velvotec.api.tokens.token
 		/// </summary>
 		public virtual IList<Token> getTokensinBrackets(Token token)
 		{
-			IList<Token> x = new List<Token>();
-			x.Add(token);
+			IList<Token> tokens = new List<Token>();
+			tokens.Add(token);
 			int i = token.getIndex() + 1;
 			while (i <= this.maxNbrOfTokens)
 			{
 				Token nextToken = this.tokenArrayList[i];
 				if (nextToken.isNotEmpty())
 				{
-					((List<Token>)x).Add(nextToken);
+					tokens.Add(nextToken);
 					if (nextToken.eq(")"))
 					{
-						return x;
+						return tokens;
 					}
 				}
 				i++;
 			}
-			return x;
+			return tokens;
 		}
 
 		/// <summary>
