@@ -75,21 +75,21 @@ namespace com.velvotec.api.tokens
 
 		public virtual Bracket getFirstBrLowerLvl(Bracket bracket)
 		{
-			var b0 = bracket;
+			var br = bracket;
 			// The walk moves backwards through the list and stops at entry 0, so the root is
 			// returned when no lower level is found.
-			while (list.IndexOf(b0) > 0)
+			while (list.IndexOf(br) > 0)
 			{
-				if (b0.getLevel() < bracket.getLevel())
+				if (br.getLevel() < bracket.getLevel())
 				{
-					return b0;
+					return br;
 				}
 				else
 				{
-					b0 = this.getLastBracket(b0);
+					br = this.getLastBracket(br);
 				}
 			}
-			return b0;
+			return br;
 		}
 
 		public virtual Bracket getLastBracket(Bracket bracket)

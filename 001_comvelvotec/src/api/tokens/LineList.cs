@@ -97,19 +97,19 @@ namespace com.velvotec.api.tokens
 				return;
 			}
 
-			int nliiU = token.lbr.getNbrOfLinebreaksBeforeT();
+			int nbrOfLinebreaks = token.lbr.getNbrOfLinebreaksBeforeT();
 
 			// The first token always opens line 1, even when it has no line break before it.
-			if (this.loopLineIndex == 0 && nliiU == 0)
+			if (this.loopLineIndex == 0 && nbrOfLinebreaks == 0)
 			{
 				/** SQL beginning has 0 indent;
 				 */
-				nliiU = 1;
+				nbrOfLinebreaks = 1;
 			}
 
 			// Each line break before the token opens one new line, so two breaks leave one empty
 			// line in between. The token goes into the last of these lines.
-			for (short iAdd2Ln = 1; iAdd2Ln <= nliiU; iAdd2Ln++)
+			for (short iAdd2Ln = 1; iAdd2Ln <= nbrOfLinebreaks; iAdd2Ln++)
 			{
 				this.loopLineIndex++;
 				this.maxNbrOfLines = this.loopLineIndex;

@@ -273,12 +273,12 @@ namespace com.velvotec.api.tokens.token
 
         public string getAllKNamesInString()
         {
-            string sKeywordGroups = "";
+            string sKeywordNames = "";
             foreach (MatchedKeyword MK in this.matchedKeywords)
             {
-                sKeywordGroups += MK.getKName().ToString() + " ";
+                sKeywordNames += MK.getKName().ToString() + " ";
             }
-            return sKeywordGroups;
+            return sKeywordNames;
         }
 
 		/// <summary>

@@ -77,10 +77,10 @@ namespace com.velvotec.api.tokens.token
 			this.resetLoopIndex();
 			while (this.hasMoreTokens())
 			{
-				Token nbt = this.getNextAfterHasMore();
-				if (nbt.isPrintToken())
+				Token token = this.getNextAfterHasMore();
+				if (token.isPrintToken())
 				{
-					this.linelist.addToken(nbt);
+					this.linelist.addToken(token);
 				}
 			}
 		}
@@ -188,10 +188,10 @@ namespace com.velvotec.api.tokens.token
 			int i = token.getIndex() + 1;
 			while (i <= this.maxNbrOfTokens)
 			{
-				Token sta1 = this.tokenArrayList[i];
-				if (sta1.isNotEmpty())
+				Token nextToken = this.tokenArrayList[i];
+				if (nextToken.isNotEmpty())
 				{
-					if (sta1.isAdjacent())
+					if (nextToken.isAdjacent())
 					{
 						count++;
 						if (count == nbrSearch)
@@ -212,15 +212,15 @@ namespace com.velvotec.api.tokens.token
 		public virtual void concatAllDashTokens(Token token)
 		{
 			int i = token.getIndex() + 1;
-			Token sta1 = this.tokenArrayList[i];
+			Token nextToken = this.tokenArrayList[i];
 			// The element at i is read before the bound is checked, both at the start and after
 			// each step.
-			while (i <= this.maxNbrOfTokens && sta1.eq("-") && sta1.isAdjacent())
+			while (i <= this.maxNbrOfTokens && nextToken.eq("-") && nextToken.isAdjacent())
 			{
-				token.setText(token.getText() + sta1.getText());
-				sta1.setToNull();
+				token.setText(token.getText() + nextToken.getText());
+				nextToken.setToNull();
 				i++;
-				sta1 = this.tokenArrayList[i];
+				nextToken = this.tokenArrayList[i];
 			}
 		}
 

@@ -107,9 +107,9 @@ namespace com.velvotec.api.tokens.token
         /// </summary>
         public virtual bool isInStructure(params KN[] values)
         {
-            foreach (KN typetoken in values)
+            foreach (KN kn in values)
             {
-                if (isInStructure(typetoken))
+                if (isInStructure(kn))
                 {
                     return true;
                 }
