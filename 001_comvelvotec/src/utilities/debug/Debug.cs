@@ -23,7 +23,7 @@ namespace com.velvotec.utilities.debug
                 sb.Append(t.getIndex()).Append(' ').Append(t.getText()).Append(" [").Append(t.key.getKG()).Append(':').Append(t.key.getKN()).AppendLine("]");
                 foreach (TokenDebugStack entry in t.dbg.stack)
                 {
-                    sb.Append("    ").Append(entry.sequence).Append(' ').Append(method(entry, 2)).Append(" > ").Append(method(entry, 1)).Append(": ").Append(entry.oo).AppendLine();
+                    sb.Append("    ").Append(entry.sequence).Append(' ').Append(method(entry, 2)).Append(" > ").Append(method(entry, 1)).Append(": ").Append(entry.value).AppendLine();
                 }
             }
             return sb.ToString();

@@ -7,16 +7,16 @@ namespace com.velvotec.api.tokens.token
 
 		public int sequence;
 		public StackFrame[] stackFrame;
-		public object oo;
+		public object value;
 
 		/// <summary>
 		/// One debug record: the captured frames, the value logged and a sequence number.
 		/// </summary>
-		public TokenDebugStack(StackFrame[] se, object o, int i)
+		public TokenDebugStack(StackFrame[] stackFrame, object value, int sequence)
 		{
-			this.sequence = i;
-			this.stackFrame = se;
-			oo = o;
+			this.sequence = sequence;
+			this.stackFrame = stackFrame;
+			this.value = value;
 		}
 	}
 }
