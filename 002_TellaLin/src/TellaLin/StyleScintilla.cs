@@ -174,8 +174,8 @@ namespace TellaLin
             currentScint.MarkerDefine(29, MarkerSymbol.VLINE);
             currentScint.MarkerDefine(28, MarkerSymbol.LCORNER);
 
-            // 7 combines the SC_AUTOMATICFOLD flags SHOW, CLICK and CHANGE.
-            currentScint.SetAutomaticFold((AutomaticFold)(7));
+            // Combines the SC_AUTOMATICFOLD flags SHOW, CLICK and CHANGE.
+            currentScint.SetAutomaticFold(AutomaticFold.SHOW | AutomaticFold.CLICK | AutomaticFold.CHANGE);
         }
 
         public static int getEncoding()

@@ -8,7 +8,7 @@ namespace Mitatix.NppPluginNET.PluginInfrastructure
         /// Sends the raw message with wParam and lParam both zero.
         /// </summary>
         public void ClearIndicator() {
-            Win32.SendMessage(PluginBase.nppData._nppHandle, 1039u, 0, 0);
+            Win32.SendMessage(PluginBase.nppData._nppHandle, 1039u, Unused, Unused);
         }
     }
 }
