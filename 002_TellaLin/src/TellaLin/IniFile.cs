@@ -103,16 +103,14 @@ namespace TellaLin
             Win32.GetPrivateProfileString("VelvoTec", "profile" + p_profileId + "Name", "Profile " + p_profileId, id, Win32.MAX_PATH, IniFileName);
             // The buffer is MAX_PATH chars padded with NULs; trimming them gives the stored
             // string, so longer values are cut off.
-            string profileName = new string(id).TrimEnd('\0');
-            return profileName;
+            return new string(id).TrimEnd('\0');
         }
 
         public static string getLastUsedVersion()
         {
             char[] id = new char[Win32.MAX_PATH];
             Win32.GetPrivateProfileString("VelvoTec", "currentVersion", "", id, Win32.MAX_PATH, IniFileName);
-            string version = new string(id).TrimEnd('\0');
-            return version;
+            return new string(id).TrimEnd('\0');
         }
 
         public static void setLanguage(String text)

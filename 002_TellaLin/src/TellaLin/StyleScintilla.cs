@@ -75,8 +75,7 @@ namespace TellaLin
         /// </summary>
         public static ScintillaGateway getCurrentScint()
         {
-            IntPtr currentScintHandle = PluginBase.GetCurrentScintilla();
-            currentScint = new ScintillaGateway(currentScintHandle);
+            currentScint = new ScintillaGateway(PluginBase.GetCurrentScintilla());
             return currentScint;
         }
 
@@ -181,9 +180,7 @@ namespace TellaLin
         public static int getEncoding()
         {
             NotepadPPGateway npp = new NotepadPPGateway();
-            IntPtr currentBufID = npp.GetCurrentBufferId();
-            int Encoding = npp.GetBufferEncoding(currentBufID);
-            return Encoding;
+            return npp.GetBufferEncoding(npp.GetCurrentBufferId());
         }
 
         /// <summary>
