@@ -99,18 +99,18 @@ namespace TellaLin
 
         public static string getProfileName(int p_profileId)
         {
-            char[] id = new char[Win32.MAX_PATH];
-            Win32.GetPrivateProfileString("VelvoTec", "profile" + p_profileId + "Name", "Profile " + p_profileId, id, Win32.MAX_PATH, IniFileName);
+            char[] buffer = new char[Win32.MAX_PATH];
+            Win32.GetPrivateProfileString("VelvoTec", "profile" + p_profileId + "Name", "Profile " + p_profileId, buffer, Win32.MAX_PATH, IniFileName);
             // The buffer is MAX_PATH chars padded with NULs; trimming them gives the stored
             // string, so longer values are cut off.
-            return new string(id).TrimEnd('\0');
+            return new string(buffer).TrimEnd('\0');
         }
 
         public static string getLastUsedVersion()
         {
-            char[] id = new char[Win32.MAX_PATH];
-            Win32.GetPrivateProfileString("VelvoTec", "currentVersion", "", id, Win32.MAX_PATH, IniFileName);
-            return new string(id).TrimEnd('\0');
+            char[] buffer = new char[Win32.MAX_PATH];
+            Win32.GetPrivateProfileString("VelvoTec", "currentVersion", "", buffer, Win32.MAX_PATH, IniFileName);
+            return new string(buffer).TrimEnd('\0');
         }
 
         public static void setLanguage(String text)
@@ -136,11 +136,11 @@ namespace TellaLin
 
         public static string getProfilePath()
         {
-            char[] id = new char[Win32.MAX_PATH];
+            char[] buffer = new char[Win32.MAX_PATH];
             // An empty value, or a folder that no longer exists, resets the profile path to
             // IniFilePath and saves it back.
-            Win32.GetPrivateProfileString("VelvoTec", "profilePathChars", "", id, Win32.MAX_PATH, IniFileName);
-            string profilePath = new string(id).TrimEnd('\0');
+            Win32.GetPrivateProfileString("VelvoTec", "profilePathChars", "", buffer, Win32.MAX_PATH, IniFileName);
+            string profilePath = new string(buffer).TrimEnd('\0');
 
             //for exception in case profile path is null
             if (profilePath == null)

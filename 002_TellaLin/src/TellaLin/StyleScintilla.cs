@@ -120,8 +120,8 @@ namespace TellaLin
                 return;
 
             // code folding
-            int lineStart = currentScint.LineFromPosition(posSelStart);
-            int line = lineStart;
+            int currentLine = currentScint.LineFromPosition(posSelStart);
+            int previousLine = currentLine;
             int lastLevel = -1;
             int level = -1;
 
@@ -140,17 +140,17 @@ namespace TellaLin
                 // (plus 28 like every line) and loses its VLINE marker (29).
                 if (level > lastLevel && lastLevel > -1)
                 {
-                    currentScint.MarkerDelete(line, 29);
-                    currentScint.SetFoldLevel(line, lastLevel + 28 | (int)FoldLevels.SC_FOLDLEVELHEADERFLAG);
+                    currentScint.MarkerDelete(previousLine, 29);
+                    currentScint.SetFoldLevel(previousLine, lastLevel + 28 | (int)FoldLevels.SC_FOLDLEVELHEADERFLAG);
                 }
                 // Every line first gets its level plus 28 and a VLINE marker, so deeper lines have
                 // higher fold levels; the next iteration may turn it into a header.
-                currentScint.SetFoldLevel(lineStart, level + 28);
-                currentScint.MarkerAdd(lineStart, 29);
+                currentScint.SetFoldLevel(currentLine, level + 28);
+                currentScint.MarkerAdd(currentLine, 29);
 
-                line = lineStart;
+                previousLine = currentLine;
                 lastLevel = level;
-                lineStart++;
+                currentLine++;
             }
 
 
@@ -283,12 +283,12 @@ namespace TellaLin
             List<NppToken> lis = formatter.getNppTokenList().getTokenList();
             foreach (NppToken s in lis)
             {
-                int lineLen = s.getLength(getEncoding());
+                int tokenLength = s.getLength(getEncoding());
 
                 if (s.isAddedAlignmnetSpaces() || s.isAddedIndentSpaces())
                 {
                     currentScint.SetIndicatorCurrent(5);
-                    currentScint.IndicatorFillRange(currentScint.GetEndStyled(), lineLen);
+                    currentScint.IndicatorFillRange(currentScint.GetEndStyled(), tokenLength);
                 }
 
                 if (s.isAddedLinebreak())
@@ -296,11 +296,11 @@ namespace TellaLin
                     currentScint.SetIndicatorCurrent(6);
                     // An added line break is marked on the token's last byte only; for example, a
                     // 5-byte token at 100 marks byte 104.
-                    currentScint.IndicatorFillRange(currentScint.GetEndStyled()+lineLen-1, 1);
+                    currentScint.IndicatorFillRange(currentScint.GetEndStyled()+tokenLength-1, 1);
                 }
                 // Must come after the indicator calls, because it moves the styled end past this
                 // token.
-                currentScint.SetStyling(lineLen, s.getColor());
+                currentScint.SetStyling(tokenLength, s.getColor());
             }
         }
 

@@ -151,7 +151,7 @@ namespace Mitatix.NppPluginNET
 
         private static void formatSelection() {
             // Saves the scroll position, which is restored after the text is replaced.
-            int iIndexPageActive = StyleScintilla.getCurrentScint().GetFirstVisibleLine();
+            int firstVisibleLine = StyleScintilla.getCurrentScint().GetFirstVisibleLine();
             int selStart = StyleScintilla.getCurrentScint().GetSelectionStart();
             int selEnd = StyleScintilla.getCurrentScint().GetSelectionEnd();
             // An empty selection means the whole document, but only if that ini option is
@@ -178,7 +178,7 @@ namespace Mitatix.NppPluginNET
             StyleScintilla.showFormattedSQL(sqlFormatter, selStart, selEnd);
             StyleScintilla.codeFolding(sqlFormatter, selStart);
             StyleScintilla.styleAndColorVelvoTecStyle(sqlFormatter, selStart);
-            StyleScintilla.getCurrentScint().SetFirstVisibleLine(iIndexPageActive);
+            StyleScintilla.getCurrentScint().SetFirstVisibleLine(firstVisibleLine);
             // Resets the horizontal scroll so the start of the lines is in view.
             StyleScintilla.getCurrentScint().SetXOffset(0);
         }
@@ -201,9 +201,9 @@ namespace Mitatix.NppPluginNET
                 StyleScintilla.define_Margins();
                 StyleScintilla.define_Folding_Markers();
 #                 region cleanup
-                StringBuilder backgroundcolorString = new StringBuilder();
+                StringBuilder currentLangType = new StringBuilder();
                 Win32.SendMessage(PluginBase.nppData._nppHandle,
-                    (uint)NppMsg.NPPM_GETCURRENTLANGTYPE, 0, backgroundcolorString);
+                    (uint)NppMsg.NPPM_GETCURRENTLANGTYPE, 0, currentLangType);
 
 #                 endregion
             }
@@ -212,15 +212,15 @@ namespace Mitatix.NppPluginNET
 
                 StyleScintilla.getCurrentScint().SetLexer((int)Lexer.SQL);
 #                 region cleanup
-                StringBuilder backgroundcolorString = new StringBuilder();
+                StringBuilder currentLangType = new StringBuilder();
                 Win32.SendMessage(PluginBase.nppData._nppHandle,
-                    (uint)NppMsg.NPPM_GETCURRENTLANGTYPE, 0, backgroundcolorString);
+                    (uint)NppMsg.NPPM_GETCURRENTLANGTYPE, 0, currentLangType);
 #                 endregion
             }
             if (frmMyDlg.colorKeepUnchangedToolStripMenuItem.Checked) {
-                StringBuilder backgroundcolorString = new StringBuilder();
+                StringBuilder currentLangType = new StringBuilder();
                 Win32.SendMessage(PluginBase.nppData._nppHandle,
-                    (uint)NppMsg.NPPM_GETCURRENTLANGTYPE, 0, backgroundcolorString);
+                    (uint)NppMsg.NPPM_GETCURRENTLANGTYPE, 0, currentLangType);
             }
 
             // wrap and indent
