@@ -22,9 +22,9 @@ namespace TellaLin
 
             log.AppendLine(profileCommit[currentProfileId].table2Json());
 
-            Debugfrm a = new Debugfrm();
-            a.setDebugText(log);
-            a.Show();
+            Debugfrm debugForm = new Debugfrm();
+            debugForm.setDebugText(log);
+            debugForm.Show();
 
         }
 

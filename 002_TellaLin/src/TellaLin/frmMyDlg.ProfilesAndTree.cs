@@ -223,12 +223,12 @@ namespace TellaLin
                 start = 0;
                 end = Main.getCurrentScint().GetLength();
             }
-            string selectedTextfromScintilla2 = StyleScintilla.selectSQLFromScint(start, end);
+            string selectedText = StyleScintilla.selectSQLFromScint(start, end);
 
             SQLFormatterNpp formatterNpp = new SQLFormatterNpp(profileWork[currentProfileId]);
             // The returned token list is used only to colour the generated code; the code text
             // itself is read back from the formatter.
-            NppTokenList tokenList = formatterNpp.formatSQLNpp(selectedTextfromScintilla2, false);
+            NppTokenList tokenList = formatterNpp.formatSQLNpp(selectedText, false);
 
             Dialoge.ShowGeneratedCode GeneratedCodeForm = new Dialoge.ShowGeneratedCode();
             GeneratedCodeForm.generatedCodeTextBox.Text = formatterNpp.getFormattedSQLinString();
@@ -569,13 +569,13 @@ namespace TellaLin
         {
             if (IniFile.StandAlone == true)
             {
-                TellaLin.Forms.checkVersion2 check2frmMydlg = new TellaLin.Forms.checkVersion2();
-                check2frmMydlg.ShowDialog();
+                TellaLin.Forms.checkVersion2 versionForm = new TellaLin.Forms.checkVersion2();
+                versionForm.ShowDialog();
             }
             else
             {
-                TellaLin.Forms.checkVersion checkfrmMydlg = new TellaLin.Forms.checkVersion();
-                checkfrmMydlg.Show();
+                TellaLin.Forms.checkVersion versionForm = new TellaLin.Forms.checkVersion();
+                versionForm.Show();
             }
         }
         /// <summary>
@@ -627,10 +627,10 @@ namespace TellaLin
         }
         private void showDebugToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Dialoge.Debugfrm log2file = new Dialoge.Debugfrm();
-            log2file.setDebugText(log);
+            Dialoge.Debugfrm debugForm = new Dialoge.Debugfrm();
+            debugForm.setDebugText(log);
 
-            log2file.Show();
+            debugForm.Show();
         }
         private void clearDebugToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1041,10 +1041,10 @@ namespace TellaLin
             log.Clear();
             log.AppendLine(profileWork[currentProfileId].table2Json());
 
-            Dialoge.Debugfrm log2file = new Dialoge.Debugfrm();
-            log2file.setDebugText(log);
+            Dialoge.Debugfrm debugForm = new Dialoge.Debugfrm();
+            debugForm.setDebugText(log);
 
-            log2file.Show();
+            debugForm.Show();
         }
     }
 }

@@ -149,12 +149,12 @@ namespace TellaLin
 
         #region " initial GUI Setup "
 
-        void addNode(String nodeName, TabPage tabPage, Boolean free, String helpText)
+        void addNode(String nodeName, TabPage tabPage, Boolean free, String previewSql)
         {
             TreeNode[] tns = treeView1.Nodes.Find(nodeName, true);
             if (tns.Length != 0)
             {
-                tabDictionary.Add(tns[0], tabPage, free, helpText);
+                tabDictionary.Add(tns[0], tabPage, free, previewSql);
             }
         }
 
@@ -563,7 +563,7 @@ namespace TellaLin
 
             profileTemp.json2Table(profileWork[currentProfileId].table2Json());
 
-            SQLFormatterNpp npp = new SQLFormatterNpp(profileTemp);
+            SQLFormatterNpp formatterNpp = new SQLFormatterNpp(profileTemp);
 
             if (useTabRadioButton.Checked)
             {
@@ -572,12 +572,12 @@ namespace TellaLin
             profileTemp.set(Option.COLOR_SQL, true);
 
             log.AppendLine("***  --> previewSQL.formatSQLNpp(previewSQLrichTextBox.Text)");
-            NppTokenList token = npp.formatSQLNpp(previewSQLrichTextBox.Text, false);
+            NppTokenList tokenList = formatterNpp.formatSQLNpp(previewSQLrichTextBox.Text, false);
             log.AppendLine("***  <-- previewSQL.formatSQLNpp(previewSQLrichTextBox.Text)");
 
 
-            previewSQLrichTextBox.Text = npp.getFormattedSQLinString();
-            richTextBoxStylingColor(previewSQLrichTextBox, token);
+            previewSQLrichTextBox.Text = formatterNpp.getFormattedSQLinString();
+            richTextBoxStylingColor(previewSQLrichTextBox, tokenList);
             log.AppendLine("     frmMyDlg.doPreviewBoxFormatting -- END");
             return;
         }
@@ -587,7 +587,7 @@ namespace TellaLin
             log.AppendLine("     frmMyDlg.doInputBoxFormatting -- START");
             extractGenerateProfileSetting();
             Profile profile = profileWork[currentProfileId];
-            SQLFormatterNpp npp = new SQLFormatterNpp(profile);
+            SQLFormatterNpp formatterNpp = new SQLFormatterNpp(profile);
 
             if (useTabRadioButton.Checked)
             {
@@ -602,15 +602,15 @@ namespace TellaLin
 
             bool keepDebugInformation = inputRichTextBox.Text.StartsWith("--@@@");
 
-            NppTokenList token = npp.formatSQLNpp(inputRichTextBox.Text, keepDebugInformation);
+            NppTokenList tokenList = formatterNpp.formatSQLNpp(inputRichTextBox.Text, keepDebugInformation);
 
-            outputRichTextBox.Text = npp.getFormattedSQLinString();
-            richTextBoxStylingColor(outputRichTextBox, token);
+            outputRichTextBox.Text = formatterNpp.getFormattedSQLinString();
+            richTextBoxStylingColor(outputRichTextBox, tokenList);
 
             if (inputRichTextBox.Text.StartsWith("--@@@"))
             {
-                outputRichTextBox.Text += Environment.NewLine + com.velvotec.utilities.debug.Debug.outputDebugInfo(npp);
-                inputRichTextBox.Text = npp.getFormattedSQLinString();
+                outputRichTextBox.Text += Environment.NewLine + com.velvotec.utilities.debug.Debug.outputDebugInfo(formatterNpp);
+                inputRichTextBox.Text = formatterNpp.getFormattedSQLinString();
             }
             log.AppendLine("     frmMyDlg.doInputBoxFormatting -- END");
             return;
@@ -663,15 +663,15 @@ namespace TellaLin
             }
             return;
         }
-        private void richTextBoxStylingColor(RichTextBox rtb, NppTokenList p_tree)
+        private void richTextBoxStylingColor(RichTextBox rtb, NppTokenList p_tokenList)
         {
             rtb.Text = "";
-            List<NppToken> tokenList = p_tree.getTokenList();
+            List<NppToken> tokenList = p_tokenList.getTokenList();
             foreach (NppToken a_token in tokenList)
             {
-                int testvar = a_token.getColor();
+                int colorStyle = a_token.getColor();
                 Color appendTextColor = Util.getColorFromHexString("#FF0000");
-                switch (testvar)
+                switch (colorStyle)
                 {
                     case 2:
                         appendTextColor = Util.getColorFromHexString(profileWork[currentProfileId].get(Option.COLOR_RESERVEDWORD_RGB));
