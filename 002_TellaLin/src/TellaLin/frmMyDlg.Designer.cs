@@ -595,7 +595,7 @@ namespace TellaLin
 			this.profileDirOpenDefaulttoolStripMenuItem.Click += this.profileDirOpenDefaulttoolStripMenuItem_Click;
 			this.settingsMenuToolStripMenuItem.Name = "settingsMenuToolStripMenuItem";
 			this.settingsMenuToolStripMenuItem.Text = "Settings";
-			this.settingsMenuToolStripMenuItem.MouseHover += this.notepadMenuToolStripMenuItem_MouseHover;
+			this.settingsMenuToolStripMenuItem.MouseHover += this.settingsMenuToolStripMenuItem_MouseHover;
 			this.settingsMenuToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
 				this.livePreviewToolStripMenuItem,
 				this.formatSelectedCodeToolStripMenuItem,
@@ -612,7 +612,7 @@ namespace TellaLin
 			this.livePreviewToolStripMenuItem.Checked = true;
 			this.livePreviewToolStripMenuItem.Name = "livePreviewToolStripMenuItem";
 			this.livePreviewToolStripMenuItem.Text = "Live preview";
-			this.livePreviewToolStripMenuItem.CheckedChanged += this.livePreviewONcheckBox_CheckedChanged;
+			this.livePreviewToolStripMenuItem.CheckedChanged += this.livePreviewToolStripMenuItem_CheckedChanged;
 			this.livePreviewToolStripMenuItem.CheckOnClick = true;
 			this.formatSelectedCodeToolStripMenuItem.Name = "formatSelectedCodeToolStripMenuItem";
 			this.formatSelectedCodeToolStripMenuItem.Text = "Format selected code";
@@ -630,15 +630,15 @@ namespace TellaLin
 			this.shortcutShiftAltFToolStripMenuItem.Text = "Shortcut: Alt+Shift+F";
 			this.colorVelvoTecToolStripMenuItem.Name = "colorVelvoTecToolStripMenuItem";
 			this.colorVelvoTecToolStripMenuItem.Text = "Colours: VelvoTec";
-			this.colorVelvoTecToolStripMenuItem.CheckedChanged += this.colourVelvoTecradioButton_CheckedChanged;
+			this.colorVelvoTecToolStripMenuItem.CheckedChanged += this.colorVelvoTecToolStripMenuItem_CheckedChanged;
 			this.colorVelvoTecToolStripMenuItem.CheckOnClick = true;
 			this.colorNotepadSQLToolStripMenuItem.Name = "colorNotepadSQLToolStripMenuItem";
 			this.colorNotepadSQLToolStripMenuItem.Text = "Colours: Notepad++ SQL";
-			this.colorNotepadSQLToolStripMenuItem.CheckedChanged += this.colourSQLradioButton_CheckedChanged;
+			this.colorNotepadSQLToolStripMenuItem.CheckedChanged += this.colorNotepadSQLToolStripMenuItem_CheckedChanged;
 			this.colorNotepadSQLToolStripMenuItem.CheckOnClick = true;
 			this.colorKeepUnchangedToolStripMenuItem.Name = "colorKeepUnchangedToolStripMenuItem";
 			this.colorKeepUnchangedToolStripMenuItem.Text = "Colours: keep unchanged";
-			this.colorKeepUnchangedToolStripMenuItem.CheckedChanged += this.colourKeepradioButton_CheckedChanged;
+			this.colorKeepUnchangedToolStripMenuItem.CheckedChanged += this.colorKeepUnchangedToolStripMenuItem_CheckedChanged;
 			this.colorKeepUnchangedToolStripMenuItem.CheckOnClick = true;
 			this.colorCodeFoldingStyleToolStripMenuItem.Name = "colorCodeFoldingStyleToolStripMenuItem";
 			this.colorCodeFoldingStyleToolStripMenuItem.Text = "Colour code folding style";

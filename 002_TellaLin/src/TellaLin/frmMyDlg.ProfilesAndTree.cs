@@ -14,7 +14,7 @@ namespace TellaLin
         /// the other colour modes are cleared and the document reformatted only when this mode
         /// becomes checked.
         /// </summary>
-        private void colourKeepradioButton_CheckedChanged(object sender, EventArgs e)
+        private void colorKeepUnchangedToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {
             if (InitDone)
             {
@@ -561,7 +561,7 @@ namespace TellaLin
         {
             profileManageToolStripMenuItem.ShowDropDown();
         }
-        private void notepadMenuToolStripMenuItem_MouseHover(object sender, EventArgs e)
+        private void settingsMenuToolStripMenuItem_MouseHover(object sender, EventArgs e)
         {
             settingsMenuToolStripMenuItem.ShowDropDown();
         }

@@ -741,7 +741,7 @@ namespace TellaLin
             this.livePreviewOptionChanged(sender, e);
         }
 
-        private void livePreviewONcheckBox_CheckedChanged(object sender, EventArgs e)
+        private void livePreviewToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {
             if (InitDone)
             {
@@ -766,7 +766,7 @@ namespace TellaLin
             livePreviewOptionChanged(sender, e);
         }
 
-        private void colourVelvoTecradioButton_CheckedChanged(object sender, EventArgs e)
+        private void colorVelvoTecToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {
             if (InitDone)
             {
@@ -784,7 +784,7 @@ namespace TellaLin
             }
         }
 
-        private void colourSQLradioButton_CheckedChanged(object sender, EventArgs e)
+        private void colorNotepadSQLToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {
             if (InitDone)
             {
