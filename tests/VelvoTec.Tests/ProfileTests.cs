@@ -122,13 +122,13 @@ namespace VelvoTec.Tests
             pickColour(Color.FromArgb(0x12, 0x34, 0x56), "OK");
 
             Panel.answerDialog(file, "Save");
-            form.exportProfiletoolStripButton4.PerformClick();
+            form.exportProfileToolStripMenuItem.PerformClick();
             Assert.Contains("\"COLOR_LITERAL_RGB\" : \"#123456\"", File.ReadAllText(file));
 
             form.profile2Button.PerformClick();
             Assert.NotEqual("Oracle", form.inputSQLComboBox.Text);
             Panel.answerDialog(file, "Open");
-            form.importProfileButton.PerformClick();
+            form.importProfileToolStripMenuItem.PerformClick();
 
             Assert.Equal("Oracle", form.inputSQLComboBox.Text);
             Assert.Equal(Color.FromArgb(0x12, 0x34, 0x56).ToArgb(), form.colorLiterals.ForeColor.ToArgb());

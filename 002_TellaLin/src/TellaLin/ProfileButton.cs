@@ -53,8 +53,8 @@ namespace TellaLin
             frm.compactCASEbutton.BackColor = GuiColor;
             frm.expandCASEbutton.BackColor = GuiColor;
             frm.formatSQLButton2.FlatAppearance.BorderColor = GuiColor;
-            frm.clearSQLButton2.FlatAppearance.BorderColor = GuiColor;
-            frm.copyButton2.FlatAppearance.BorderColor = GuiColor;
+            frm.clearSQLButton.FlatAppearance.BorderColor = GuiColor;
+            frm.copyOutputButton.FlatAppearance.BorderColor = GuiColor;
             frm.CopyOut2InButton.FlatAppearance.BorderColor = GuiColor;
             frm.formatClipboardButton.FlatAppearance.BorderColor = GuiColor;
             frm.inputSQLflowLayoutPanel.BackColor = GuiColor;

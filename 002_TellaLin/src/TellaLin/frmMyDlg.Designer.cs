@@ -126,8 +126,8 @@ namespace TellaLin
 			this.copytoProfile3ToolStripMenuItem = new ToolStripMenuItem();
 			this.copytoProfile4ToolStripMenuItem = new ToolStripMenuItem();
 			this.copytoProfile5ToolStripMenuItem = new ToolStripMenuItem();
-			this.importProfileButton = new ToolStripMenuItem();
-			this.exportProfiletoolStripButton4 = new ToolStripMenuItem();
+			this.importProfileToolStripMenuItem = new ToolStripMenuItem();
+			this.exportProfileToolStripMenuItem = new ToolStripMenuItem();
 			this.showProfileWorkMenuItem = new ToolStripMenuItem();
 			this.showProfileCommitMenuItem = new ToolStripMenuItem();
 			this.profileFolderToolStripMenuItem = new ToolStripMenuItem();
@@ -168,7 +168,7 @@ namespace TellaLin
 			this.profile4Button = new Button();
 			this.profile5Button = new Button();
 			this.hideOptionPanel = new Button();
-			this.fullSplitContainer2 = new SplitContainer();
+			this.fullSplitContainer = new SplitContainer();
 			this.formatButtonsFlowLayoutPanel = new FlowLayoutPanel();
 			this.formatSQLButton = new Button();
 			this.undoButton1 = new Button();
@@ -493,9 +493,9 @@ namespace TellaLin
 			this.previewSQLrichTextBox = new RichTextBox();
 			this.clipboardFlowLayoutPanel = new FlowLayoutPanel();
 			this.formatSQLButton2 = new Button();
-			this.clearSQLButton2 = new Button();
+			this.clearSQLButton = new Button();
 			this.formatClipboardButton = new Button();
-			this.copyButton2 = new Button();
+			this.copyOutputButton = new Button();
 			this.CopyOut2InButton = new Button();
 			this.inputRichTextBox = new RichTextBox();
 			this.outputRichTextBox = new RichTextBox();
@@ -518,8 +518,8 @@ namespace TellaLin
 				this.renameToolStripMenuItem,
 				this.resetProfileToolStripMenuItem,
 				this.copyToProfileToolStripMenuItem,
-				this.importProfileButton,
-				this.exportProfiletoolStripButton4,
+				this.importProfileToolStripMenuItem,
+				this.exportProfileToolStripMenuItem,
 				this.showProfileWorkMenuItem,
 				this.showProfileCommitMenuItem,
 				this.profileFolderToolStripMenuItem,
@@ -557,12 +557,12 @@ namespace TellaLin
 			this.copytoProfile5ToolStripMenuItem.Name = "copytoProfile5ToolStripMenuItem";
 			this.copytoProfile5ToolStripMenuItem.Text = "Profile 5";
 			this.copytoProfile5ToolStripMenuItem.Click += this.copytoProfile5ToolStripMenuItem_Click;
-			this.importProfileButton.Name = "importProfileButton";
-			this.importProfileButton.Text = "Import profile...";
-			this.importProfileButton.Click += this.importProfileButton_Click;
-			this.exportProfiletoolStripButton4.Name = "exportProfiletoolStripButton4";
-			this.exportProfiletoolStripButton4.Text = "Export profile...";
-			this.exportProfiletoolStripButton4.Click += this.exportProfiletoolStripButton4_Click;
+			this.importProfileToolStripMenuItem.Name = "importProfileToolStripMenuItem";
+			this.importProfileToolStripMenuItem.Text = "Import profile...";
+			this.importProfileToolStripMenuItem.Click += this.importProfileToolStripMenuItem_Click;
+			this.exportProfileToolStripMenuItem.Name = "exportProfileToolStripMenuItem";
+			this.exportProfileToolStripMenuItem.Text = "Export profile...";
+			this.exportProfileToolStripMenuItem.Click += this.exportProfileToolStripMenuItem_Click;
 			this.showProfileWorkMenuItem.Name = "showProfileWorkMenuItem";
 			this.showProfileWorkMenuItem.Text = "Show work profile";
 			this.showProfileWorkMenuItem.Click += this.showProfileWorkMenuItem_Click_1;
@@ -742,18 +742,18 @@ namespace TellaLin
 			this.hideOptionPanel.Name = "hideOptionPanel";
 			this.hideOptionPanel.Text = "<";
 			this.hideOptionPanel.Click += this.hideOptionPanel_Click;
-			this.fullSplitContainer2.Dock = DockStyle.Fill;
-			this.fullSplitContainer2.Name = "fullSplitContainer2";
-			this.fullSplitContainer2.Size = new Size(1280, 740);
-			this.fullSplitContainer2.SplitterDistance = 760;
-			this.fullSplitContainer2.Panel1.Controls.Add(this.optionTabControl);
-			this.fullSplitContainer2.Panel1.Controls.Add(this.previewExampleflowLayoutPanel);
-			this.fullSplitContainer2.Panel1.Controls.Add(this.previewSQLrichTextBox);
-			this.fullSplitContainer2.Panel1.Controls.Add(this.treeView1);
-			this.fullSplitContainer2.Panel1.Controls.Add(this.formatButtonsFlowLayoutPanel);
-			this.fullSplitContainer2.Panel2.Controls.Add(this.outputRichTextBox);
-			this.fullSplitContainer2.Panel2.Controls.Add(this.inputRichTextBox);
-			this.fullSplitContainer2.Panel2.Controls.Add(this.clipboardFlowLayoutPanel);
+			this.fullSplitContainer.Dock = DockStyle.Fill;
+			this.fullSplitContainer.Name = "fullSplitContainer";
+			this.fullSplitContainer.Size = new Size(1280, 740);
+			this.fullSplitContainer.SplitterDistance = 760;
+			this.fullSplitContainer.Panel1.Controls.Add(this.optionTabControl);
+			this.fullSplitContainer.Panel1.Controls.Add(this.previewExampleflowLayoutPanel);
+			this.fullSplitContainer.Panel1.Controls.Add(this.previewSQLrichTextBox);
+			this.fullSplitContainer.Panel1.Controls.Add(this.treeView1);
+			this.fullSplitContainer.Panel1.Controls.Add(this.formatButtonsFlowLayoutPanel);
+			this.fullSplitContainer.Panel2.Controls.Add(this.outputRichTextBox);
+			this.fullSplitContainer.Panel2.Controls.Add(this.inputRichTextBox);
+			this.fullSplitContainer.Panel2.Controls.Add(this.clipboardFlowLayoutPanel);
 			this.formatButtonsFlowLayoutPanel.AutoSize = true;
 			this.formatButtonsFlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.formatButtonsFlowLayoutPanel.Dock = DockStyle.Top;
@@ -2341,30 +2341,30 @@ namespace TellaLin
 			this.clipboardFlowLayoutPanel.Dock = DockStyle.Top;
 			this.clipboardFlowLayoutPanel.Name = "clipboardFlowLayoutPanel";
 			this.clipboardFlowLayoutPanel.Controls.Add(this.formatSQLButton2);
-			this.clipboardFlowLayoutPanel.Controls.Add(this.clearSQLButton2);
+			this.clipboardFlowLayoutPanel.Controls.Add(this.clearSQLButton);
 			this.clipboardFlowLayoutPanel.Controls.Add(this.formatClipboardButton);
-			this.clipboardFlowLayoutPanel.Controls.Add(this.copyButton2);
+			this.clipboardFlowLayoutPanel.Controls.Add(this.copyOutputButton);
 			this.clipboardFlowLayoutPanel.Controls.Add(this.CopyOut2InButton);
 			this.formatSQLButton2.AutoSize = true;
 			this.formatSQLButton2.FlatStyle = FlatStyle.Flat;
 			this.formatSQLButton2.Name = "formatSQLButton2";
 			this.formatSQLButton2.Text = "Format input";
 			this.formatSQLButton2.Click += this.formatSQLButton_Click;
-			this.clearSQLButton2.AutoSize = true;
-			this.clearSQLButton2.FlatStyle = FlatStyle.Flat;
-			this.clearSQLButton2.Name = "clearSQLButton2";
-			this.clearSQLButton2.Text = "Clear";
-			this.clearSQLButton2.Click += this.clearSQLButton_Click;
+			this.clearSQLButton.AutoSize = true;
+			this.clearSQLButton.FlatStyle = FlatStyle.Flat;
+			this.clearSQLButton.Name = "clearSQLButton";
+			this.clearSQLButton.Text = "Clear";
+			this.clearSQLButton.Click += this.clearSQLButton_Click;
 			this.formatClipboardButton.AutoSize = true;
 			this.formatClipboardButton.FlatStyle = FlatStyle.Flat;
 			this.formatClipboardButton.Name = "formatClipboardButton";
 			this.formatClipboardButton.Text = "Format clipboard";
 			this.formatClipboardButton.Click += this.formatClipboardButton_Click;
-			this.copyButton2.AutoSize = true;
-			this.copyButton2.FlatStyle = FlatStyle.Flat;
-			this.copyButton2.Name = "copyButton2";
-			this.copyButton2.Text = "Copy output";
-			this.copyButton2.Click += this.copyOutputButton_Click;
+			this.copyOutputButton.AutoSize = true;
+			this.copyOutputButton.FlatStyle = FlatStyle.Flat;
+			this.copyOutputButton.Name = "copyOutputButton";
+			this.copyOutputButton.Text = "Copy output";
+			this.copyOutputButton.Click += this.copyOutputButton_Click;
 			this.CopyOut2InButton.AutoSize = true;
 			this.CopyOut2InButton.FlatStyle = FlatStyle.Flat;
 			this.CopyOut2InButton.Name = "CopyOut2InButton";
@@ -2381,7 +2381,7 @@ namespace TellaLin
 			this.outputRichTextBox.WordWrap = false;
 			this.outputRichTextBox.Name = "outputRichTextBox";
 			this.ClientSize = new Size(1280, 800);
-			this.Controls.Add(this.fullSplitContainer2);
+			this.Controls.Add(this.fullSplitContainer);
 			this.Controls.Add(this.profileMenuFlowLayoutPanel);
 			this.Controls.Add(this.menuStrip1);
 			this.ControlBox = false;
@@ -2411,8 +2411,8 @@ namespace TellaLin
 		internal ToolStripMenuItem copytoProfile3ToolStripMenuItem;
 		internal ToolStripMenuItem copytoProfile4ToolStripMenuItem;
 		internal ToolStripMenuItem copytoProfile5ToolStripMenuItem;
-		internal ToolStripMenuItem importProfileButton;
-		internal ToolStripMenuItem exportProfiletoolStripButton4;
+		internal ToolStripMenuItem importProfileToolStripMenuItem;
+		internal ToolStripMenuItem exportProfileToolStripMenuItem;
 		internal ToolStripMenuItem showProfileWorkMenuItem;
 		internal ToolStripMenuItem showProfileCommitMenuItem;
 		internal ToolStripMenuItem profileFolderToolStripMenuItem;
@@ -2453,7 +2453,7 @@ namespace TellaLin
 		internal Button profile4Button;
 		internal Button profile5Button;
 		internal Button hideOptionPanel;
-		internal SplitContainer fullSplitContainer2;
+		internal SplitContainer fullSplitContainer;
 		internal FlowLayoutPanel formatButtonsFlowLayoutPanel;
 		internal Button formatSQLButton;
 		internal Button undoButton1;
@@ -2778,9 +2778,9 @@ namespace TellaLin
 		internal RichTextBox previewSQLrichTextBox;
 		internal FlowLayoutPanel clipboardFlowLayoutPanel;
 		internal Button formatSQLButton2;
-		internal Button clearSQLButton2;
+		internal Button clearSQLButton;
 		internal Button formatClipboardButton;
-		internal Button copyButton2;
+		internal Button copyOutputButton;
 		internal Button CopyOut2InButton;
 		internal RichTextBox inputRichTextBox;
 		internal RichTextBox outputRichTextBox;

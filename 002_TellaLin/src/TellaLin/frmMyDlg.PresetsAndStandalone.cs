@@ -210,12 +210,12 @@ namespace TellaLin
         {
             if (hideOptionPanel.Text.Equals("<"))
             {
-                fullSplitContainer2.Panel1Collapsed = true;
+                fullSplitContainer.Panel1Collapsed = true;
                 hideOptionPanel.Text = ">";
             }
             else
             {
-                fullSplitContainer2.Panel1Collapsed = false;
+                fullSplitContainer.Panel1Collapsed = false;
                 hideOptionPanel.Text = "<";
             }
         }

@@ -272,7 +272,7 @@ namespace TellaLin
             log.AppendLine("     frmMyDlg.formatSQLButton_Click -- END");
             log.AppendLine("     =======================================");
         }
-        private void importProfileButton_Click(object sender, System.EventArgs e)
+        private void importProfileToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             OpenFileDialog openFileDialog1 = new OpenFileDialog();
             DialogResult result = openFileDialog1.ShowDialog();
@@ -312,7 +312,7 @@ namespace TellaLin
         /// <summary>
         /// Exports the work table as JSON, not the saved profile, so unsaved edits are included.
         /// </summary>
-        private void exportProfiletoolStripButton4_Click(object sender, System.EventArgs e)
+        private void exportProfileToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             DialogResult result = saveFileDialog1.ShowDialog();

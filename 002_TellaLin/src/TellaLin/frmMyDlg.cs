@@ -64,10 +64,10 @@ namespace TellaLin
 
             hideOptionPanel.Visible = false;
             formatClipboardButton.Visible = false;
-            copyButton2.Visible = false;
+            copyOutputButton.Visible = false;
             CopyOut2InButton.Visible = false;
             formatSQLButton2.Visible = false;
-            clearSQLButton2.Visible = false;
+            clearSQLButton.Visible = false;
 
             markDbeavertoolStripMenuItem.Visible = false;
             showDBeaverSettingToolStripMenuItem.Visible = false;
@@ -77,8 +77,8 @@ namespace TellaLin
             windowsHotkeyDefinitionToolStripMenuItem.Visible = false;
 
 
-            fullSplitContainer2.Panel1Collapsed = false;
-            fullSplitContainer2.Panel2Collapsed = true;
+            fullSplitContainer.Panel1Collapsed = false;
+            fullSplitContainer.Panel2Collapsed = true;
             numSpacesLabel.Visible = false;
 
             processIniFileProps();
