@@ -79,7 +79,7 @@ namespace TellaLin
             oSettingsDialog.Focus();
         }
 
-        private void showVSSettingToolStripMenuItem_Click_1(object sender, System.EventArgs e)
+        private void showVSSettingToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             TellaLin.Dialoge.SubDialoge.SSMS oSettingsDialog = TellaLin.Dialoge.SubDialoge.SSMS.GetInstance();
             oSettingsDialog.Show();
@@ -565,10 +565,10 @@ namespace TellaLin
 			this.exportProfileToolStripMenuItem.Click += this.exportProfileToolStripMenuItem_Click;
 			this.showProfileWorkMenuItem.Name = "showProfileWorkMenuItem";
 			this.showProfileWorkMenuItem.Text = "Show work profile";
-			this.showProfileWorkMenuItem.Click += this.showProfileWorkMenuItem_Click_1;
+			this.showProfileWorkMenuItem.Click += this.showProfileWorkMenuItem_Click;
 			this.showProfileCommitMenuItem.Name = "showProfileCommitMenuItem";
 			this.showProfileCommitMenuItem.Text = "Show committed profile";
-			this.showProfileCommitMenuItem.Click += this.showProfileCommitMenuItem_Click_1;
+			this.showProfileCommitMenuItem.Click += this.showProfileCommitMenuItem_Click;
 			this.profileFolderToolStripMenuItem.Name = "profileFolderToolStripMenuItem";
 			this.profileFolderToolStripMenuItem.Text = "Profile folder";
 			this.profileFolderToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
@@ -669,7 +669,7 @@ namespace TellaLin
 			this.showVSCodeSettingToolStripMenuItem.Click += this.showVSCodeSettingToolStripMenuItem_Click;
 			this.showVSSettingToolStripMenuItem.Name = "showVSSettingToolStripMenuItem";
 			this.showVSSettingToolStripMenuItem.Text = "Visual Studio settings";
-			this.showVSSettingToolStripMenuItem.Click += this.showVSSettingToolStripMenuItem_Click_1;
+			this.showVSSettingToolStripMenuItem.Click += this.showVSSettingToolStripMenuItem_Click;
 			this.windowsHotkeyDefinitionToolStripMenuItem.Name = "windowsHotkeyDefinitionToolStripMenuItem";
 			this.windowsHotkeyDefinitionToolStripMenuItem.Text = "Windows hotkeys";
 			this.windowsHotkeyDefinitionToolStripMenuItem.Click += this.windowsHotkeyDefinitionToolStripMenuItem_Click;
@@ -1282,7 +1282,7 @@ namespace TellaLin
 			this.spaceCommaChoiceAdd.AutoSize = true;
 			this.spaceCommaChoiceAdd.Name = "spaceCommaChoiceAdd";
 			this.spaceCommaChoiceAdd.Text = "+";
-			this.spaceCommaChoiceAdd.Click += this.spaceCommaChoiceAdd_Click_1;
+			this.spaceCommaChoiceAdd.Click += this.spaceCommaChoiceAdd_Click;
 			this.spaceOperatorChoiceComboBoxlabel.AutoSize = true;
 			this.spaceOperatorChoiceComboBoxlabel.Name = "spaceOperatorChoiceComboBoxlabel";
 			this.spaceOperatorChoiceComboBoxlabel.Text = "Spaces at operators:";
@@ -1705,11 +1705,11 @@ namespace TellaLin
 			this.lbb_CommaCheckBox.AutoSize = true;
 			this.lbb_CommaCheckBox.Name = "lbb_CommaCheckBox";
 			this.lbb_CommaCheckBox.Text = "Line break before comma";
-			this.lbb_CommaCheckBox.CheckedChanged += this.linebreakBeforeCommaCheckBox_CheckedChanged_1;
+			this.lbb_CommaCheckBox.CheckedChanged += this.linebreakBeforeCommaCheckBox_CheckedChanged;
 			this.lba_CommaCheckBox.AutoSize = true;
 			this.lba_CommaCheckBox.Name = "lba_CommaCheckBox";
 			this.lba_CommaCheckBox.Text = "Line break after comma";
-			this.lba_CommaCheckBox.CheckedChanged += this.linebreakAfterCommaCheckBox_CheckedChanged_1;
+			this.lba_CommaCheckBox.CheckedChanged += this.linebreakAfterCommaCheckBox_CheckedChanged;
 			this.ali_moveCommaLeftCheckBox.AutoSize = true;
 			this.ali_moveCommaLeftCheckBox.Name = "ali_moveCommaLeftCheckBox";
 			this.ali_moveCommaLeftCheckBox.Text = "Move commas left";
@@ -2216,7 +2216,7 @@ namespace TellaLin
 			this.generateCodebutton.AutoSize = true;
 			this.generateCodebutton.Name = "generateCodebutton";
 			this.generateCodebutton.Text = "Generate code";
-			this.generateCodebutton.Click += this.generateCodebutton_Click_1;
+			this.generateCodebutton.Click += this.generateCodebutton_Click;
 			this.button24.AutoSize = true;
 			this.button24.Name = "button24";
 			this.button24.Text = "Help: extract/generate code";

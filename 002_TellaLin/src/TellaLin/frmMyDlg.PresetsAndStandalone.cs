@@ -16,7 +16,7 @@ namespace TellaLin
         /// shared log buffer is cleared first, so earlier trace lines are lost and only this dump
         /// is shown.
         /// </summary>
-        private void showProfileCommitMenuItem_Click_1(object sender, EventArgs e)
+        private void showProfileCommitMenuItem_Click(object sender, EventArgs e)
         {
             log.Clear();
 
@@ -312,7 +312,7 @@ namespace TellaLin
         /// Generate action. It runs the same save, change check and formatting sequence as extract,
         /// with a different action tag.
         /// </summary>
-        private void generateCodebutton_Click_1(object sender, EventArgs e)
+        private void generateCodebutton_Click(object sender, EventArgs e)
         {
             log.AppendLine("     =======================================");
             log.AppendLine("     frmMyDlg.extractSQL_Click -- START");

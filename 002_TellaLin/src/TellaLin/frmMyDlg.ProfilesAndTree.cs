@@ -779,7 +779,7 @@ namespace TellaLin
                 spaceCommaChoiceComboBox.SelectedIndex = spaceCommaChoiceComboBox.SelectedIndex - 1;
             }
         }
-        private void spaceCommaChoiceAdd_Click_1(object sender, EventArgs e)
+        private void spaceCommaChoiceAdd_Click(object sender, EventArgs e)
         {
             int nextIndex = spaceCommaChoiceComboBox.SelectedIndex + 1;
             if (nextIndex > spaceCommaChoiceComboBox.Items.Count - 1)
@@ -1036,7 +1036,7 @@ namespace TellaLin
         /// <summary>
         /// Clears the shared debug log and replaces it with the work profile JSON.
         /// </summary>
-        private void showProfileWorkMenuItem_Click_1(object sender, EventArgs e)
+        private void showProfileWorkMenuItem_Click(object sender, EventArgs e)
         {
             log.Clear();
             log.AppendLine(profileWork[currentProfileId].table2Json());

@@ -750,7 +750,7 @@ namespace TellaLin
             }
         }
 
-        private void linebreakBeforeCommaCheckBox_CheckedChanged_1(object sender, EventArgs e)
+        private void linebreakBeforeCommaCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             ali_moveCommaLeftCheckBox.Enabled = lbb_CommaCheckBox.Checked && !lba_CommaCheckBox.Checked;
             ali_moveCommaLeftOneCheckBox.Enabled = lbb_CommaCheckBox.Checked && !lba_CommaCheckBox.Checked;
@@ -758,7 +758,7 @@ namespace TellaLin
             livePreviewOptionChanged(sender, e);
         }
 
-        private void linebreakAfterCommaCheckBox_CheckedChanged_1(object sender, EventArgs e)
+        private void linebreakAfterCommaCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             ali_moveCommaLeftCheckBox.Enabled = lbb_CommaCheckBox.Checked && !lba_CommaCheckBox.Checked;
             ali_moveCommaLeftOneCheckBox.Enabled = lbb_CommaCheckBox.Checked && !lba_CommaCheckBox.Checked;
