@@ -261,8 +261,7 @@ namespace TellaLin
             colorDialog1.SolidColorOnly = true;
             if (colorDialog1.ShowDialog() != DialogResult.OK)
                 return;
-            Color selectedColor = colorDialog1.Color;
-            colorBlockComments.ForeColor = selectedColor;
+            colorBlockComments.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
 

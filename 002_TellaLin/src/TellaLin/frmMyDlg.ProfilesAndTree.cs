@@ -46,8 +46,7 @@ namespace TellaLin
             colorDialog1.SolidColorOnly = true;
             if (colorDialog1.ShowDialog() != DialogResult.OK)
                 return;
-            Color pickedColor = colorDialog1.Color;
-            colorReservedWords.ForeColor = pickedColor;
+            colorReservedWords.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
         private void colorComments_Click(object sender, EventArgs e)
@@ -55,8 +54,7 @@ namespace TellaLin
             colorDialog1.SolidColorOnly = true;
             if (colorDialog1.ShowDialog() != DialogResult.OK)
                 return;
-            Color pickedColor = colorDialog1.Color;
-            colorLineComments.ForeColor = pickedColor;
+            colorLineComments.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
         private void colorStructureKeyword_Click(object sender, EventArgs e)
@@ -64,8 +62,7 @@ namespace TellaLin
             colorDialog1.SolidColorOnly = true;
             if (colorDialog1.ShowDialog() != DialogResult.OK)
                 return;
-            Color pickedColor = colorDialog1.Color;
-            colorStructureKeyword.ForeColor = pickedColor;
+            colorStructureKeyword.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
         private void colorCaseKeyword_Click(object sender, EventArgs e)
@@ -73,8 +70,7 @@ namespace TellaLin
             colorDialog1.SolidColorOnly = true;
             if (colorDialog1.ShowDialog() != DialogResult.OK)
                 return;
-            Color pickedColor = colorDialog1.Color;
-            colorCaseKeyword.ForeColor = pickedColor;
+            colorCaseKeyword.ForeColor = colorDialog1.Color;
             livePreviewOptionChanged(sender, e);
         }
         private void resetColorMasterkeyword_Click(object sender, EventArgs e)
@@ -323,8 +319,7 @@ namespace TellaLin
                 {
                     using (var sw = new System.IO.StreamWriter(path))
                     {
-                        string sb = profileWork[currentProfileId].table2Json();
-                        sw.WriteLine(sb);
+                        sw.WriteLine(profileWork[currentProfileId].table2Json());
                         sw.Close();
                     }
                 }
