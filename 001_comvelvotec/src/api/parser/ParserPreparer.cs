@@ -92,7 +92,7 @@ namespace com.velvotec.api.parser {
                             Token tokenOpenBr = tokenBeforeInnerOpenBr;
                             Token tokenCloseBr = tokenAfterClosingBracket;
                             // The spacing that stood before the removed "(" is moved onto the
-                            // token in front of it, so the visible gap does not change.
+                            // inner "(" that follows it, so the visible gap does not change.
                             tokenInnerOpenBr.spa.setNbrOfBlanksMax(tokenOpenBr.spa.getTotalNbrOfBlanks());
                             tokenOpenBr.setToNull();
                             tokenCloseBr.setToNull();
